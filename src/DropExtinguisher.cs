@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class DropExtinguisher : MonoBehaviour {
+
+    public GameObject Target;
+    void Start () {
+        
+    }
+    
+    void OnTriggerEnter () {
+        Target.SetActive(true);
+        Destroy(this.gameObject);
+    }
+}
