@@ -1,0 +1,53 @@
+using Steamworks;
+using UnityEngine;
+using Xunit;
+
+public class OpeningTests : SceneTest {
+	[Fact]
+	public void M8_LogoScreenLoadsTheMainMenuAfterItsTimeOrAKey() {
+		var logo = Make("Logo", Vector3.zero).AddComponent<LogoScreen>();
+		logo.sound = logo.gameObject.AddComponent<AudioSource>();
+		Frames(60);
+		Assert.Null(Application.levelRequested);
+		Frames(8);
+		Assert.Equal("Main Menu", Application.levelRequested);
+
+		Application.levelRequested = null;
+		Engine.Clear();
+		logo = Make("Logo", Vector3.zero).AddComponent<LogoScreen>();
+		logo.sound = logo.gameObject.AddComponent<AudioSource>();
+		Frames(1);
+		Frames(1, KeyCode.Space);
+		Assert.Equal("Main Menu", Application.levelRequested);
+	}
+
+	[Fact]
+	public void M9_TheSteamOverlayPausesAndResumes() {
+		SteamManager.Initialized = true;
+		try {
+			var hud = Make("HUD", Vector3.zero);
+			Make("Steam", Vector3.zero).AddComponent<SteamScript>().DisableThis = hud;
+			Frames(1);
+			var overlay = Callback<GameOverlayActivated_t>.created[Callback<GameOverlayActivated_t>.created.Count - 1];
+			overlay.handler(new GameOverlayActivated_t { m_bActive = 1 });
+			Assert.Equal(0f, Time.timeScale);
+			Assert.False(hud.activeSelf);
+			overlay.handler(new GameOverlayActivated_t { m_bActive = 0 });
+			Assert.Equal(1f, Time.timeScale);
+		}
+		finally {
+			SteamManager.Initialized = false;
+		}
+	}
+
+	[Fact]
+	public void M12_OpeningObjectsMoveAndFaceThePlayer() {
+		Make("Player", new Vector3(10, 0, 0));
+		var mover = Make("Debris", Vector3.zero).AddComponent<Move>();
+		var watcher = Make("Watcher", Vector3.zero).AddComponent<LookAtPC>();
+		Frames(10);
+		Assert.Equal(10f, mover.transform.position.z, 3);
+		Assert.Equal(90f, watcher.transform.eulerAngles.y, 1);
+		Assert.Equal(0f, watcher.transform.eulerAngles.x, 1);
+	}
+}

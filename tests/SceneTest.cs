@@ -1,0 +1,28 @@
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// Each test starts from an empty scene with no saved settings, and runs frames as the engine does.
+public abstract class SceneTest {
+	protected SceneTest() {
+		Engine.Clear();
+		PlayerPrefs.file = null;
+		PlayerPrefs.Reload();
+		Time.timeScale = 1f;
+		Application.levelRequested = null;
+	}
+
+	protected static GameObject Make(string name, Vector3 position) {
+		var go = new GameObject(name);
+		go.transform.position = position;
+		return go;
+	}
+
+	protected static void Frames(int count, params KeyCode[] keys) {
+		for (int i = 0; i < count; i++) {
+			Input.Set(keys, null);
+			Engine.Frame(0.1f);
+		}
+	}
+}

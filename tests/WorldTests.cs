@@ -1,0 +1,66 @@
+using UnityEngine;
+using Xunit;
+
+public class WorldTests : SceneTest {
+	static CharacterController Walker(Vector3 position) {
+		var cc = Make("Player", position).AddComponent<CharacterController>();
+		return cc;
+	}
+
+	static GameObject Trigger(Vector3 position) {
+		var go = Make("Trigger", position);
+		go.transform.localScale = new Vector3(2, 2, 2);
+		go.AddComponent<Collider>().isTrigger = true;
+		return go;
+	}
+
+	[Fact]
+	public void W5_CullTriggersSwitchTheirObjectsWhenThePlayerEnters() {
+		var shown = Make("Shown", Vector3.zero);
+		var hidden = Make("Hidden", Vector3.zero);
+		hidden.SetActive(false);
+		var cull = Trigger(new Vector3(0, 0, 5)).AddComponent<GameobjectCull>();
+		cull.Cull = new[] { shown };
+		cull.UnCull = new[] { hidden };
+
+		var props = Make("Props", new Vector3(50, 0, 0)).AddComponent<PhysicsCull>();
+		props.CanCull = true;
+		var box = Make("Box", new Vector3(50, 0, 0));
+		box.transform.parent = props.transform;
+		box.AddComponent<Rigidbody>();
+		var physTrigger = Trigger(new Vector3(0, 0, 10)).AddComponent<PhysicsCullTrigger>();
+		physTrigger.Cull = new PhysicsCull[0];
+		physTrigger.UnCull = new[] { props };
+
+		var player = Walker(new Vector3(0, 0, -5));
+		Frames(1);
+		Assert.True(shown.activeSelf);
+		Assert.False(box.activeSelf);
+		player.Move(new Vector3(0, 0, 10));
+		Frames(1);
+		Assert.False(shown.activeSelf);
+		Assert.True(hidden.activeSelf);
+		player.Move(new Vector3(0, 0, 5));
+		Frames(1);
+		Assert.True(box.activeSelf);
+	}
+
+	[Fact]
+	public void W7_EffectsGrowAndSwapTextures() {
+		var wave = Make("Shockwave", Vector3.zero).AddComponent<Grow>();
+		Frames(2);
+		Assert.Equal(3f, wave.transform.localScale.x, 3);
+		Frames(2);
+		Assert.False(wave);
+
+		var sign = Make("Sign", Vector3.zero);
+		sign.AddComponent<Renderer>().material = new Material();
+		var swap = sign.AddComponent<TextureSwap>();
+		swap.tex = new[] { new Texture2D { name = "a" }, new Texture2D { name = "b" } };
+		swap.rate = 0.25f;
+		Frames(1);
+		Assert.Equal("a", sign.renderer.material.mainTexture.name);
+		Frames(3);
+		Assert.Equal("b", sign.renderer.material.mainTexture.name);
+	}
+}
