@@ -1,16 +1,22 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 // Each test starts from an empty scene with no saved settings, and runs frames as the engine does.
-public abstract class SceneTest {
+public abstract class SceneTest : System.IDisposable {
 	protected SceneTest() {
 		Engine.Clear();
 		PlayerPrefs.file = null;
 		PlayerPrefs.Reload();
 		Time.timeScale = 1f;
 		Application.levelRequested = null;
+	}
+
+	// A script that threw fails the test, though the engine, as Unity, only logs it.
+	public void Dispose() {
+		Assert.Equal("", string.Join("\n", Engine.errors.Select(e => e.ToString())));
 	}
 
 	protected static GameObject Make(string name, Vector3 position) {

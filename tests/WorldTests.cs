@@ -63,4 +63,31 @@ public class WorldTests : SceneTest {
 		Frames(3);
 		Assert.Equal("b", sign.renderer.material.mainTexture.name);
 	}
+
+	[Fact]
+	public void W7_AColumnHitByTheHammerWaveBreaksAndItsPiecesVanish() {
+		var column = Make("Column", new Vector3(0, 0, 3));
+		column.layer = 12;
+		column.AddComponent<Collider>();
+		column.AddComponent<Breakable>();
+		var piece = Make("Piece", new Vector3(0, 0, 3));
+		piece.transform.parent = column.transform;
+		piece.AddComponent<Renderer>().enabled = false;
+		piece.AddComponent<Rigidbody>().isKinematic = true;
+		piece.rigidbody.useGravity = false;
+		var wave = Make("Wave", new Vector3(0, 0, -5)).AddComponent<HammerWaveAttack>();
+		wave.sphereNode = wave.transform;
+		wave.columnMask = 1 << 12;
+		Frames(2);
+		Assert.True(column);
+		Frames(1);
+		Assert.False(column);
+		Assert.Null(piece.transform.parent);
+		Assert.False(piece.rigidbody.isKinematic);
+		Assert.True(piece.renderer.enabled);
+		Frames(1);
+		Assert.True(piece.transform.position.z > 3);
+		Frames(100);
+		Assert.False(piece);
+	}
 }

@@ -195,6 +195,7 @@ namespace UnityEngine {
 		internal static readonly List<GameObject> objects = new List<GameObject>();
 		internal static readonly List<Object> destroys = new List<Object>();
 		internal static bool inFrame;
+		internal static readonly List<System.Exception> errors = new List<System.Exception>();
 		static readonly Dictionary<string, System.Type> types = new Dictionary<string, System.Type>();
 		static readonly Dictionary<(System.Type, string), MethodInfo> methods = new Dictionary<(System.Type, string), MethodInfo>();
 
@@ -215,7 +216,13 @@ namespace UnityEngine {
 					m = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly).FirstOrDefault(x => x.Name == message && x.GetParameters().Length <= 1);
 				methods[key] = m;
 			}
-			if (m != null) m.Invoke(c, m.GetParameters().Length == 0 ? null : new[] { arg });
+			if (m == null) return;
+			try { m.Invoke(c, m.GetParameters().Length == 0 ? null : new[] { arg }); }
+			catch (TargetInvocationException e) {
+				// As Unity does, the exception is logged and the other scripts go on.
+				errors.Add(e.InnerException);
+				Debug.Log(e.InnerException.GetType().Name + ": " + e.InnerException.Message + "\n" + e.InnerException.StackTrace.Split('\n')[0]);
+			}
 		}
 
 		internal static bool Live(MonoBehaviour b) { return !b.destroyed && b.enabled && b.go.activeInHierarchy; }
@@ -296,6 +303,7 @@ namespace UnityEngine {
 			foreach (GameObject o in objects) { o.destroyed = true; foreach (Component c in o.components) c.destroyed = true; }
 			objects.Clear();
 			destroys.Clear();
+			errors.Clear();
 			Physics.Clear();
 		}
 

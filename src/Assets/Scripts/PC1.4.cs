@@ -5,6 +5,7 @@ public partial class PC1 : MonoBehaviour {
 	
 	public enum RotationAxis
 	{
+		MouseXAndY = 0,
 		MouseX = 1,
 		MouseY = 2
 	}

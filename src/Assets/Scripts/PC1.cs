@@ -7,6 +7,7 @@ public partial class PC1 : MonoBehaviour
 	// Use this for initialization
 	void Start ()
 	{
+		Pc = this;
 		// Tell the world if this is on Steam (for button graphics) (this REALLY is stupid)
 		pubIsSteamBuild = IsSteamBuild;
 		

@@ -29,13 +29,13 @@ public class WraithFight : MonoBehaviour
 		if (PC1.Pc.hasPistol == true && pistolNavigatorShown == false)
 		{ 
 			pistolNavigatorShown = true;
-			GameObject.Find ("player1").GetComponent<PC1> ().Navigators [6].isVisible = true; 
+			GameObject.Find ("Player").GetComponent<PC1> ().Navigators [6].isVisible = true; 
 		}
 
 		if (PC1.Pc.hasShotgun == true && shotgunNavigatorShown == false) 
 		{
 			shotgunNavigatorShown = true;
-			GameObject.Find ("player1").GetComponent<PC1> ().Navigators [7].isVisible = true; 
+			GameObject.Find ("Player").GetComponent<PC1> ().Navigators [7].isVisible = true; 
 		}
 
 

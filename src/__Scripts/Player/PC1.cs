@@ -7,6 +7,7 @@ public partial class PC1 : MonoBehaviour
 	private float RotationY;
 	public Quaternion OriginalRotation;
 	public static Transform Player;
+	public static PC1 Pc;
 	public Transform aimNode;
 	public Texture2D[] hitAlert;
 	private bool playHitAlert;
@@ -146,6 +147,7 @@ public partial class PC1 : MonoBehaviour
 	private bool justUnpaused;
 	public LayerMask wallMask;
 	public bool hasPistol;
+	public Navigator[] Navigators;
 	public Transform camForward;
 	public Transform specialCamForward;
 	public bool specialLook;
@@ -277,9 +279,9 @@ public partial class PC1 : MonoBehaviour
 	public Renderer ArmLRend;
 	public FadeOutMaterial OpeningPlane;
 	public GameObject ChapterHeader;
-	public GameObject TELVILIOLogo;
+	public GameObject DFELogo;
 	public GameObject ROOTLogo;
-	public GameObject BELLAVANLogo;
+	public GameObject DTGLogo;
 	public Transform enBar;
 	public Text enHealth;
 	public Text enName;

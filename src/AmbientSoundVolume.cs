@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class AmbientSoundVolume : MonoBehaviour {
+
+	public float vol = 1;
+}
