@@ -8,6 +8,7 @@ using Xunit;
 public abstract class SceneTest : System.IDisposable {
 	protected SceneTest() {
 		Engine.Clear();
+		Engine.errors.Clear();
 		PlayerPrefs.file = null;
 		PlayerPrefs.Reload();
 		Time.timeScale = 1f;
@@ -25,10 +26,12 @@ public abstract class SceneTest : System.IDisposable {
 		return go;
 	}
 
-	protected static void Frames(int count, params KeyCode[] keys) {
-		for (int i = 0; i < count; i++) {
-			Input.Set(keys, null);
-			Engine.Frame(0.1f);
-		}
+	// A level scene as the host builds it, run until the player can move.
+	protected static PC1 Level(string name = "Level_2") {
+		Play.Load(name);
+		Frames(45);
+		return PC1.Pc;
 	}
+
+	protected static void Frames(int count, params KeyCode[] keys) { Play.Frames(count, keys); }
 }

@@ -33,24 +33,24 @@ public class WorldTests : SceneTest {
 		physTrigger.UnCull = new[] { props };
 
 		var player = Walker(new Vector3(0, 0, -5));
-		Frames(1);
+		Frames(2);
 		Assert.True(shown.activeSelf);
 		Assert.False(box.activeSelf);
 		player.Move(new Vector3(0, 0, 10));
-		Frames(1);
+		Frames(2);
 		Assert.False(shown.activeSelf);
 		Assert.True(hidden.activeSelf);
 		player.Move(new Vector3(0, 0, 5));
-		Frames(1);
+		Frames(2);
 		Assert.True(box.activeSelf);
 	}
 
 	[Fact]
 	public void W7_EffectsGrowAndSwapTextures() {
 		var wave = Make("Shockwave", Vector3.zero).AddComponent<Grow>();
-		Frames(2);
+		Frames(4);
 		Assert.Equal(3f, wave.transform.localScale.x, 3);
-		Frames(2);
+		Frames(4);
 		Assert.False(wave);
 
 		var sign = Make("Sign", Vector3.zero);
@@ -58,9 +58,9 @@ public class WorldTests : SceneTest {
 		var swap = sign.AddComponent<TextureSwap>();
 		swap.tex = new[] { new Texture2D { name = "a" }, new Texture2D { name = "b" } };
 		swap.rate = 0.25f;
-		Frames(1);
+		Frames(2);
 		Assert.Equal("a", sign.renderer.material.mainTexture.name);
-		Frames(3);
+		Frames(6);
 		Assert.Equal("b", sign.renderer.material.mainTexture.name);
 	}
 
@@ -78,16 +78,39 @@ public class WorldTests : SceneTest {
 		var wave = Make("Wave", new Vector3(0, 0, -5)).AddComponent<HammerWaveAttack>();
 		wave.sphereNode = wave.transform;
 		wave.columnMask = 1 << 12;
-		Frames(2);
+		Frames(4);
 		Assert.True(column);
-		Frames(1);
+		Frames(2);
 		Assert.False(column);
 		Assert.Null(piece.transform.parent);
 		Assert.False(piece.rigidbody.isKinematic);
 		Assert.True(piece.renderer.enabled);
-		Frames(1);
+		Frames(2);
 		Assert.True(piece.transform.position.z > 3);
-		Frames(100);
+		Frames(200);
 		Assert.False(piece);
+	}
+
+	[Fact]
+	public void W4_AKillPlaneTeleportsThePlayerAndCullsOrKills() {
+		PC1 pc = Level();
+		GameObject shown = Make("Shown", Vector3.zero), hidden = Make("Hidden", Vector3.zero);
+		shown.AddComponent<Renderer>();
+		hidden.AddComponent<Renderer>().enabled = false;
+		var cull = Make("CullVolume", new Vector3(0, -50, 0)).AddComponent<CullRender>();
+		cull.Cull = new[] { shown.renderer };
+		cull.UnCull = new[] { hidden.renderer };
+		var plane = Trigger(new Vector3(3, 0, 0)).AddComponent<KillPlane>();
+		plane.Destination = Make("Destination", new Vector3(50, 1.3f, 50)).transform;
+		plane.ChangeRenderOnTeleport = true;
+		plane.rendscr = cull;
+		Frames(12, KeyCode.W);
+		Assert.Equal(50f, pc.transform.position.z, 1);
+		Assert.False(shown.renderer.enabled);
+		Assert.True(hidden.renderer.enabled);
+
+		Trigger(new Vector3(50, 1.3f, 50)).AddComponent<KillPlane>().Teleport = false;
+		Frames(2);
+		Assert.True(pc.dead);
 	}
 }

@@ -68,7 +68,8 @@ namespace UnityEngine {
 		internal Component AddComponent(System.Type type) {
 			var c = (Component)System.Activator.CreateInstance(type);
 			c.go = this;
-			components.Add(c);
+			if (c is RectTransform && components.Count > 0 && components[0].GetType() == typeof(Transform)) components[0] = c;
+			else components.Add(c);
 			if (Engine.inFrame && activeInHierarchy && c is MonoBehaviour) Engine.Awaken((MonoBehaviour)c);
 			return c;
 		}
@@ -299,11 +300,15 @@ namespace UnityEngine {
 			}
 		}
 
+		// Takes an object and its children out of the scene, as a prefab that is only instantiated.
+		internal static void ToAsset(GameObject go) {
+			foreach (Transform t in go.transform.Tree()) objects.Remove(t.gameObject);
+		}
+
 		internal static void Clear() {
 			foreach (GameObject o in objects) { o.destroyed = true; foreach (Component c in o.components) c.destroyed = true; }
 			objects.Clear();
 			destroys.Clear();
-			errors.Clear();
 			Physics.Clear();
 		}
 

@@ -2,23 +2,24 @@ using Steamworks;
 using UnityEngine;
 using Xunit;
 
-public class OpeningTests : SceneTest {
+public class MenuTests : SceneTest {
 	[Fact]
 	public void M8_LogoScreenLoadsTheMainMenuAfterItsTimeOrAKey() {
 		var logo = Make("Logo", Vector3.zero).AddComponent<LogoScreen>();
 		logo.sound = logo.gameObject.AddComponent<AudioSource>();
-		Frames(60);
-		Assert.Null(Application.levelRequested);
-		Frames(8);
-		Assert.Equal("Main Menu", Application.levelRequested);
+		Frames(120);
+		Assert.Null(GameObject.Find("MenuControl"));
+		Frames(16);
+		Assert.Equal("Main Menu", Play.Scene);
+		Assert.NotNull(GameObject.Find("MenuControl"));
 
-		Application.levelRequested = null;
 		Engine.Clear();
 		logo = Make("Logo", Vector3.zero).AddComponent<LogoScreen>();
 		logo.sound = logo.gameObject.AddComponent<AudioSource>();
-		Frames(1);
+		Frames(2);
+		Assert.Null(GameObject.Find("MenuControl"));
 		Frames(1, KeyCode.Space);
-		Assert.Equal("Main Menu", Application.levelRequested);
+		Assert.NotNull(GameObject.Find("MenuControl"));
 	}
 
 	[Fact]
@@ -27,7 +28,7 @@ public class OpeningTests : SceneTest {
 		try {
 			var hud = Make("HUD", Vector3.zero);
 			Make("Steam", Vector3.zero).AddComponent<SteamScript>().DisableThis = hud;
-			Frames(1);
+			Frames(2);
 			var overlay = Callback<GameOverlayActivated_t>.created[Callback<GameOverlayActivated_t>.created.Count - 1];
 			overlay.handler(new GameOverlayActivated_t { m_bActive = 1 });
 			Assert.Equal(0f, Time.timeScale);
@@ -45,7 +46,7 @@ public class OpeningTests : SceneTest {
 		Make("Player", new Vector3(10, 0, 0));
 		var mover = Make("Debris", Vector3.zero).AddComponent<Move>();
 		var watcher = Make("Watcher", Vector3.zero).AddComponent<LookAtPC>();
-		Frames(10);
+		Frames(20);
 		Assert.Equal(10f, mover.transform.position.z, 3);
 		Assert.Equal(90f, watcher.transform.eulerAngles.y, 1);
 		Assert.Equal(0f, watcher.transform.eulerAngles.x, 1);

@@ -1,0 +1,28 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+// The engine's part of a game's run: frames with the player's input, and the scene that a level load asks for.
+public static class Play {
+	public const float FrameTime = 0.05f;
+	public static string Scene { get; private set; }
+
+	public static void Load(string level) {
+		Engine.Clear();
+		Scene = level;
+		if (level == "Main Menu") Scenes.MainMenu();
+		else Scenes.Level(level);
+	}
+
+	// Runs one frame with these keys held; a level asked for in it is then built.
+	public static void Frame(IEnumerable<KeyCode> keys = null, Dictionary<string, float> axes = null) {
+		Input.Set(keys ?? new KeyCode[0], axes);
+		Engine.Frame(FrameTime);
+		string level = Application.levelRequested;
+		Application.levelRequested = null;
+		if (level != null) Load(level);
+	}
+
+	public static void Frames(int count, params KeyCode[] keys) {
+		for (int i = 0; i < count; i++) Frame(keys);
+	}
+}

@@ -1,0 +1,29 @@
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+public class StartTests : SceneTest {
+	[Fact]
+	public void S1_TheStartRunsTheMenuIntoALevelAndPlaysOnThere() {
+		var input = new StringReader("Space\n\nMouse0\nclick NewGame\nwait 30\nwait 45\nW\nW\nbogus line\nwait 60\nEscape\n");
+		var output = new StringWriter();
+		TextWriter console = System.Console.Out;
+		System.Console.SetIn(input);
+		System.Console.SetOut(output);
+		try {
+			Program.Main();
+		}
+		finally {
+			System.Console.SetOut(console);
+		}
+		string shown = output.ToString();
+		Assert.Contains("== scene Main Menu\n+ MainMenu\n- LogoScreen\n+ WaitingScreen", shown);
+		Assert.Contains("+ Title\n+ PauseMenu", shown);
+		Assert.Contains("+ LoadingScreen\n== scene PreLevel1", shown);
+		Assert.Contains("healthText: 100", shown);
+		Assert.Contains("? bogus line", shown);
+		Assert.Contains("+ PauseMenu", shown.Substring(shown.IndexOf("PreLevel1")));
+		Assert.Equal("PreLevel1", Play.Scene);
+		Assert.Equal(0f, Time.timeScale);
+	}
+}
