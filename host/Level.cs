@@ -135,6 +135,7 @@ public static partial class Scenes {
 		Fill(pc, playerLengths, "FreeCam", "ToiletNoises", "shell", "projectile", "hitEffect", "muzzleFlash", "soundPrefabs");
 		foreach (Text key in pc.KeyText) key.transform.parent = pc.GUIscr.GameplayTab.transform;
 		for (int i = 0; i < pc.shell.Length; i++) pc.shell[i] = Prefab("shell" + i, typeof(Rigidbody));
+		Limbs(pc);
 		foreach (GameObject hidden in new[] { pc.DFELogo, pc.DTGLogo, pc.ROOTLogo, pc.FadeFromBlack, pc.FadeToBlack, pc.Credits,
 			pc.ThanksForPlaying, pc.BossMeter, pc.tooltipWindow, pc.enemyWindow, pc.blackTheme, pc.classicTheme, pc.OpeningPlane.gameObject,
 			pc.GUIscr.QuitMenu, pc.GUIscr.SettingsMenu, pc.GUIscr.PauseMenu, pc.GUIscr.GameplayTab, pc.GUIscr.AudioTab, pc.GUIscr.RenderingTab,

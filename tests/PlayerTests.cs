@@ -3,6 +3,55 @@ using Xunit;
 
 public class PlayerTests : SceneTest {
 	[Fact]
+	public void P1_WalkingJumpingAndCrouching() {
+		PC1 pc = Level();
+		var cc = pc.GetComponent<CharacterController>();
+		Frames(20, KeyCode.W);
+		Assert.Equal(5f, pc.transform.position.x, 0);
+		Assert.Equal(0f, pc.transform.position.z, 3);
+		Frames(1, KeyCode.Space);
+		Frames(4);
+		Assert.True(pc.jumping);
+		Assert.True(pc.transform.position.y > 2f);
+		Frames(10);
+		Assert.False(pc.jumping);
+		Assert.Equal(1.3f, pc.transform.position.y, 2);
+		float eyes = pc.look.position.y;
+		Frames(1, KeyCode.LeftControl);
+		Frames(4);
+		Assert.Equal(1.9f, cc.height);
+		Assert.True(pc.look.position.y < eyes - 0.5f);
+		Frames(1, KeyCode.LeftControl);
+		Frames(4);
+		Assert.Equal(2.6f, cc.height);
+		Assert.Equal(eyes, pc.look.position.y, 2);
+	}
+
+	static void Mouse(string axis, float value) {
+		Play.Frame(null, new System.Collections.Generic.Dictionary<string, float> { { axis, value } });
+	}
+
+	[Fact]
+	public void P2_TheMouseTurnsTheCameraWithinItsClampAndTheBody() {
+		PC1 pc = Level();
+		Transform cam = pc.gameCam.transform;
+		Mouse("Mouse Y", 0.05f);
+		Assert.Equal(-20f, pc.look.GetComponent<Look>().RotationY, 3);
+		Assert.Equal(-Mathf.Sin(20 * Mathf.Deg2Rad), cam.forward.y, 3);
+		Mouse("Mouse Y", 1f);
+		Assert.Equal(-50f, pc.look.GetComponent<Look>().RotationY, 3);
+		Mouse("Mouse Y", -2f);
+		Assert.Equal(50f, pc.look.GetComponent<Look>().RotationY, 3);
+		Assert.Equal(Mathf.Sin(50 * Mathf.Deg2Rad), cam.forward.y, 3);
+		Mouse("Mouse X", 0.225f);
+		Assert.Equal(-1f, pc.transform.right.z, 3);
+		Assert.Equal(0f, cam.forward.x, 3);
+		Assert.Equal(-Mathf.Cos(50 * Mathf.Deg2Rad), cam.forward.z, 3);
+		Frames(20, KeyCode.W);
+		Assert.Equal(-5f, pc.transform.position.z, 0);
+	}
+
+	[Fact]
 	public void P8_ANoiseIsHeardForItsTimeThenRemovesItself() {
 		PC1 pc = Level();
 		pc.MakeNoise(pc.transform.position, false, 1f, pc.sounds[5], false);
