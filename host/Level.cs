@@ -37,8 +37,10 @@ public static partial class Scenes {
 	public static Door Door(GameObject go) {
 		var door = go.AddComponent<Door>();
 		door.mainDoor = go;
-		door.door = Node("door", go.transform, new Vector3(0, 1.5f, 0)).transform;
-		Box(door.door.gameObject, new Vector3(2, 3, 0.2f));
+		door.door = go.transform;
+		door.parts = 1;
+		Box(go, new Vector3(2, 3, 0.2f));
+		go.AddComponent<Renderer>();
 		Fill(door);
 		return door;
 	}

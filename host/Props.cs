@@ -24,6 +24,7 @@ public static partial class Scenes {
 		GameObject arms = pc.pcanim, legs = pc.leganim;
 		pc.weaponMesh[2].enabled = pc.weaponMesh[3].enabled = false;
 		pc.shellRend.enabled = false;
+		pc.ToiletNoises = Sound("ToiletNoises");
 		foreach (string fire in new[] { "FirePistol1", "FirePistol2", "FirePistol3" }) Events(arms, fire, "Eject", 0.1f);
 		Events(arms, "FireShotgun2", "Eject", 0.4f, "Cocking", 0.3f);
 		Events(arms, "ReloadPistol", "Reloaded", 0.8f, "Cocking", 0.85f);
@@ -44,5 +45,18 @@ public static partial class Scenes {
 		kicks.foot2 = MeleeBox("Stomp", pc.KickCol2.transform, new Vector3(0.9f, -0.9f, 0), new Vector3(0.7f, 0.6f, 0.7f), 1);
 		foreach (string kick in new[] { "Kick", "Stomp" }) Events(legs, kick, "startKicking", 0.15f, "stopKicking", 0.45f);
 		foreach (string roll in new[] { "RollForward", "RollBack", "RollLeft", "RollRight" }) Events(pc.CameraAnim, roll, "RollSlow", 0.4f, "JumpTime", 0.6f);
+	}
+
+	// A floating pickup the Player walks into: 1 health, 3 ammo of ammoType, 4 key number power, 5 clearance.
+	public static Pickup Pickup(Vector3 position, int type, int power, int ammoType = 0) {
+		GameObject go = Node(type == 4 ? "Key" + power : "Pickup", null, position);
+		Box(go, new Vector3(0.5f, 0.5f, 0.5f), true);
+		var pickup = go.AddComponent<Pickup>();
+		pickup.PickupType = type;
+		pickup.power = power;
+		pickup.AmmoType = ammoType;
+		pickup.sound = Sound("PickupSound");
+		Fill(pickup);
+		return pickup;
 	}
 }

@@ -52,6 +52,49 @@ public class PlayerTests : SceneTest {
 	}
 
 	[Fact]
+	public void P5_FOpensADoorInFrontALockedOneOnlyWithItsKey() {
+		PC1 pc = Level();
+		Door door = Scenes.Door(Scenes.Node("Door", null, new Vector3(2.5f, 1.5f, 0)));
+		door.isLocked = true;
+		door.lockType = 3;
+		Scenes.Pickup(new Vector3(-2, 1, 0), 4, 3);
+		Frames(10);
+		Frames(1, KeyCode.F);
+		Frames(1);
+		Assert.Equal("It's Locked!", pc.tooltipText.text);
+		Assert.Equal(1.5f, door.transform.position.y);
+		Frames(10, KeyCode.S);
+		Assert.True(pc.keys[3]);
+		Frames(10, KeyCode.W);
+		Frames(1, KeyCode.F);
+		Frames(20);
+		Assert.False(door.isLocked);
+		Assert.True(door.isOpen);
+		Assert.Equal(5f, door.transform.position.y, 3);
+		Assert.Equal("It's Unlocked!", pc.tooltipText.text);
+	}
+
+	[Fact]
+	public void P6_AmmoAndAKeyArePickedUp() {
+		PC1 pc = Level();
+		Scenes.Pickup(new Vector3(2, 1, 0), 3, 12, 2);
+		Scenes.Pickup(new Vector3(4, 1, 0), 4, 2);
+		Frames(8, KeyCode.W);
+		Assert.Equal(36, pc.ammo[2]);
+		Assert.True(pc.hasPistol);
+		Assert.Equal("You Got The Pistol", pc.tooltipText.text);
+		Frames(8, KeyCode.W);
+		Assert.True(pc.keys[2]);
+		Assert.Equal("You Got The Key", pc.tooltipText.text);
+		Assert.Null(GameObject.Find("Key2"));
+		Frames(10);
+		Assert.Equal(2, pc.weapon);
+		Assert.Equal("12", pc.clipText.text);
+		Assert.Equal("24", pc.ammoText.text);
+		Assert.Equal("1", pc.keycardText.text);
+	}
+
+	[Fact]
 	public void P8_ANoiseIsHeardForItsTimeThenRemovesItself() {
 		PC1 pc = Level();
 		pc.MakeNoise(pc.transform.position, false, 1f, pc.sounds[5], false);
