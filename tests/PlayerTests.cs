@@ -95,6 +95,31 @@ public class PlayerTests : SceneTest {
 	}
 
 	[Fact]
+	public void P7_DeathWritesHasDiedShowsTheDeathScreenAndAKeyRestartsTheLevel() {
+		PC1 pc = Level();
+		pc.GetHit(40, 1);
+		Assert.Equal(60f, pc.health);
+		Assert.True(pc.CameraAnim.animation.IsPlaying("Flinch1"));
+		Frames(1);
+		pc.GetHit(70, 2);
+		Assert.Equal(1, PlayerPrefs.GetInt("HasDied"));
+		Assert.Equal(pc.Music[2], pc.LoopMusic.clip);
+		Frames(1);
+		Assert.True(pc.dead);
+		Assert.Equal(0f, pc.health);
+		Assert.False(pc.healthWindow.activeSelf);
+		Frames(24);
+		Assert.True(pc.GUIscr.EdsDead.activeSelf);
+		Frames(10);
+		Frames(1, KeyCode.Space);
+		Frames(41);
+		Assert.Equal("Level_2", Play.Scene);
+		Assert.NotSame(pc, PC1.Pc);
+		Assert.Equal(100f, PC1.Pc.health);
+		Assert.Equal(0, PlayerPrefs.GetInt("StartWords"));
+	}
+
+	[Fact]
 	public void P8_ANoiseIsHeardForItsTimeThenRemovesItself() {
 		PC1 pc = Level();
 		pc.MakeNoise(pc.transform.position, false, 1f, pc.sounds[5], false);
