@@ -120,6 +120,31 @@ public class PlayerTests : SceneTest {
 	}
 
 	[Fact]
+	public void P9_TheHudShowsHealthAmmoAndTheCrosshair() {
+		PC1 pc = Level();
+		Frames(1);
+		Assert.Equal("100", pc.healthText.text);
+		Assert.Equal("RUNNING", pc.sneakText.text);
+		Assert.Equal(" ", pc.clipText.text);
+		Assert.Contains("<HUD0>", GUI.drawn);
+		pc.GetHit(25, 1);
+		Frames(1, KeyCode.Tab);
+		Assert.Equal("75", pc.healthText.text);
+		Assert.Equal(0.75f, pc.healthMeter.localScale.x);
+		Assert.Equal("SNEAKING", pc.sneakText.text);
+		pc.hasPistol = true;
+		Frames(1, KeyCode.Alpha2);
+		Frames(25);
+		Frames(1, KeyCode.Mouse0);
+		Assert.Equal("11", pc.clipText.text);
+		Assert.Equal("12", pc.ammoText.text);
+		Assert.Equal(11f / 12f, pc.ammoMeter.localScale.x, 4);
+		Frames(1, KeyCode.Escape);
+		Assert.DoesNotContain("<HUD0>", GUI.drawn);
+		Assert.False(pc.healthWindow.activeSelf);
+	}
+
+	[Fact]
 	public void P8_ANoiseIsHeardForItsTimeThenRemovesItself() {
 		PC1 pc = Level();
 		pc.MakeNoise(pc.transform.position, false, 1f, pc.sounds[5], false);
