@@ -145,6 +145,42 @@ public class PlayerTests : SceneTest {
 	}
 
 	[Fact]
+	public void P10_SettingsSavedInTheMenuAreInForceWhenTheLevelStarts() {
+		Play.Load("Main Menu");
+		Frames(2);
+		var menu = GameObject.Find("MenuControl").GetComponent<MainMenuControl>();
+		menu.OpenSettingsMenu();
+		menu.fovSlider.value = 100;
+		menu.SetFOV();
+		menu.sensSlider.value = 2;
+		menu.SetSensitivity();
+		menu.crouchToggle.isOn = false;
+		menu.crouchHold.isOn = true;
+		menu.CrouchHold();
+		menu.fxSlider.value = 0.5f;
+		menu.SetFxVol();
+		menu.BindKey(0);
+		Frames(1, KeyCode.G);
+		menu.SaveChanges();
+
+		PC1 pc = Level();
+		var cc = pc.GetComponent<CharacterController>();
+		Assert.Equal(100f, pc.gameCam.fieldOfView);
+		Assert.Equal(200f, pc.look.GetComponent<Look>().SensY);
+		Assert.Equal(0.5f, pc.soundvol);
+		Mouse("Mouse X", 0.1f);
+		Assert.Equal(-Mathf.Sin(20 * Mathf.Deg2Rad), pc.transform.right.z, 3);
+		Frames(10, KeyCode.W);
+		Assert.Equal(0f, pc.transform.position.x, 3);
+		Frames(10, KeyCode.G);
+		Assert.True(pc.transform.position.x > 2);
+		Frames(4, KeyCode.LeftControl);
+		Assert.Equal(1.9f, cc.height);
+		Frames(4);
+		Assert.Equal(2.6f, cc.height);
+	}
+
+	[Fact]
 	public void P8_ANoiseIsHeardForItsTimeThenRemovesItself() {
 		PC1 pc = Level();
 		pc.MakeNoise(pc.transform.position, false, 1f, pc.sounds[5], false);
