@@ -2,8 +2,8 @@ using System.Collections.Generic;
 using UnityEngine;
 
 // The enemies as the level scenes hold them: a root on the controller layer with Enemy, the enemy's script, its
-// CharacterController and Animation; the skeleton with hit boxes on layer 10 (the head one tagged "Head") that
-// become the ragdoll; the nodes its code aims and casts from; the prefabs it spawns; its clips, masks and the
+// CharacterController and Animation; the skeleton with hit boxes on layer 10 (the head one tagged "Head", the back of
+// the head "Knockout") that become the ragdoll; the nodes its code aims and casts from; the prefabs it spawns; its clips, masks and the
 // animation events its clip files carry. The root stands where it is placed: its origin is at its feet.
 public static partial class Scenes {
 	// What the enemies' masks hold: geometry and doors (0), the Player and walls see and block; controllers are enemies.
@@ -33,7 +33,7 @@ public static partial class Scenes {
 		Skeleton(guard);
 		guard.Weapon = Node("Weapon", guard.HandR, new Vector3(0, -0.1f, 0.2f)).transform;
 		guard.WeaponCol = HitBox("WeaponCol", guard.Weapon, new Vector3(0.08f, 0.15f, 0.3f)).transform;
-		guard.PickupCol = Node("PickupCol", guard.WeaponCol).transform;
+		guard.PickupCol = Node("PickupCol", guard.Weapon).transform;
 		Box(guard.PickupCol.gameObject, new Vector3(0.5f, 0.5f, 0.5f), true);
 		var ammo = guard.PickupCol.gameObject.AddComponent<Pickup>();
 		ammo.PickupType = 3;
@@ -120,7 +120,10 @@ public static partial class Scenes {
 			Transform bone = Node(name, parent, Vec(bones[i, 2])).transform;
 			made[name] = bone;
 			GameObject col = HitBox(name + "Col", bone, Vec(bones[i, 3]));
-			if (name == "Head") col.tag = "Head";
+			if (name == "Head") {
+				col.tag = "Head";
+				HitBox("KnockoutCol", bone, new Vector3(0.25f, 0.2f, 0.1f), new Vector3(0, 0, -0.15f), false).tag = "Knockout";
+			}
 			Set(script, name, bone);
 			Set(script, name + "Col", col.transform);
 		}

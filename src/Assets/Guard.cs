@@ -344,7 +344,7 @@ public class Guard : MonoBehaviour {
 
 		if (hasKey != -1) {
 			Key.SetActive (true);
-		}else if(hasKey == 1){
+		}else if(hasKey == -1){
 			Key.SetActive (false);
 		}
 	}

@@ -28,10 +28,10 @@ namespace UnityEngine {
 			var map = new Dictionary<object, object>();
 			GameObject clone = Engine.CloneTree(source, null, map);
 			clone.name = source.name + "(Clone)";
-			clone.transform.position = position;
-			clone.transform.rotation = rotation;
 			foreach (var pair in map)
 				if (pair.Value is Component) Engine.RemapFields((Component)pair.Key, (Component)pair.Value, map);
+			clone.transform.position = position;
+			clone.transform.rotation = rotation;
 			if (clone.activeSelf) Engine.Wake(clone);
 			return original is Component ? (Object)map[original] : clone;
 		}
@@ -144,11 +144,13 @@ namespace UnityEngine {
 			set { SetParent(value); }
 		}
 		public void SetParent(Transform value) {
-			Vector3 p = position; Quaternion r = rotation;
+			Vector3 p = position, s = lossyScale; Quaternion r = rotation;
 			if (parentT != null) parentT.children.Remove(this);
 			parentT = value;
 			if (value != null) value.children.Add(this);
 			position = p; rotation = r;
+			Vector3 ps = value == null ? new Vector3(1, 1, 1) : value.lossyScale;
+			localScale = new Vector3(ps.x == 0 ? s.x : s.x / ps.x, ps.y == 0 ? s.y : s.y / ps.y, ps.z == 0 ? s.z : s.z / ps.z);
 		}
 		public Transform root { get { return parentT == null ? this : parentT.root; } }
 
