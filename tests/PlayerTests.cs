@@ -112,7 +112,7 @@ public class PlayerTests : SceneTest {
 		Assert.True(pc.GUIscr.EdsDead.activeSelf);
 		Frames(10);
 		Frames(1, KeyCode.Space);
-		Frames(41);
+		Frames(45);
 		Assert.Equal("Level_2", Play.Scene);
 		Assert.NotSame(pc, PC1.Pc);
 		Assert.Equal(100f, PC1.Pc.health);

@@ -12,6 +12,7 @@ public abstract class SceneTest : System.IDisposable {
 		PlayerPrefs.file = null;
 		PlayerPrefs.Reload();
 		Time.timeScale = 1f;
+		Random.InitState(12345);
 		Application.levelRequested = null;
 	}
 
