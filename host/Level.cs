@@ -73,7 +73,8 @@ public static partial class Scenes {
 		pc.clipSize = new[] { 0, 0, 12, 6 };
 		pc.clip = new[] { 0, 0, 12, 6 };
 		pc.ammo = new[] { 0, 0, 24, 12 };
-		pc.GunMask = pc.fallMask = pc.ignorePlayerMask = pc.DoorMask = ~(1 << PlayerLayer);
+		pc.fallMask = pc.ignorePlayerMask = pc.DoorMask = ~(1 << PlayerLayer);
+		pc.GunMask = ~((1 << PlayerLayer) | (1 << ControllerLayer));
 		pc.controllerMask = pc.EnemyMask = 1 << ControllerLayer;
 		pc.wallMask = 1 | (1 << WallLayer);
 		pc.LevelGeometry = new GameObject[10];

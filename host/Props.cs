@@ -5,9 +5,7 @@ using UnityEngine;
 public static partial class Scenes {
 	// Events kept in a clip file: (function, time) pairs on a state's clip, called by name as the state passes them.
 	static void Events(GameObject animated, string state, params object[] functionsAndTimes) {
-		AnimationClip clip = animated.animation.GetClip(state);
-		for (int i = 0; i < functionsAndTimes.Length; i += 2)
-			clip.AddEvent(new AnimationEvent { functionName = (string)functionsAndTimes[i], time = (float)functionsAndTimes[i + 1] });
+		for (int i = 0; i < functionsAndTimes.Length; i += 2) Event(animated.animation, state, (string)functionsAndTimes[i], (float)functionsAndTimes[i + 1]);
 	}
 
 	// A melee hit box: a trigger on a kinematic body, switched on by the startKicking event.

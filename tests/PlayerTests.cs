@@ -51,6 +51,40 @@ public class PlayerTests : SceneTest {
 		Assert.Equal(-5f, pc.transform.position.z, 0);
 	}
 
+	// Turns the camera to look at a point: Mouse Y pitches it, then the arms' aim follows for a second.
+	static void Aim(PC1 pc, Vector3 target) {
+		Vector3 d = target - pc.look.position;
+		Look look = pc.look.GetComponent<Look>();
+		float pitch = Mathf.Atan2(d.y, new Vector3(d.x, 0, d.z).magnitude) * Mathf.Rad2Deg;
+		Mouse("Mouse Y", (look.RotationY - pitch) / look.SensY);
+		Frames(20);
+	}
+
+	[Fact]
+	public void P3_APistolShotSpendsARoundAndHurtsAGuardMoreInTheHeadAndRReloads() {
+		PC1 pc = Level();
+		Guard guard = Scenes.Guard(new Vector3(8, 0, 0));
+		pc.hasPistol = true;
+		Frames(1, KeyCode.Alpha2);
+		Aim(pc, guard.Spine2.position);
+		Assert.Equal(2, pc.weapon);
+		Frames(1, KeyCode.Mouse0);
+		Assert.Equal(11, pc.clip[2]);
+		Assert.Equal(23, pc.ammo[2]);
+		Assert.Equal(90f, guard.health);
+		Assert.Equal(2, guard.action);
+		Aim(pc, guard.Head.position);
+		Frames(1, KeyCode.Mouse0);
+		Assert.Equal(70f, guard.health);
+		Assert.Equal(1, PlayerPrefs.GetInt("Headshots"));
+		Frames(1, KeyCode.R);
+		Frames(10);
+		Assert.Equal(10, pc.clip[2]);
+		Frames(10);
+		Assert.Equal(12, pc.clip[2]);
+		Assert.Equal(22, pc.ammo[2]);
+	}
+
 	[Fact]
 	public void P5_FOpensADoorInFrontALockedOneOnlyWithItsKey() {
 		PC1 pc = Level();
