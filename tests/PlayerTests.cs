@@ -85,6 +85,47 @@ public class PlayerTests : SceneTest {
 		Assert.Equal(22, pc.ammo[2]);
 	}
 
+	// A guard standing with its back to the player, who looks along +X.
+	static Guard BackTurned(Vector3 position) {
+		Guard guard = Scenes.Guard(position);
+		guard.transform.rotation = Quaternion.LookRotation(Vector3.right);
+		return guard;
+	}
+
+	[Fact]
+	public void P4_AKickFromBehindKnocksAGuardsStaminaDown() {
+		PC1 pc = Level();
+		Guard guard = BackTurned(new Vector3(1.6f, 0, 0));
+		Frames(2);
+		Frames(1, KeyCode.LeftShift);
+		Assert.True(pc.leganim.animation.IsPlaying("Kick"));
+		Assert.True(pc.KickCol1.activeSelf);
+		Frames(6);
+		Assert.Equal(70f, guard.stamina);
+		Assert.Equal(80f, guard.health);
+		Assert.Equal(2, guard.action);
+	}
+
+	[Fact]
+	public void P4_TheBlackjackKnocksOutAGuardFromBehindAndTIsATap() {
+		PC1 pc = Level();
+		Guard guard = BackTurned(new Vector3(1.6f, 0, 0));
+		Frames(2);
+		Frames(1, KeyCode.Mouse0);
+		Assert.True(pc.pcanim.animation.IsPlaying("SwingBlackjack"));
+		Frames(6);
+		Assert.False(guard);
+		Assert.NotNull(guard.PelvisCol.GetComponent<OutGuard>());
+
+		Guard tapped = Scenes.Guard(new Vector3(0, 0, 1.6f));
+		Mouse("Mouse X", -90f / pc.SensX);
+		Aim(pc, tapped.Head.position);
+		Frames(10, KeyCode.T);
+		Assert.Equal(2, tapped.action);
+		Assert.Equal(99.5f, tapped.health);
+		Assert.Equal(1, pc.Detections);
+	}
+
 	[Fact]
 	public void P5_FOpensADoorInFrontALockedOneOnlyWithItsKey() {
 		PC1 pc = Level();
