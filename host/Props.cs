@@ -57,4 +57,30 @@ public static partial class Scenes {
 		Fill(pickup);
 		return pickup;
 	}
+
+	// A loose prop the Player can carry and throw: a box with a body, on the light (16) or heavy (20) prop layer.
+	public static Rigidbody Prop(string name, Vector3 position, float mass, int layer = 16) {
+		GameObject go = Node(name, null, position);
+		go.layer = layer;
+		Box(go, new Vector3(0.5f, 0.5f, 0.5f));
+		var body = go.AddComponent<Rigidbody>();
+		body.mass = mass;
+		return body;
+	}
+
+	// A breakable crate: Enemy routes hits to Breakable, which lets its pieces fly.
+	public static Breakable Crate(Vector3 position, float health) {
+		GameObject go = Node("Crate", null, position);
+		go.AddComponent<Enemy>();
+		Fill(go.GetComponent<Enemy>(), null, enemyPrefabs);
+		var crate = go.AddComponent<Breakable>();
+		crate.health = health;
+		for (int i = 0; i < 4; i++) {
+			GameObject piece = Node("Piece" + i, go.transform, new Vector3(0, 0.25f * i - 0.4f, 0));
+			piece.AddComponent<Renderer>().enabled = false;
+			piece.AddComponent<Rigidbody>().isKinematic = true;
+		}
+		Box(go, new Vector3(1, 1, 1));
+		return crate;
+	}
 }

@@ -149,6 +149,49 @@ public class PlayerTests : SceneTest {
 		Assert.Equal("It's Unlocked!", pc.tooltipText.text);
 	}
 
+	// A light box on a table in front of the player, picked up with F.
+	static Rigidbody CarryABox(PC1 pc, float mass) {
+		Scenes.Box(Scenes.Node("Table", null, new Vector3(1.8f, 0.4f, 0)), new Vector3(1, 0.8f, 1));
+		Rigidbody box = Scenes.Prop("Box", new Vector3(1.8f, 1.1f, 0), mass);
+		Frames(5);
+		Aim(pc, box.position);
+		Frames(1, KeyCode.F);
+		Assert.True(pc.isCarrying);
+		Assert.Equal(pc.aimNode, box.transform.parent);
+		return box;
+	}
+
+	[Fact]
+	public void P5_AThrownBoxHurtsTheGuardItHits() {
+		PC1 pc = Level();
+		Guard guard = BackTurned(new Vector3(7, 0, 0));
+		Rigidbody box = CarryABox(pc, 20);
+		Aim(pc, guard.Spine2.position);
+		Frames(1, KeyCode.Mouse0);
+		Assert.Null(box.transform.parent);
+		Assert.NotNull(box.GetComponent<Thrown>());
+		Frames(8);
+		Assert.False(pc.isCarrying);
+		Assert.Equal(100f - 10f * 20 / 30, guard.health, 3);
+		Assert.Equal(2, guard.action);
+		Assert.Null(box.GetComponent<Thrown>());
+		Assert.Equal(16, box.gameObject.layer);
+	}
+
+	[Fact]
+	public void P5_AThrownBoxPushesWhatItBreaksAlongTheThrow() {
+		PC1 pc = Level();
+		Breakable crate = Scenes.Crate(new Vector3(7, 1.5f, 0), 1);
+		Rigidbody piece = crate.GetComponentInChildren<Rigidbody>();
+		Rigidbody box = CarryABox(pc, 20);
+		Aim(pc, crate.transform.position);
+		Frames(1, KeyCode.Mouse0);
+		Frames(8);
+		Assert.False(crate);
+		Assert.True(piece.velocity.x > 50);
+		Assert.Equal(0f, piece.velocity.z, 3);
+	}
+
 	[Fact]
 	public void P6_AmmoAndAKeyArePickedUp() {
 		PC1 pc = Level();

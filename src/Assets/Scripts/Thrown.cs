@@ -20,6 +20,7 @@ public class Thrown : MonoBehaviour {
 		InTheWayMask = GameObject.Find("Player").GetComponent<PC1>().fallMask;
 
 		Player = GameObject.Find("Player").transform;
+		dir = rigidbody.velocity.normalized;
 	}
 	
 	// Update is called once per frame
