@@ -90,7 +90,7 @@ public static partial class Scenes {
 		pc.lookNode1 = Node("LookNode1", player.transform, new Vector3(0, 0.9f, 0)).transform;
 		pc.lookNode2 = Node("LookNode2", player.transform, new Vector3(0, 0.3f, 0)).transform;
 		Node("PlayerNodeLow", player.transform, new Vector3(0, -0.8f, 0));
-		Transform lean = Node("LeanRig", player.transform, new Vector3(0, 0.9f, 0)).transform;
+		Transform lean = Node("LeanRig", look).transform;
 		lean.localRotation = Quaternion.Euler(-90, 0, 0);
 		pc.aimNode = Node("aimNode", lean).transform;
 		pc.camMain = Node("camMain", lean).transform;

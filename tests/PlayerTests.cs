@@ -193,6 +193,48 @@ public class PlayerTests : SceneTest {
 	}
 
 	[Fact]
+	public void P5_CrouchedBehindAGuardFTakesItsKey() {
+		PC1 pc = Level();
+		Guard guard = Scenes.Guard(new Vector3(1.6f, 0, 0), null, 2, 3);
+		guard.transform.rotation = Quaternion.LookRotation(Vector3.right);
+		Frames(1, KeyCode.LeftControl);
+		Frames(5);
+		Aim(pc, guard.Key.transform.position);
+		Frames(1, KeyCode.F);
+		Frames(1);
+		Assert.True(pc.keys[3]);
+		Assert.Equal(-1, guard.hasKey);
+		Assert.False(guard.Key);
+		Assert.Equal("You Got The Key", pc.tooltipText.text);
+		Assert.Equal(6, guard.action);
+	}
+
+	[Fact]
+	public void P5_FUsesAnInteractPropAndMouse1DropsWhatIsCarried() {
+		PC1 pc = Level();
+		GameObject tap = Scenes.Node("Tap", null, new Vector3(0, 2, 2));
+		Scenes.Box(tap, new Vector3(0.5f, 0.5f, 0.5f));
+		tap.AddComponent<Animation>();
+		var interact = tap.AddComponent<Interact>();
+		interact.useSound = new AudioClip { name = "Squeak" };
+		Rigidbody box = CarryABox(pc, 2);
+		Frames(1, KeyCode.Mouse1);
+		Frames(20);
+		Assert.False(pc.isCarrying);
+		Assert.Null(box.transform.parent);
+		Assert.Equal(16, box.gameObject.layer);
+		Assert.Equal(Vector3.zero, box.velocity);
+		Assert.InRange(box.position.y, 0.8f, 1.3f);
+
+		Mouse("Mouse X", -90f / pc.SensX);
+		Aim(pc, tap.transform.position);
+		Frames(1, KeyCode.F);
+		Assert.True(tap.animation.IsPlaying("interact"));
+		Assert.Null(tap.GetComponent<Interact>());
+		Assert.Contains(System.Array.FindAll(GameObject.FindGameObjectsWithTag("SoundEffect"), s => s.audio.clip == interact.useSound), s => s.name == "ToiletNoises(Clone)");
+	}
+
+	[Fact]
 	public void P6_AmmoAndAKeyArePickedUp() {
 		PC1 pc = Level();
 		Scenes.Pickup(new Vector3(2, 1, 0), 3, 12, 2);
