@@ -341,6 +341,23 @@ public class PlayerTests : SceneTest {
 	}
 
 	[Fact]
+	public void P8_APistolShotAlertsAGuardInRangeNotOneOutOfRange() {
+		PC1 pc = Level();
+		Guard near = Scenes.Guard(new Vector3(-30, 0, 0)), far = Scenes.Guard(new Vector3(-50, 0, 0));
+		near.transform.rotation = far.transform.rotation = Quaternion.LookRotation(-Vector3.right);
+		pc.hasPistol = true;
+		Frames(1, KeyCode.Alpha2);
+		Frames(25);
+		Frames(1, KeyCode.Mouse0);
+		Assert.Equal(11, pc.clip[2]);
+		Assert.True(near.soundHeard);
+		Assert.False(far.soundHeard);
+		Frames(20);
+		Assert.NotEqual(6, near.action);
+		Assert.Equal(6, far.action);
+	}
+
+	[Fact]
 	public void P8_ANoiseIsHeardForItsTimeThenRemovesItself() {
 		PC1 pc = Level();
 		pc.MakeNoise(pc.transform.position, false, 1f, pc.sounds[5], false);
