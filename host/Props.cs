@@ -34,8 +34,6 @@ public static partial class Scenes {
 			Events(arms, "UnEquip" + weapon, "switchWeapons", 0.9f);
 		}
 		Events(arms, "SwingBlackjack", "startKicking", 0.2f, "stopKicking", 0.5f);
-		arms.animation.GetClip("IntroHands").length = 8;
-		Events(arms, "IntroHands", "EnableBlackjack", 1f, "FogHorn", 2f, "EnableChapterTitle", 5f, "EndOpeningSequence", 7.5f);
 		arms.GetComponent<ArmAnimEvents>().foot = MeleeBox("BlackjackCol", pc.aimNode, new Vector3(0, 0, 1.1f), new Vector3(0.8f, 0.8f, 0.8f), 2);
 
 		var kicks = legs.AddComponent<ArmAnimEvents>();

@@ -341,6 +341,54 @@ public class PlayerTests : SceneTest {
 	}
 
 	[Fact]
+	public void P11_EscapePausesAndUnpausesAndStartLoadFadesAndLoadsItsScene() {
+		PC1 pc = Level();
+		pc.LoopMusic.Play();
+		Frames(1, KeyCode.Escape);
+		Assert.True(pc.isPaused);
+		Assert.Equal(0f, Time.timeScale);
+		Assert.True(pc.GUIscr.PauseMenu.activeSelf && pc.ConfigMaster.activeSelf);
+		Assert.True(pc.PauseMusic.isPlaying);
+		Assert.False(pc.LoopMusic.isPlaying);
+		Vector3 at = pc.transform.position;
+		Frames(5, KeyCode.W);
+		Assert.Equal(at, pc.transform.position);
+		Frames(1, KeyCode.Escape);
+		Assert.False(pc.isPaused);
+		Assert.Equal(1f, Time.timeScale);
+		Assert.False(pc.ConfigMaster.activeSelf);
+		Assert.True(pc.LoopMusic.isPlaying && pc.healthWindow.activeSelf);
+
+		pc.StartLoad("Level_3");
+		Frames(20);
+		Assert.True(pc.GUIscr.LoadingScreen.activeSelf);
+		Assert.InRange(pc.LoopMusic.volume, 0.1f, 0.2f);
+		Assert.Equal("Level_2", Play.Scene);
+		Frames(25);
+		Assert.Equal(0f, AudioListener.volume);
+		Assert.Equal("Level_3", Play.Scene);
+		Assert.Equal(2, GameObject.Find("Player").GetComponent<PC1>().CurrentLevel);
+	}
+
+	[Fact]
+	public void P11_TheFirstLevelFadesInAndShowsItsTitle() {
+		PC1 pc = Level("Level_1");
+		Assert.Equal(-104f, pc.transform.position.x);
+		Assert.True(pc.FadeFromBlack.activeSelf);
+		Frames(1, KeyCode.Escape);
+		Assert.False(pc.isPaused);
+		Frames(40);
+		Assert.False(pc.FadeFromBlack.activeSelf);
+		Frames(40);
+		Assert.True(pc.LevelHeader.activeSelf);
+		Assert.Contains(GameObject.FindGameObjectsWithTag("SoundEffect"), s => s.audio.clip == pc.sounds[35]);
+		Frames(220);
+		Assert.False(pc.LevelHeader.activeSelf);
+		Assert.True(pc.GUIscr.PauseMenu.activeSelf);
+		Assert.False(pc.ConfigMaster.activeSelf);
+	}
+
+	[Fact]
 	public void P8_APistolShotAlertsAGuardInRangeNotOneOutOfRange() {
 		PC1 pc = Level();
 		Guard near = Scenes.Guard(new Vector3(-30, 0, 0)), far = Scenes.Guard(new Vector3(-50, 0, 0));
