@@ -69,7 +69,7 @@ public static partial class Scenes {
 		pc.speed = pc.speedMax = 5;
 		pc.weapon = 1;
 		pc.RotXY = PC1.RotationAxis.MouseX;
-		pc.hasFlyCam = false;
+		pc.hasFlyCam = pc.hasShotgun = false;
 		pc.clipSize = new[] { 0, 0, 12, 6 };
 		pc.clip = new[] { 0, 0, 12, 6 };
 		pc.ammo = new[] { 0, 0, 24, 12 };

@@ -93,6 +93,31 @@ public class PlayerTests : SceneTest {
 	}
 
 	[Fact]
+	public void P3_TheShotgunFiresFourteenPelletsAndLoadsShellByShell() {
+		PC1 pc = Level();
+		Guard guard = BackTurned(new Vector3(6, 0, 0));
+		Frames(1, KeyCode.Alpha3);
+		Assert.False(pc.pcanim.animation.IsPlaying("UnEquipBlackjack"));
+		pc.hasShotgun = true;
+		Frames(1);
+		Frames(1, KeyCode.Alpha3);
+		Aim(pc, guard.Spine2.position);
+		Assert.Equal(3, pc.weapon);
+		Frames(1, KeyCode.Mouse0);
+		Assert.Equal(5, pc.clip[3]);
+		Assert.Equal(11, pc.ammo[3]);
+		Assert.Equal(14, Engine.Components<LineRenderer>().Count);
+		Assert.True(guard.health < 100 - 4);
+		Frames(1, KeyCode.R);
+		Assert.False(pc.pcanim.animation.IsPlaying("StartLoadShotgun"));
+		Frames(20);
+		Frames(1, KeyCode.R);
+		Frames(40);
+		Assert.Equal(6, pc.clip[3]);
+		Assert.True(pc.pcanim.animation.IsPlaying("StopLoadShotgun"));
+	}
+
+	[Fact]
 	public void P4_AKickFromBehindKnocksAGuardsStaminaDown() {
 		PC1 pc = Level();
 		Guard guard = BackTurned(new Vector3(1.6f, 0, 0));
@@ -302,6 +327,20 @@ public class PlayerTests : SceneTest {
 		Frames(1, KeyCode.Escape);
 		Assert.DoesNotContain("<HUD0>", GUI.drawn);
 		Assert.False(pc.healthWindow.activeSelf);
+	}
+
+	[Fact]
+	public void P9_TheEnemyMeterShowsTheGuardInTheCrosshair() {
+		PC1 pc = Level();
+		Guard guard = BackTurned(new Vector3(8, 0, 0));
+		Frames(100);
+		Assert.False(pc.enemyWindow.activeSelf);
+		Aim(pc, guard.Spine2.position);
+		Assert.True(pc.enemyWindow.activeSelf);
+		Assert.Equal(guard.EnemyName, pc.enName.text);
+		Assert.Equal("100", pc.enHealth.text);
+		Assert.Equal("ALERT LEVEL : IDLE", pc.enAlert.text);
+		Assert.Equal(1f, pc.enBar.localScale.x);
 	}
 
 	[Fact]
