@@ -27,6 +27,31 @@ public class PlayerTests : SceneTest {
 		Assert.Equal(eyes, pc.look.position.y, 2);
 	}
 
+	[Fact]
+	public void P1_TabSneaksQLeansMouse1DodgesAndTheFifthJumpIsAJoke() {
+		PC1 pc = Level();
+		Frames(1, KeyCode.Tab);
+		Frames(20, KeyCode.W);
+		Assert.Equal(2f, pc.transform.position.x, 0);
+		Assert.False(pc.isRunning);
+		Frames(1, KeyCode.Tab);
+		Frames(8, KeyCode.Q);
+		Assert.Equal(0.6f, pc.aimNode.position.z - pc.transform.position.z, 2);
+		Frames(8);
+		Assert.Equal(0f, pc.aimNode.position.z - pc.transform.position.z, 2);
+		float z = pc.transform.position.z;
+		Frames(1, KeyCode.D, KeyCode.Mouse1);
+		Frames(6, KeyCode.D);
+		Assert.True(pc.transform.position.z < z - 4);
+		for (int i = 0; i < 4; i++) {
+			Frames(1, KeyCode.Space);
+			Frames(20);
+		}
+		Frames(1, KeyCode.Space);
+		Assert.Equal(1f - 2.2f * Play.FrameTime, pc.Jump, 3);
+		Assert.Contains(GameObject.FindGameObjectsWithTag("SoundEffect"), s => s.audio.clip == pc.sounds[17]);
+	}
+
 	static void Mouse(string axis, float value) {
 		Play.Frame(null, new System.Collections.Generic.Dictionary<string, float> { { axis, value } });
 	}
