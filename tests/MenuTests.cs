@@ -3,6 +3,47 @@ using UnityEngine;
 using Xunit;
 
 public class MenuTests : SceneTest {
+	// The Main Menu scene as the host builds it, after its first frame.
+	static MainMenuControl Menu() {
+		Play.Load("Main Menu");
+		Frames(1);
+		return GameObject.Find("MenuControl").GetComponent<MainMenuControl>();
+	}
+
+	[Fact]
+	public void M1_TheLogoGivesWayToTheWaitingScreenThenTheMenu() {
+		MainMenuControl menu = Menu();
+		Assert.Contains(menu.logoSound, menu.MusicLoop.played);
+		Assert.True(menu.LogoScreen.activeSelf);
+		Frames(1, KeyCode.Space);
+		Assert.False(menu.LogoScreen.activeSelf);
+		Assert.True(menu.WaitingScreen.activeSelf);
+		Assert.False(menu.PauseMenu.activeSelf);
+		Frames(1);
+		Frames(1, KeyCode.Mouse0);
+		Assert.False(menu.WaitingScreen.activeSelf);
+		Assert.True(menu.Title.activeSelf);
+		Assert.True(menu.PauseMenu.activeSelf);
+		Frames(40);
+		Assert.Equal(menu.menuMusic, menu.MusicLoop.clip);
+		Assert.True(menu.MusicLoop.isPlaying);
+
+		menu = Menu();
+		Frames(195);
+		Assert.True(menu.LogoScreen.activeSelf);
+		Frames(10);
+		Assert.True(menu.WaitingScreen.activeSelf);
+
+		PlayerPrefs.SetInt("LoadingMainMenu", 1);
+		menu = Menu();
+		Assert.False(menu.LogoScreen.activeSelf);
+		Assert.True(menu.LoadingScreen.activeSelf);
+		Frames(40);
+		Assert.False(menu.LoadingScreen.activeSelf);
+		Assert.True(menu.WaitingScreen.activeSelf);
+		Assert.Equal(0, PlayerPrefs.GetInt("LoadingMainMenu"));
+	}
+
 	[Fact]
 	public void M8_LogoScreenLoadsTheMainMenuAfterItsTimeOrAKey() {
 		var logo = Make("Logo", Vector3.zero).AddComponent<LogoScreen>();
