@@ -45,6 +45,40 @@ public class MenuTests : SceneTest {
 	}
 
 	[Fact]
+	public void M2_NewGameLoadsTheOpeningAndLockedLevelsStayEncrypted() {
+		MainMenuControl menu = Menu();
+		menu.OpenLevelMenu();
+		Assert.Equal("Level 1", menu.levelNameText[0].text);
+		Assert.Equal("Encrypted", menu.levelNameText[3].text);
+		Assert.True(menu.LevelLocks[3].activeSelf);
+		menu.SelectLevel(3);
+		Assert.Equal("????", menu.Hostiles.text);
+		menu.LoadLevel();
+		Assert.Contains(menu.LockedSound, menu.MusicLoop.played);
+		Frames(30);
+		Assert.Equal("Main Menu", Play.Scene);
+
+		menu.CloseLevelMenu();
+		menu.NewGame();
+		Assert.True(menu.LoadingScreen.activeSelf);
+		Assert.Equal(1, PlayerPrefs.GetInt("NewRunThrough"));
+		Frames(10);
+		Assert.True(menu.MusicLoop.volume < 0.33f * 0.6f);
+		Frames(11);
+		Assert.Equal("PreLevel1", Play.Scene);
+		Assert.Equal(1, PlayerPrefs.GetInt("StartWords"));
+		Assert.Equal(0f, AudioListener.volume);
+
+		menu = Menu();
+		menu.OpenLevelMenu();
+		menu.SelectLevel(0);
+		menu.LoadLevel();
+		Frames(21);
+		Assert.Equal("Level_1", Play.Scene);
+		Assert.Equal(11, PlayerPrefs.GetInt("ShotgunLevel"));
+	}
+
+	[Fact]
 	public void M8_LogoScreenLoadsTheMainMenuAfterItsTimeOrAKey() {
 		var logo = Make("Logo", Vector3.zero).AddComponent<LogoScreen>();
 		logo.sound = logo.gameObject.AddComponent<AudioSource>();
