@@ -79,6 +79,39 @@ public class MenuTests : SceneTest {
 	}
 
 	[Fact]
+	public void M3_SettingsAreSavedOrDiscardedAndLoadedAtStart() {
+		MainMenuControl menu = Menu();
+		menu.OpenSettingsMenu();
+		Assert.False(menu.Title.activeSelf);
+		Assert.Equal("1.00", menu.masterValue.text);
+		menu.OpenAudioTab();
+		menu.masterSlider.value = 0.5f;
+		menu.SetMasterVol();
+		Assert.Equal("0.50", menu.masterValue.text);
+		menu.CancelButton();
+		Assert.True(menu.SaveChangesPopUp.activeSelf);
+		menu.DiscardChanges();
+		Assert.False(menu.SettingsMenu.activeSelf);
+		Assert.Equal(0f, PlayerPrefs.GetFloat("MasterVol"));
+
+		menu.OpenSettingsMenu();
+		Assert.Equal(1f, menu.masterSlider.value);
+		menu.masterSlider.value = 0.5f;
+		menu.SetMasterVol();
+		menu.SetAA(4);
+		menu.CancelButton();
+		menu.SaveChanges();
+		Assert.True(menu.PauseMenu.activeSelf);
+		Assert.Equal(0.5f, PlayerPrefs.GetFloat("MasterVol"));
+		Assert.Equal(0.6f * 0.55f * 0.5f, menu.MusicLoop.volume, 4);
+		Assert.Equal(4, QualitySettings.antiAliasing);
+
+		menu = Menu();
+		Assert.Equal(0.5f, menu.pcscr.mastervol);
+		Assert.Equal(0.6f * 0.5f * 0.55f, menu.MusicLoop.volume, 4);
+	}
+
+	[Fact]
 	public void M8_LogoScreenLoadsTheMainMenuAfterItsTimeOrAKey() {
 		var logo = Make("Logo", Vector3.zero).AddComponent<LogoScreen>();
 		logo.sound = logo.gameObject.AddComponent<AudioSource>();
