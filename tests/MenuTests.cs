@@ -112,6 +112,40 @@ public class MenuTests : SceneTest {
 	}
 
 	[Fact]
+	public void M4_AKeyPressedAfterBindKeyIsBoundShownAndSaved() {
+		MainMenuControl menu = Menu();
+		Frames(1, KeyCode.Space);
+		Frames(1);
+		Frames(1, KeyCode.Space);
+		menu.OpenSettingsMenu();
+		menu.BindKey(0);
+		Assert.True(menu.BindPopUp.activeSelf);
+		Frames(1, KeyCode.Y);
+		Assert.Equal("Y", menu.pcscr.KeyText[0].text);
+		Assert.False(menu.BindPopUp.activeSelf);
+		menu.BindKey(12);
+		Frames(1, KeyCode.Mouse1);
+		Assert.Equal("Right Click", menu.pcscr.KeyText[12].text);
+		menu.BindKey(4);
+		Frames(1, KeyCode.Escape);
+		Assert.Equal("Space", menu.pcscr.KeyText[4].text);
+		Assert.True(menu.SettingsMenu.activeSelf);
+		menu.SaveChanges();
+		Assert.Equal("Y", PlayerPrefs.GetString("forward"));
+		Assert.Equal("Mouse1", PlayerPrefs.GetString("Shoot"));
+
+		Frames(1);
+		menu.OpenLevelMenu();
+		Frames(1, KeyCode.Escape);
+		Assert.False(menu.LevelMenu.activeSelf);
+		Assert.True(menu.MainMenu.activeSelf);
+		menu.OpenCreditsMenu();
+		Frames(1, KeyCode.Space);
+		Assert.False(menu.Credits.activeSelf);
+		Assert.True(menu.MainMenu.activeSelf);
+	}
+
+	[Fact]
 	public void M8_LogoScreenLoadsTheMainMenuAfterItsTimeOrAKey() {
 		var logo = Make("Logo", Vector3.zero).AddComponent<LogoScreen>();
 		logo.sound = logo.gameObject.AddComponent<AudioSource>();
