@@ -146,6 +146,27 @@ public class MenuTests : SceneTest {
 	}
 
 	[Fact]
+	public void M5_TheOldMenusNewGameThenNoLoadsTheOpening() {
+		global::MainMenu menu = Scenes.OldMainMenu();
+		Frames(1);
+		Assert.Contains("[New Game]", GUI.drawn);
+		Assert.True(menu.title.renderer.enabled);
+		GUI.click = "New Game";
+		Frames(1);
+		Frames(1);
+		Assert.Contains("Play Tutorial?", GUI.drawn);
+		GUI.click = "No";
+		Frames(1);
+		Frames(1);
+		Assert.Equal(new[] { "<LoadScreen>" }, GUI.drawn);
+		Assert.Equal(1, PlayerPrefs.GetInt("StartWords"));
+		Frames(20);
+		Assert.True(menu.LoopMusic.volume < 0.6f * 0.55f * 0.7f);
+		Frames(20);
+		Assert.Equal("PreLevel1", Play.Scene);
+	}
+
+	[Fact]
 	public void M8_LogoScreenLoadsTheMainMenuAfterItsTimeOrAKey() {
 		var logo = Make("Logo", Vector3.zero).AddComponent<LogoScreen>();
 		logo.sound = logo.gameObject.AddComponent<AudioSource>();
