@@ -167,6 +167,42 @@ public class MenuTests : SceneTest {
 	}
 
 	[Fact]
+	public void M6_ThePauseMenuAppliesSettingsUnpausesAndReturnsToTheMainMenu() {
+		PC1 pc = Level();
+		GUIControl gui = pc.GUIscr;
+		Frames(1, KeyCode.Escape);
+		Assert.Equal(0f, Time.timeScale);
+		Assert.True(gui.PauseMenu.activeInHierarchy);
+		gui.OpenSettingsMenu();
+		Assert.Equal("80", gui.fovText.text);
+		gui.fovSlider.value = 100;
+		gui.SetFOV();
+		gui.CancelButton();
+		gui.SaveChanges();
+		Assert.Equal(100f, pc.gameCam.fieldOfView);
+		Assert.Equal(100f, PlayerPrefs.GetFloat("FOV"));
+		Assert.True(gui.PauseMenu.activeSelf);
+		gui.Unpause();
+		Assert.Equal(1f, Time.timeScale);
+		Assert.False(gui.gameObject.activeSelf);
+
+		PlayerPrefs.SetInt("NewRunThrough", 1);
+		PlayerPrefs.SetFloat("PlayTime", 5f);
+		Frames(20);
+		Frames(1, KeyCode.Escape);
+		Assert.True(pc.LevelLongRunTime > 1f);
+		gui.OpenMainMenu();
+		Assert.Equal(5f + pc.LevelLongRunTime, PlayerPrefs.GetFloat("PlayTime"), 3);
+		Assert.True(gui.LoadingScreen.activeSelf);
+		Frames(30);
+		Assert.NotEqual("Main Menu", Play.Scene);
+		Frames(15);
+		Assert.Equal("Main Menu", Play.Scene);
+		Frames(1);
+		Assert.True(GameObject.Find("MenuControl").GetComponent<MainMenuControl>().LoadingScreen.activeSelf);
+	}
+
+	[Fact]
 	public void M8_LogoScreenLoadsTheMainMenuAfterItsTimeOrAKey() {
 		var logo = Make("Logo", Vector3.zero).AddComponent<LogoScreen>();
 		logo.sound = logo.gameObject.AddComponent<AudioSource>();
