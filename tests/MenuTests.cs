@@ -203,6 +203,25 @@ public class MenuTests : SceneTest {
 	}
 
 	[Fact]
+	public void M7_NextTutorialLoadsTheNextOneAndDeathOffersAReplay() {
+		PC1 pc = Level("Knockout");
+		pc.GUIscr.NextTutorial();
+		Assert.Equal(1, PlayerPrefs.GetInt("StartWords"));
+		Frames(45);
+		Assert.Equal("Shooting", Play.Scene);
+
+		pc = Level("Shooting");
+		pc.GetHit(200, 1);
+		Frames(30);
+		Assert.True(pc.GUIscr.EdsDead.activeInHierarchy);
+		Assert.False(pc.GUIscr.PauseMenu.activeSelf);
+		pc.GUIscr.ReplayTutorial();
+		Frames(45);
+		Assert.Equal("Shooting", Play.Scene);
+		Assert.NotSame(pc, PC1.Pc);
+	}
+
+	[Fact]
 	public void M8_LogoScreenLoadsTheMainMenuAfterItsTimeOrAKey() {
 		var logo = Make("Logo", Vector3.zero).AddComponent<LogoScreen>();
 		logo.sound = logo.gameObject.AddComponent<AudioSource>();
