@@ -260,6 +260,41 @@ public class MenuTests : SceneTest {
 	}
 
 	[Fact]
+	public void M10_ApplySoundRescalesSoundEffectsAndAmbientSounds() {
+		PC1 pc = Level();
+		GameObject hum = Make("Hum", Vector3.zero);
+		hum.tag = "AmbientSound";
+		hum.AddComponent<AudioSource>();
+		hum.AddComponent<AmbientSoundVolume>().vol = 0.5f;
+		pc.MakeNoise(pc.transform.position, true, 0.5f, pc.sounds[5], false);
+		GameObject effect = System.Array.Find(GameObject.FindGameObjectsWithTag("SoundEffect"), s => s.audio.clip == pc.sounds[5]);
+		pc.ambientvol = 0.4f;
+		pc.soundvol = 0.6f;
+		pc.mastervol = 0.5f;
+		pc.ApplySound();
+		Assert.Equal(0.5f * 0.4f * 0.5f, hum.audio.volume, 4);
+		Assert.Equal(0.5f * 0.6f * 0.5f, effect.audio.volume, 4);
+		Assert.Equal(0.4f, PlayerPrefs.GetFloat("AmbientVol"));
+
+		GameObject radio = Make("Radio", Vector3.zero);
+		radio.AddComponent<AudioSource>().volume = 0.8f;
+		radio.AddComponent<SoundVolSet>();
+		GameObject tap = Make("Tap", Vector3.zero);
+		tap.AddComponent<AudioSource>().volume = 0.5f;
+		tap.AddComponent<VolumeConform>();
+		PlayerPrefs.SetFloat("MusicVol", 0.4f);
+		GameObject song = Make("Song", Vector3.zero);
+		song.AddComponent<AudioSource>().clip = new AudioClip { name = "Song" };
+		song.AddComponent<SpecialSceneMusic>();
+		Frames(1);
+		Assert.Equal(0.6f * 0.5f * 0.8f, radio.audio.volume, 4);
+		Assert.Equal(0.5f * 0.6f * 0.5f, tap.audio.volume, 4);
+		Assert.Equal(0.4f * 0.5f * 0.75f, song.audio.volume, 4);
+		Assert.True(song.audio.isPlaying);
+		Assert.Null(song.GetComponent<SpecialSceneMusic>());
+	}
+
+	[Fact]
 	public void M12_OpeningObjectsMoveAndFaceThePlayer() {
 		Make("Player", new Vector3(10, 0, 0));
 		var mover = Make("Debris", Vector3.zero).AddComponent<Move>();
