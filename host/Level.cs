@@ -37,8 +37,10 @@ public static partial class Scenes {
 	public static Door Door(GameObject go) {
 		var door = go.AddComponent<Door>();
 		door.mainDoor = go;
-		door.door = Node("door", go.transform, new Vector3(0, 1.5f, 0)).transform;
-		Box(door.door.gameObject, new Vector3(2, 3, 0.2f));
+		door.door = go.transform;
+		door.parts = 1;
+		Box(go, new Vector3(2, 3, 0.2f));
+		go.AddComponent<Renderer>();
 		Fill(door);
 		return door;
 	}
@@ -135,6 +137,7 @@ public static partial class Scenes {
 		Fill(pc, playerLengths, "FreeCam", "ToiletNoises", "shell", "projectile", "hitEffect", "muzzleFlash", "soundPrefabs");
 		foreach (Text key in pc.KeyText) key.transform.parent = pc.GUIscr.GameplayTab.transform;
 		for (int i = 0; i < pc.shell.Length; i++) pc.shell[i] = Prefab("shell" + i, typeof(Rigidbody));
+		Limbs(pc);
 		foreach (GameObject hidden in new[] { pc.DFELogo, pc.DTGLogo, pc.ROOTLogo, pc.FadeFromBlack, pc.FadeToBlack, pc.Credits,
 			pc.ThanksForPlaying, pc.BossMeter, pc.tooltipWindow, pc.enemyWindow, pc.blackTheme, pc.classicTheme, pc.OpeningPlane.gameObject,
 			pc.GUIscr.QuitMenu, pc.GUIscr.SettingsMenu, pc.GUIscr.PauseMenu, pc.GUIscr.GameplayTab, pc.GUIscr.AudioTab, pc.GUIscr.RenderingTab,
