@@ -11,8 +11,11 @@ public abstract class SceneTest : System.IDisposable {
 		Engine.errors.Clear();
 		PlayerPrefs.file = null;
 		PlayerPrefs.Reload();
-		Time.timeScale = 1f;
+		Time.Reset();
 		Application.levelRequested = null;
+		Random.InitState(1);
+		Input.EndFrame();
+		Input.EndFrame();
 	}
 
 	// A script that threw fails the test, though the engine, as Unity, only logs it.

@@ -124,6 +124,7 @@ namespace UnityEngine {
 		public static float time { get; private set; }
 		public static float realtimeSinceStartup { get; private set; }
 		public static float timeScale { get; set; } = 1f;
+		internal static void Reset() { time = realtimeSinceStartup = 0; timeScale = 1f; }
 		internal static void Advance(float dt) { deltaTime = dt * timeScale; time += deltaTime; realtimeSinceStartup += dt; }
 	}
 
