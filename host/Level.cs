@@ -34,15 +34,6 @@ public static partial class Scenes {
 		return pc;
 	}
 
-	public static Door Door(GameObject go) {
-		var door = go.AddComponent<Door>();
-		door.mainDoor = go;
-		door.door = Node("door", go.transform, new Vector3(0, 1.5f, 0)).transform;
-		Box(door.door.gameObject, new Vector3(2, 3, 0.2f));
-		Fill(door);
-		return door;
-	}
-
 	static Animation Animated(string name, Transform parent) {
 		return Node(name, parent).AddComponent<Animation>();
 	}

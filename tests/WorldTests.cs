@@ -14,6 +14,108 @@ public class WorldTests : SceneTest {
 		return go;
 	}
 
+	static bool Heard(AudioClip clip) {
+		return System.Array.Exists(GameObject.FindGameObjectsWithTag("SoundEffect"), s => s.audio.clip == clip);
+	}
+
+	// Runs frames with these keys held until done (at most 300); returns how many ran.
+	static int Until(System.Func<bool> done, params KeyCode[] keys) {
+		int n = 0;
+		for (; n < 300 && !done(); n++) Frames(1, keys);
+		return n;
+	}
+
+	[Fact]
+	public void W1_ADoorOpensWhenUsedClosesByItselfWithANoiseAndALockedOneOpensWithItsKey() {
+		PC1 pc = Level();
+		Door door = Scenes.Door(Make("Door", new Vector3(2, 0, 0)));
+		Door locked = Scenes.Door(Make("LockedDoor", new Vector3(7, 0, 0)), 3);
+		Frames(1, KeyCode.F);
+		Assert.True(Heard(pc.sounds[8]));
+		Frames(14);
+		Assert.True(door.isOpen);
+		Assert.Equal(5f, door.door.position.y, 2);
+		Frames(8, KeyCode.W);
+		Assert.InRange(Until(() => door.isClosing), 100, 115);
+		Assert.True(Heard(pc.sounds[7]));
+		Assert.True(Until(() => door.isOpen) < 5);
+		Assert.True(door.door.position.y > 4);
+		Frames(10, KeyCode.W);
+		Until(() => !door.isOpen && !door.isClosing);
+		Assert.Equal(1.5f, door.door.position.y, 2);
+
+		Frames(1, KeyCode.F);
+		Frames(14);
+		Assert.Equal("It's Locked!", pc.tooltipText.text);
+		Assert.Equal(1.5f, locked.door.position.y, 2);
+		pc.keys[3] = true;
+		Frames(1, KeyCode.F);
+		Frames(14);
+		Assert.Equal("It's Unlocked!", pc.tooltipText.text);
+		Assert.Equal(5f, locked.door.position.y, 2);
+	}
+
+	[Fact]
+	public void W1_AOneSidedDoorOpensOnlyFromItsSide() {
+		PC1 pc = Level();
+		Door far = Scenes.Door(Make("FarSideDoor", new Vector3(2, 0, 0)), 0, true);
+		Scenes.DoorSide(far, new Vector3(2, 1.5f, 0));
+		Door near = Scenes.Door(Make("NearSideDoor", new Vector3(2, 0, 6)), 0, true);
+		Scenes.DoorSide(near, new Vector3(-2, 1.5f, 0));
+		Frames(1, KeyCode.F);
+		Frames(14);
+		Assert.Equal("It's Locked From The Other Side!", pc.tooltipText.text);
+		Assert.True(Heard(pc.sounds[31]));
+		Assert.False(far.isOpen);
+		Until(() => pc.transform.position.z >= 6, KeyCode.A);
+		Frames(10);
+		Frames(1, KeyCode.F);
+		Frames(14);
+		Assert.Equal("It's Unlocked!", pc.tooltipText.text);
+		Assert.True(near.isOpen);
+	}
+
+	[Fact]
+	public void W1_AVentOpensClosesBehindThePlayerSoundsOfCrawlingAndACeilingVentBreaks() {
+		PC1 pc = Level();
+		Door vent = Scenes.Vent(new Vector3(3, 2.2f, 0));
+		Scenes.VentTrigger(new Vector3(5, 1.5f, 0), vent, false);
+		Scenes.VentTrigger(new Vector3(6, 1.5f, 0), null, true);
+		Scenes.VentTrigger(new Vector3(11, 1.5f, 0), null, false);
+		Door ceiling = Scenes.Vent(new Vector3(15, 2.2f, 0), true);
+		Frames(20);
+		Frames(1, KeyCode.F);
+		Assert.True(Heard(pc.sounds[9]));
+		Frames(14);
+		Assert.True(vent.isOpen);
+		Assert.InRange(vent.door.position.y, 3.4f, 3.5f);
+		Assert.InRange(Until(() => vent.isClosing, KeyCode.W), 10, 40);
+		Assert.True(pc.transform.position.x > 3.5f);
+		Until(() => pc.transform.position.x >= 7, KeyCode.W);
+		Assert.True(pc.ventSounds);
+		Assert.True(pc.step == 24 || pc.step == 25);
+		Assert.True(Heard(pc.sounds[24]) || Heard(pc.sounds[25]));
+		Assert.Equal(2.2f, vent.door.position.y, 2);
+		Until(() => pc.transform.position.x >= 12, KeyCode.W);
+		Assert.False(pc.ventSounds);
+		Assert.True(pc.step == 0 || pc.step == 1);
+
+		Frames(10);
+		Transform cover = ceiling.door, broken = ceiling.transform.parent.Find("ventCoverBroken");
+		Rigidbody piece = broken.GetComponentInChildren<Rigidbody>();
+		Vector3 start = piece.position;
+		Frames(1, KeyCode.F);
+		Assert.True(Heard(pc.sounds[36]));
+		Assert.False(ceiling);
+		Assert.False(cover.gameObject.activeSelf);
+		Assert.Null(broken.parent);
+		Assert.True(piece.renderer.enabled);
+		Frames(2);
+		Assert.True(Vector3.Distance(start, piece.position) > 1);
+		Frames(200);
+		Assert.False(piece);
+	}
+
 	[Fact]
 	public void W5_CullTriggersSwitchTheirObjectsWhenThePlayerEnters() {
 		var shown = Make("Shown", Vector3.zero);

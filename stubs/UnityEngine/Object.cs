@@ -8,7 +8,12 @@ namespace UnityEngine {
 
 	public class Object {
 		internal bool destroyed;
-		public string name { get; set; }
+		string objectName;
+		// A component's name is its GameObject's, as in Unity.
+		public string name {
+			get { var c = this as Component; return c != null && c.go != null ? c.go.name : objectName; }
+			set { var c = this as Component; if (c != null && c.go != null) c.go.name = value; else objectName = value; }
+		}
 
 		static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.destroyed; }
 		public static implicit operator bool(Object o) { return !IsNull(o); }
