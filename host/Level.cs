@@ -30,6 +30,10 @@ public static partial class Scenes {
 		if (level == 0) Door(Node("BeginningDoor", null, new Vector3(-100, 0, 10)));
 		PC1 pc = Player(new Vector3(0, 1.3f, 0), level);
 		pc.LevelGeo = geo.renderer;
+		for (int i = 7; i < 10 && level >= 7; i++) {
+			pc.LevelGeometry[i] = Node("LevelGeometry" + i);
+			pc.LevelGeometry[i].AddComponent<Renderer>().material = new Material { name = "LevelGeometry" + i };
+		}
 		pc.talkAtStart = name == "PreLevel1";
 		return pc;
 	}

@@ -117,6 +117,40 @@ public class WorldTests : SceneTest {
 	}
 
 	[Fact]
+	public void W2_AnElevatorOpensWhenUsedClosesOnThePlayerAndTakesHimToTheNextLevel() {
+		PC1 pc = Level("Level_2");
+		Animation anim = Scenes.Elevator(new Vector3(2, 0, 0)).anim.animation;
+		pc.Detections = 3;
+		Frames(20);
+		Frames(1, KeyCode.F);
+		Assert.True(anim.IsPlaying("Open"));
+		Assert.True(Heard(pc.sounds[21]));
+		Until(() => anim.IsPlaying("StayOpen"));
+		Assert.InRange(Until(() => anim.IsPlaying("Close"), KeyCode.W), 3, 20);
+		Assert.True(Heard(pc.sounds[22]));
+		float time = pc.LevelRunTime;
+		Assert.InRange(Until(() => Play.Scene != "Level_2"), 80, 160);
+		Assert.Equal("Level_3", Play.Scene);
+		Assert.Equal(3, PlayerPrefs.GetInt("Level2Detections"));
+		Assert.InRange(PlayerPrefs.GetFloat("Level2Time"), time, time + 4.1f);
+		Assert.Equal(2, PlayerPrefs.GetInt("LatestLevel"));
+		Assert.Equal(1, PlayerPrefs.GetInt("StartWords"));
+	}
+
+	[Fact]
+	public void W2_AfterTheBossTheElevatorCannotBeUsedButTakesThePlayerToTheEpilogue() {
+		PC1 pc = Level("Boss");
+		Animation anim = Scenes.Elevator(new Vector3(2, 0, 0)).anim.animation;
+		Frames(20);
+		Frames(1, KeyCode.F);
+		Assert.False(anim.IsPlaying("Open"));
+		Assert.True(Until(() => anim.IsPlaying("Close"), KeyCode.W) < 30);
+		Until(() => Play.Scene != "Boss");
+		Assert.Equal("Epilogue", Play.Scene);
+		Assert.Equal(1, PlayerPrefs.GetInt("StartWords"));
+	}
+
+	[Fact]
 	public void W5_CullTriggersSwitchTheirObjectsWhenThePlayerEnters() {
 		var shown = Make("Shown", Vector3.zero);
 		var hidden = Make("Hidden", Vector3.zero);
