@@ -150,6 +150,53 @@ public class WorldTests : SceneTest {
 		Assert.Equal(1, PlayerPrefs.GetInt("StartWords"));
 	}
 
+	static AudioClip FirewallSound() {
+		GameObject sound = GameObject.Find("FirewallSound(Clone)");
+		return sound != null ? sound.audio.clip : null;
+	}
+
+	[Fact]
+	public void W3_AFirewallTurnsBackAPlayerBelowItsClearanceAndLetsHimThroughAtIt() {
+		PC1 pc = Level();
+		FireWall firewall = Scenes.Firewall(new Vector3(4, 1.5f, 0), 2);
+		GameObject wall = firewall.wall;
+		pc.Clearance = 1;
+		Until(() => pc.staggering, KeyCode.W);
+		Assert.Equal("Access Denied. Level 2 Clearance Required", pc.tooltipText.text);
+		Assert.Equal(firewall.clips[0], FirewallSound());
+		Assert.True(wall.renderer.enabled);
+		float x = pc.transform.position.x;
+		Frames(16);
+		Assert.False(pc.staggering);
+		Assert.True(pc.transform.position.x < x - 1);
+		Until(() => !wall.renderer.enabled);
+		Assert.True(wall);
+
+		pc.Clearance = 2;
+		Until(() => pc.tooltipText.text == "Access Granted...", KeyCode.W);
+		Assert.False(pc.staggering);
+		Assert.Equal(firewall.clips[1], FirewallSound());
+		Assert.Equal(firewall.GrantedMat, firewall.transform.root.renderer.material);
+		Assert.False(firewall.transform.root.GetComponent<MeshCollider>().enabled);
+		Assert.False(firewall.LoopSound);
+		Frames(10);
+		Assert.False(wall);
+	}
+
+	[Fact]
+	public void W3_AFirewallUnlockTriggerOpensItsFirewallWithoutTheClearance() {
+		PC1 pc = Level();
+		FireWall firewall = Scenes.Firewall(new Vector3(6, 1.5f, 0), 5);
+		Scenes.FirewallUnlock(firewall, new Vector3(2, 1.5f, 0));
+		Until(() => pc.transform.position.x > 8, KeyCode.W);
+		Assert.False(pc.staggering);
+		Assert.Equal(firewall.clips[1], FirewallSound());
+		Assert.Equal(firewall.GrantedMat, firewall.transform.root.renderer.material);
+		Assert.False(firewall.wall);
+		Assert.Equal(0, pc.reqClearance);
+		Assert.InRange(Until(() => pc.transform.position.x < 0, KeyCode.S), 1, 299);
+	}
+
 	[Fact]
 	public void W5_CullTriggersSwitchTheirObjectsWhenThePlayerEnters() {
 		var shown = Make("Shown", Vector3.zero);

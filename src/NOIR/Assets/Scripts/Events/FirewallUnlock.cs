@@ -9,6 +9,9 @@ public class FirewallUnlock : MonoBehaviour {
 	}
 	
 	void OnTriggerEnter(Collider hit){
-	
+	if(hit.gameObject.GetComponent<PC1>()){
+	wallscr.BypassFirewall();
+	Destroy(this);
+	}
 	}
 }
