@@ -2,11 +2,6 @@ using UnityEngine;
 using Xunit;
 
 public class WorldTests : SceneTest {
-	static CharacterController Walker(Vector3 position) {
-		var cc = Make("Player", position).AddComponent<CharacterController>();
-		return cc;
-	}
-
 	static GameObject Trigger(Vector3 position) {
 		var go = Make("Trigger", position);
 		go.transform.localScale = new Vector3(2, 2, 2);
@@ -199,33 +194,41 @@ public class WorldTests : SceneTest {
 
 	[Fact]
 	public void W5_CullTriggersSwitchTheirObjectsWhenThePlayerEnters() {
+		PC1 pc = Level();
 		var shown = Make("Shown", Vector3.zero);
 		var hidden = Make("Hidden", Vector3.zero);
 		hidden.SetActive(false);
-		var cull = Trigger(new Vector3(0, 0, 5)).AddComponent<GameobjectCull>();
+		var cull = Trigger(new Vector3(3, 1.5f, 0)).AddComponent<GameobjectCull>();
 		cull.Cull = new[] { shown };
 		cull.UnCull = new[] { hidden };
 
 		var props = Make("Props", new Vector3(50, 0, 0)).AddComponent<PhysicsCull>();
 		props.CanCull = true;
-		var box = Make("Box", new Vector3(50, 0, 0));
-		box.transform.parent = props.transform;
-		box.AddComponent<Rigidbody>();
-		var physTrigger = Trigger(new Vector3(0, 0, 10)).AddComponent<PhysicsCullTrigger>();
+		GameObject box = Make("Box", new Vector3(50, 0.5f, 0)), knocked = Make("KnockedBox", new Vector3(50, 0.5f, 3));
+		foreach (GameObject prop in new[] { box, knocked }) {
+			prop.transform.parent = props.transform;
+			prop.AddComponent<Collider>();
+			prop.AddComponent<Rigidbody>();
+		}
+		var physTrigger = Trigger(new Vector3(7, 1.5f, 0)).AddComponent<PhysicsCullTrigger>();
 		physTrigger.Cull = new PhysicsCull[0];
 		physTrigger.UnCull = new[] { props };
-
-		var player = Walker(new Vector3(0, 0, -5));
+		var cullAgain = Trigger(new Vector3(11, 1.5f, 0)).AddComponent<PhysicsCullTrigger>();
+		cullAgain.Cull = new[] { props };
+		cullAgain.UnCull = new PhysicsCull[0];
 		Frames(2);
 		Assert.True(shown.activeSelf);
 		Assert.False(box.activeSelf);
-		player.Move(new Vector3(0, 0, 10));
-		Frames(2);
+		Until(() => pc.transform.position.x > 3, KeyCode.W);
 		Assert.False(shown.activeSelf);
 		Assert.True(hidden.activeSelf);
-		player.Move(new Vector3(0, 0, 5));
-		Frames(2);
+		Until(() => pc.transform.position.x > 7, KeyCode.W);
 		Assert.True(box.activeSelf);
+		Assert.Null(box.transform.parent);
+		knocked.transform.position = new Vector3(50, 0.5f, 10);
+		Until(() => pc.transform.position.x > 11, KeyCode.W);
+		Assert.False(box.activeSelf);
+		Assert.True(knocked.activeSelf);
 	}
 
 	[Fact]
