@@ -56,6 +56,7 @@ public static partial class Scenes {
 		player.layer = PlayerLayer;
 		var pc = player.AddComponent<PC1>();
 		var cc = player.AddComponent<CharacterController>();
+		player.AddComponent<CharacterPush>();
 		cc.height = 2.6f;
 		pc.CurrentLevel = level;
 		pc.health = pc.maxHealth = 100;

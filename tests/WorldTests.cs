@@ -232,6 +232,32 @@ public class WorldTests : SceneTest {
 	}
 
 	[Fact]
+	public void W6_ThePlayerPushesALooseBoxAndAPushTriggerStaggersHim() {
+		PC1 pc = Level();
+		GameObject box = Make("Box", new Vector3(3, 0.5f, 0)), fixedBox = Make("FixedBox", new Vector3(6, 0.5f, 0));
+		foreach (GameObject prop in new[] { box, fixedBox }) {
+			prop.AddComponent<Collider>();
+			prop.AddComponent<Rigidbody>();
+		}
+		fixedBox.rigidbody.isKinematic = true;
+		var push = Trigger(new Vector3(10, 1.5f, 0)).AddComponent<PushPlayerTrigger>();
+		push.StaggerDir = Make("StaggerDir", new Vector3(10, 1.5f, 0)).transform;
+		push.StaggerDir.parent = push.transform;
+		Frames(2);
+		Until(() => pc.transform.position.x > 4, KeyCode.W);
+		Assert.True(box.transform.position.x > 3.2f);
+		Assert.Equal(0f, box.transform.position.z, 2);
+		Until(() => pc.staggering, KeyCode.W);
+		Assert.Equal(new Vector3(6, 0.5f, 0), fixedBox.transform.position);
+		Assert.True(Heard(pc.sounds[34]));
+		Assert.Null(push.StaggerDir.parent);
+		float z = pc.transform.position.z;
+		Frames(16);
+		Assert.False(push);
+		Assert.True(pc.transform.position.z > z + 1);
+	}
+
+	[Fact]
 	public void W7_EffectsGrowAndSwapTextures() {
 		var wave = Make("Shockwave", Vector3.zero).AddComponent<Grow>();
 		Frames(4);

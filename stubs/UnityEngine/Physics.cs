@@ -40,7 +40,8 @@ namespace UnityEngine {
 		internal override Vector3 Center { get { return transform.position + center; } }
 		internal override Vector3 Size { get { return new Vector3(radius * 2, height, radius * 2); } }
 
-		// Moves by the vector, but not down into a non-trigger collider below: it stands on its top.
+		// Moves by the vector, but not down into a non-trigger collider below: it stands on its top. A move (not a
+		// standstill) into another collider is a hit.
 		public CollisionFlags Move(Vector3 motion) {
 			float oldBottom = Center.y - height / 2;
 			transform.position = transform.position + motion;
@@ -54,7 +55,7 @@ namespace UnityEngine {
 					isGrounded = true;
 					flags |= CollisionFlags.Below;
 				}
-				else {
+				else if (motion != Vector3.zero) {
 					flags |= CollisionFlags.Sides;
 					Engine.Send(gameObject, "OnControllerColliderHit", new ControllerColliderHit(c, motion.normalized, c.ClosestPointOnBounds(Center)));
 				}
