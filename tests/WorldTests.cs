@@ -257,23 +257,65 @@ public class WorldTests : SceneTest {
 		Assert.True(pc.transform.position.z > z + 1);
 	}
 
-	[Fact]
-	public void W7_EffectsGrowAndSwapTextures() {
-		var wave = Make("Shockwave", Vector3.zero).AddComponent<Grow>();
-		Frames(4);
-		Assert.Equal(3f, wave.transform.localScale.x, 3);
-		Frames(4);
-		Assert.False(wave);
+	static GameObject Rendered(string name) {
+		GameObject go = Make(name, Vector3.zero);
+		go.AddComponent<Renderer>().material = new Material { name = name };
+		return go;
+	}
 
-		var sign = Make("Sign", Vector3.zero);
-		sign.AddComponent<Renderer>().material = new Material();
+	[Fact]
+	public void W7_EffectsScrollSwapGrowAndEndThemselves() {
+		Level();
+		var wave = Make("Shockwave", Vector3.zero).AddComponent<Grow>();
+		var sign = Rendered("Sign");
 		var swap = sign.AddComponent<TextureSwap>();
 		swap.tex = new[] { new Texture2D { name = "a" }, new Texture2D { name = "b" } };
 		swap.rate = 0.25f;
+		var flash = Rendered("Flash").AddComponent<AlphaSwap>();
+		flash.tex = swap.tex;
+		flash.rate = flash.timer = 0.1f;
+		flash.oneCycle = true;
+		GameObject water = Rendered("Water"), mist = Rendered("Mist");
+		water.AddComponent<UVscroll>();
+		mist.AddComponent<AlphaScroll>();
+		Rendered("Tile").AddComponent<SetMaterial>();
+		Rendered("Glass").AddComponent<RenderSet>().RenderLayer = 3000;
+		Rendered("Decal").AddComponent<RenderFalse>();
+		Make("Debris", Vector3.zero).AddComponent<Unparent>().transform.parent = sign.transform;
+		Make("NavBlock", Vector3.zero).AddComponent<Collider>().gameObject.AddComponent<RemoveNav>().timer = 0.5f;
+		Make("Casing", Vector3.zero).AddComponent<Destroy>().timer = 0.5f;
+		Make("Prop", Vector3.zero).AddComponent<BecomeTransPhys>();
+		GameObject wall = Make("Graffiti", Vector3.zero);
+		wall.AddComponent<MeshFilter>();
+		MeshCollider oldCollider = wall.AddComponent<MeshCollider>();
+		var artist = wall.AddComponent<GrafittiArtist>();
+		artist.DesiredPosition = new Vector3(1, 2, 3);
 		Frames(2);
 		Assert.Equal("a", sign.renderer.material.mainTexture.name);
-		Frames(6);
+		float waterBefore = water.renderer.material.offsets["_MainTex"].y, mistBefore = mist.renderer.material.offsets["_AlphaMap"].y;
+		Frames(2);
+		Assert.Equal(3f, wave.transform.localScale.x, 3);
+		Assert.Equal(waterBefore + 0.05f, water.renderer.material.offsets["_MainTex"].y, 4);
+		Assert.Equal(mistBefore + 0.05f, mist.renderer.material.offsets["_AlphaMap"].y, 4);
+		Assert.Equal(GameObject.Find("LevelGeo").renderer.material, GameObject.Find("Tile").renderer.material);
+		Assert.Equal(3000, GameObject.Find("Glass").renderer.sharedMaterial.renderQueue);
+		Assert.False(GameObject.Find("Decal").renderer.enabled);
+		Assert.Null(GameObject.Find("Decal").GetComponent<RenderFalse>());
+		Assert.Null(GameObject.Find("Debris").transform.parent);
+		Assert.Equal(new[] { new Vector3(1, 2, 3) }, wall.GetComponent<MeshFilter>().mesh.vertices);
+		Assert.False(oldCollider);
+		Assert.NotNull(wall.GetComponent<MeshCollider>());
+		artist.vertices.Add(Vector3.up);
+		Frames(4);
+		Assert.False(wave);
+		Assert.Equal(2, wall.GetComponent<MeshFilter>().mesh.vertices.Length);
+		Assert.Null(flash.GetComponent<AlphaSwap>());
 		Assert.Equal("b", sign.renderer.material.mainTexture.name);
+		Frames(4);
+		Assert.Null(GameObject.Find("Casing"));
+		Assert.Null(GameObject.Find("NavBlock").collider);
+		Frames(10);
+		Assert.Equal(16, GameObject.Find("Prop").layer);
 	}
 
 	[Fact]

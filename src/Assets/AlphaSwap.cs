@@ -32,7 +32,7 @@ public class AlphaSwap : MonoBehaviour {
 			
 			if (oneCycle == true && i == tex.Length - 1)
 			{
-				Destroy (gameObject.GetComponent<TextureSwap>());
+				Destroy (gameObject.GetComponent<AlphaSwap>());
 				
 				if (killAfterCycle == true)
 				{
