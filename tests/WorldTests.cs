@@ -51,7 +51,7 @@ public class WorldTests : SceneTest {
 	}
 
 	[Fact]
-	public void W1_AOneSidedDoorOpensOnlyFromItsSide() {
+	public void W1_AOneSidedDoorOpensOnlyFromItsSideAndAFightDoorWhenItsFoesAreGone() {
 		PC1 pc = Level();
 		Door far = Scenes.Door(Make("FarSideDoor", new Vector3(2, 0, 0)), 0, true);
 		Scenes.DoorSide(far, new Vector3(2, 1.5f, 0));
@@ -68,6 +68,14 @@ public class WorldTests : SceneTest {
 		Frames(14);
 		Assert.Equal("It's Unlocked!", pc.tooltipText.text);
 		Assert.True(near.isOpen);
+
+		Door fight = Scenes.Door(Make("FightDoor", new Vector3(0, 0, 20)), 8);
+		foreach (Door part in fight.GetComponentsInChildren<Door>()) part.FightToOpen = true;
+		Frames(1);
+		Door panel = fight.door.GetComponent<Door>();
+		Assert.False(panel.isLocked);
+		Assert.False(panel.FightToOpen);
+		Assert.Equal(panel.UnlockedMat, panel.renderer.material);
 	}
 
 	[Fact]
