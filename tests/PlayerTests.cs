@@ -54,15 +54,13 @@ public class PlayerTests : SceneTest {
 	[Fact]
 	public void P5_FOpensADoorInFrontALockedOneOnlyWithItsKey() {
 		PC1 pc = Level();
-		Door door = Scenes.Door(Scenes.Node("Door", null, new Vector3(2.5f, 1.5f, 0)));
-		door.isLocked = true;
-		door.lockType = 3;
+		Door door = Scenes.Door(Scenes.Node("Door", null, new Vector3(2.5f, 0, 0)), 3);
 		Scenes.Pickup(new Vector3(-2, 1, 0), 4, 3);
 		Frames(10);
 		Frames(1, KeyCode.F);
 		Frames(1);
 		Assert.Equal("It's Locked!", pc.tooltipText.text);
-		Assert.Equal(1.5f, door.transform.position.y);
+		Assert.Equal(1.5f, door.door.position.y);
 		Frames(10, KeyCode.S);
 		Assert.True(pc.keys[3]);
 		Frames(10, KeyCode.W);
@@ -70,7 +68,7 @@ public class PlayerTests : SceneTest {
 		Frames(20);
 		Assert.False(door.isLocked);
 		Assert.True(door.isOpen);
-		Assert.Equal(5f, door.transform.position.y, 3);
+		Assert.Equal(5f, door.door.position.y, 3);
 		Assert.Equal("It's Unlocked!", pc.tooltipText.text);
 	}
 
