@@ -76,4 +76,62 @@ public class EnemyTests : SceneTest {
 		Assert.False(dead);
 		Assert.Null(dead.GetComponent<Enemy>());
 	}
+
+	static Collider Body(Component enemy) {
+		return enemy.transform.Find("Pelvis").Find("PelvisCol").collider;
+	}
+
+	// Faces away from the player at the origin.
+	static T Away<T>(T enemy) where T : Component {
+		enemy.transform.rotation = Quaternion.LookRotation(enemy.transform.position);
+		return enemy;
+	}
+
+	[Fact]
+	public void G1_HitsAndTapsReachTheGuardOrcWardenOrDogOnTheObject() {
+		PC1 pc = Level();
+		Guard guard = Away(Scenes.Guard(new Vector3(20, 0, 20)));
+		Orc orc = Away(Scenes.Orc(new Vector3(-20, 0, 20)));
+		Warden warden = Away(Scenes.Warden(new Vector3(20, 0, -20)));
+		Dog dog = Away(Scenes.Dog(new Vector3(-20, 0, -20)));
+		Frames(10);
+		Assert.Equal(new[] { 6, 6, 6, 6 }, new[] { guard.action, orc.action, warden.action, dog.action });
+		foreach (Component enemy in new Component[] { guard, orc, warden, dog }) Hit(enemy, Body(enemy), 10);
+		Assert.Equal(new[] { 90f, 240f, 390f, 90f }, new[] { guard.health, orc.health, warden.health, dog.health });
+		Assert.Equal(new[] { 2, 2, 2, 2 }, new[] { guard.action, orc.action, warden.action, dog.action });
+
+		Warden other = Away(Scenes.Warden(new Vector3(40, 0, -40)));
+		Frames(2);
+		other.GetComponent<Enemy>().GetTapped();
+		Assert.Equal(2, other.action);
+		Assert.Equal(399.5f, other.health);
+		Frames(10);
+	}
+
+	[Fact]
+	public void G1_APatrollingGuardIsCulledIntoASimpleAIAndComesBackWhenThePlayerWalksOn() {
+		PC1 pc = Level();
+		CullAI cull = Scenes.CullZone(new Vector3(3, 1, 0), new Vector3(2, 3, 4)), uncull = Scenes.CullZone(new Vector3(6, 1, 0), new Vector3(2, 3, 4));
+		Guard guard = Scenes.Guard(new Vector3(0, 0, 30), new[] { new Vector3(0, 0, 30), new Vector3(0, 0, 40) });
+		Enemy enemy = guard.GetComponent<Enemy>();
+		enemy.CullWhenPossible = enemy.setTriggers = true;
+		enemy.CullTriggers = new[] { cull };
+		enemy.UnCullTriggers = new[] { uncull };
+		Frames(4);
+		Assert.Equal(enemy, cull.Cull[0]);
+		Frames(10, KeyCode.W);
+		Assert.False(guard);
+		SimpleAI bot = Engine.Components<SimpleAI>().Single();
+		Assert.Equal(1, bot.formerAction);
+		Frames(10);
+		Assert.True(bot.transform.position.z > 31f);
+		Frames(12, KeyCode.W);
+		Assert.False(bot);
+		Guard back = Engine.Components<Guard>().Single();
+		Assert.True(Vector3.Distance(bot.transform.position, back.transform.position) < 0.2f);
+		Assert.Equal(1, back.action);
+		Assert.Equal(1, back.currentPoint);
+		Frames(20);
+		Assert.True(back.transform.position.z > bot.transform.position.z);
+	}
 }

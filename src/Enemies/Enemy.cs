@@ -175,6 +175,10 @@ public class Enemy : MonoBehaviour {
         {
             gameObject.GetComponent<Dog>().GetTapped();
         }
+        else if (gameObject.GetComponent<Warden>() != null)
+        {
+            gameObject.GetComponent<Warden>().GetTapped();
+        }
     }
 
     private void SetName()
