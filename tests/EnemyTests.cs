@@ -134,4 +134,57 @@ public class EnemyTests : SceneTest {
 		Frames(20);
 		Assert.True(back.transform.position.z > bot.transform.position.z);
 	}
+
+	[Fact]
+	public void G3_AnOrcRunsAndShootsProjectilesAtASeenPlayerAndDropsItsKeyWhenKilled() {
+		PC1 pc = Level();
+		Orc orc = Scenes.Orc(new Vector3(30, 0, 0), null, 5);
+		orc.transform.rotation = Quaternion.Euler(0, -90, 0);
+		Frames(25);
+		Assert.Equal(2, orc.action);
+		Assert.True(orc.animation.IsPlaying("ShootRun"));
+		Assert.True(orc.transform.position.x < 29f);
+		Frames(40);
+		Assert.NotEmpty(Engine.Components<Projectile>());
+		Frames(15);
+		Assert.True(pc.health <= 75 && pc.health % 25 == 0);
+
+		Hit(orc, Body(orc), 300);
+		Assert.Equal(5, Engine.Components<Pickup>().Single(p => p.PickupType == 4).power);
+		Frames(1);
+		Assert.False(orc);
+		Assert.False(orc.Key);
+		Assert.Equal(22, orc.PelvisCol.gameObject.layer);
+	}
+
+	[Fact]
+	public void G4_AWardenThrowsItsLanternThenSlashesAndItsDeathUnlocksItsFightToOpenDoor() {
+		PC1 pc = Level();
+		Warden warden = Scenes.Warden(new Vector3(25, 0, 0));
+		warden.transform.rotation = Quaternion.Euler(0, -90, 0);
+		GameObject gate = Make("Gate", new Vector3(30, 0, 10));
+		gate.AddComponent<Renderer>();
+		Door door = Scenes.Door(gate);
+		door.parts = 1;
+		door.isLocked = door.FightToOpen = true;
+		door.KillToOpen1 = warden;
+		Frames(60);
+		Assert.Equal(2, warden.action);
+		Assert.True(warden.transform.position.x < 24f);
+		Frames(30);
+		Assert.Equal(70f, pc.health);
+		Frames(40);
+		Assert.True(pc.health < 70 && (70 - pc.health) % 30 == 0);
+		Assert.True(door.isLocked);
+
+		Hit(warden, Body(warden), 400);
+		Frames(1);
+		Assert.False(door.isLocked);
+		Assert.True(warden.animation.IsPlaying("Die"));
+		Frames(20);
+		Assert.NotEqual(warden.transform, warden.Sword.transform.root);
+		Assert.Equal(16, warden.Lantern.layer);
+		Frames(40);
+		Assert.False(warden);
+	}
 }
