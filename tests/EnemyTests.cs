@@ -187,4 +187,26 @@ public class EnemyTests : SceneTest {
 		Frames(40);
 		Assert.False(warden);
 	}
+
+	[Fact]
+	public void G5_ADogChasesAndBitesThePlayerAndDiesIntoARagdollOnce() {
+		PC1 pc = Level();
+		Dog dog = Scenes.Dog(new Vector3(20, 0, 0));
+		dog.transform.rotation = Quaternion.Euler(0, -90, 0);
+		Frames(30);
+		Assert.Equal(2, dog.action);
+		Assert.True(dog.animation.IsPlaying("Run"));
+		Frames(40);
+		Assert.InRange(dog.distance, 1f, 1.5f);
+		Assert.True(pc.health < 100 && pc.health % 20 == 0);
+
+		Enemy enemy = dog.GetComponent<Enemy>();
+		Hit(dog, Body(dog), 100);
+		Frames(1);
+		Assert.False(dog);
+		Assert.True(dog.PelvisCol.GetComponent<OutGuard>().isDead);
+		Hit(enemy, dog.PelvisCol.collider, 100);
+		Frames(1);
+		Assert.Single(dog.PelvisCol.gameObject.components.OfType<OutGuard>());
+	}
 }

@@ -1458,7 +1458,7 @@ public class Dog : MonoBehaviour {
 		if(health <= 0){
 			og1.isDead = true;
 		}
-		Destroy (gameObject.GetComponent<Orc>());
+		Destroy (gameObject.GetComponent<Dog>());
 	}
 	
 	public void FireProjectile(float accx, float accy){
