@@ -209,4 +209,62 @@ public class EnemyTests : SceneTest {
 		Frames(1);
 		Assert.Single(dog.PelvisCol.gameObject.components.OfType<OutGuard>());
 	}
+
+	// A vent as the levels hold it: "Vent Cover" with the cover ("vent"), the "frame" and the hidden broken cover pieces.
+	static GameObject Vent(Vector3 position) {
+		GameObject vent = Make("Vent Cover", position);
+		foreach (string part in new[] { "vent", "frame", "ventCoverBroken" }) Make(part, position).transform.parent = vent.transform;
+		Scenes.Box(vent.transform.Find("vent").gameObject, new Vector3(1, 1, 0.1f));
+		GameObject piece = Make("piece", position);
+		piece.transform.parent = vent.transform.Find("ventCoverBroken");
+		piece.AddComponent<Renderer>().enabled = false;
+		piece.AddComponent<Rigidbody>().isKinematic = true;
+		return vent;
+	}
+
+	static void Fire(GameObject prefab, Vector3 from, Vector3 direction) {
+		Object.Instantiate(prefab, from, Quaternion.LookRotation(direction));
+	}
+
+	[Fact]
+	public void G6_APoweredBiteHurtsThePlayerOnceAndProjectilesHurtHimBreakAVentAndAColumnAndPushABody() {
+		PC1 pc = Level();
+		Dog dog = Scenes.Dog(new Vector3(1.4f, 0, 0));
+		dog.transform.rotation = Quaternion.Euler(0, -90, 0);
+		for (int i = 0; i < 60 && pc.health == 100; i++) Frames(1);
+		Assert.Equal(80f, pc.health);
+		Assert.False(dog.melscr1.isPowered);
+		Frames(4);
+		Assert.True(dog.melscr1.collider.Overlaps(pc.collider));
+		Assert.Equal(80f, pc.health);
+		Object.Destroy(dog.gameObject);
+
+		GameObject shot = Scenes.Orc(new Vector3(0, 0, 60)).ProjectileAttack;
+		GameObject vent = Vent(new Vector3(0, 1.5f, -10));
+		GameObject column = Make("Column", new Vector3(10, 1.5f, -10));
+		Scenes.Box(column, new Vector3(1, 3, 1));
+		column.AddComponent<Breakable>();
+		GameObject stone = Make("Stone", new Vector3(10, 1.5f, -10));
+		stone.transform.parent = column.transform;
+		stone.AddComponent<Renderer>().enabled = false;
+		stone.AddComponent<Rigidbody>().isKinematic = true;
+		GameObject crate = Make("Crate", new Vector3(-10, 0.5f, -10));
+		crate.layer = 16;
+		Scenes.Box(crate, new Vector3(1, 1, 1));
+		crate.AddComponent<Rigidbody>().Sleep();
+		Fire(shot, new Vector3(0, 1.5f, -5), new Vector3(0, 0, -1));
+		Fire(shot, new Vector3(10, 1.5f, -5), new Vector3(0, 0, -1));
+		Fire(shot, new Vector3(-10, 0.5f, -5), new Vector3(0, 0, -1));
+		Fire(shot, new Vector3(6, 1.5f, 0), new Vector3(-1, 0, 0));
+		Frames(8);
+		Assert.Equal(55f, pc.health);
+		Assert.False(vent.transform.Find("vent").gameObject.activeSelf);
+		Assert.False(stone.rigidbody.isKinematic);
+		Assert.True(stone.renderer.enabled);
+		Assert.False(column);
+		Assert.True(crate.transform.position.z < -10.5f);
+		Transform broken = GameObject.Find("ventCoverBroken").transform;
+		Assert.Null(broken.parent);
+		Assert.False(broken.Find("piece").rigidbody.isKinematic);
+	}
 }
