@@ -88,7 +88,7 @@ public class EnemyTests : SceneTest {
 	}
 
 	[Fact]
-	public void G1_HitsAndTapsReachTheGuardOrcWardenOrDogOnTheObject() {
+	public void G1_SoundsHitsAndTapsReachTheGuardOrcWardenOrDogOnTheObject() {
 		PC1 pc = Level();
 		Guard guard = Away(Scenes.Guard(new Vector3(20, 0, 20)));
 		Orc orc = Away(Scenes.Orc(new Vector3(-20, 0, 20)));
@@ -96,6 +96,8 @@ public class EnemyTests : SceneTest {
 		Dog dog = Away(Scenes.Dog(new Vector3(-20, 0, -20)));
 		Frames(10);
 		Assert.Equal(new[] { 6, 6, 6, 6 }, new[] { guard.action, orc.action, warden.action, dog.action });
+		pc.MakeSound(pc.transform, 60);
+		Assert.Equal(new[] { true, true, true, true }, new[] { guard.soundHeard, orc.soundHeard, warden.soundHeard, dog.soundHeard });
 		foreach (Component enemy in new Component[] { guard, orc, warden, dog }) Hit(enemy, Body(enemy), 10);
 		Assert.Equal(new[] { 90f, 240f, 390f, 90f }, new[] { guard.health, orc.health, warden.health, dog.health });
 		Assert.Equal(new[] { 2, 2, 2, 2 }, new[] { guard.action, orc.action, warden.action, dog.action });
@@ -155,6 +157,22 @@ public class EnemyTests : SceneTest {
 		Assert.False(orc);
 		Assert.False(orc.Key);
 		Assert.Equal(22, orc.PelvisCol.gameObject.layer);
+	}
+
+	[Fact]
+	public void G3_AKnockedOutOrcLiesUnconsciousUntilHitAgainThenGoesBackToItsRoute() {
+		PC1 pc = Level();
+		Orc orc = Scenes.Orc(new Vector3(10, 0, 0), new[] { new Vector3(10, 0, 0), new Vector3(10, 0, 10) });
+		Frames(5);
+		Hit(orc, orc.Head.Find("KnockoutCol").collider, 7.5f, 500);
+		Frames(40);
+		Assert.False(orc.isConscious);
+		Vector3 spot = orc.transform.position;
+		Hit(orc, Body(orc), 1);
+		Assert.True(orc.isConscious);
+		Assert.Equal(1, orc.action);
+		Frames(40);
+		Assert.True(orc.transform.position.z > spot.z + 0.5f);
 	}
 
 	[Fact]
