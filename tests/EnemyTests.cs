@@ -14,6 +14,82 @@ public class EnemyTests : SceneTest {
 		enemy.GetComponent<Enemy>().GetHit(damage, stamina, false, col, col.transform.position, enemy.transform.forward * -1, 100, 1);
 	}
 
+	static Collider Body(Component enemy) {
+		return enemy.transform.Find("Pelvis").Find("PelvisCol").collider;
+	}
+
+	// Faces away from the player at the origin.
+	static T Away<T>(T enemy) where T : Component {
+		enemy.transform.rotation = Quaternion.LookRotation(enemy.transform.position);
+		return enemy;
+	}
+
+	// A vent as the levels hold it: "Vent Cover" with the cover ("vent"), the "frame" and the hidden broken cover pieces.
+	static GameObject Vent(Vector3 position) {
+		GameObject vent = Make("Vent Cover", position);
+		foreach (string part in new[] { "vent", "frame", "ventCoverBroken" }) Make(part, position).transform.parent = vent.transform;
+		Scenes.Box(vent.transform.Find("vent").gameObject, new Vector3(1, 1, 0.1f));
+		GameObject piece = Make("piece", position);
+		piece.transform.parent = vent.transform.Find("ventCoverBroken");
+		piece.AddComponent<Renderer>().enabled = false;
+		piece.AddComponent<Rigidbody>().isKinematic = true;
+		return vent;
+	}
+
+	static void Fire(GameObject prefab, Vector3 from, Vector3 direction) {
+		Object.Instantiate(prefab, from, Quaternion.LookRotation(direction));
+	}
+
+	[Fact]
+	public void G1_SoundsHitsAndTapsReachTheGuardOrcWardenOrDogOnTheObject() {
+		PC1 pc = Level();
+		Guard guard = Away(Scenes.Guard(new Vector3(20, 0, 20)));
+		Orc orc = Away(Scenes.Orc(new Vector3(-20, 0, 20)));
+		Warden warden = Away(Scenes.Warden(new Vector3(20, 0, -20)));
+		Dog dog = Away(Scenes.Dog(new Vector3(-20, 0, -20)));
+		Frames(10);
+		Assert.Equal(new[] { 6, 6, 6, 6 }, new[] { guard.action, orc.action, warden.action, dog.action });
+		pc.MakeSound(pc.transform, 60);
+		Assert.Equal(new[] { true, true, true, true }, new[] { guard.soundHeard, orc.soundHeard, warden.soundHeard, dog.soundHeard });
+		foreach (Component enemy in new Component[] { guard, orc, warden, dog }) Hit(enemy, Body(enemy), 10);
+		Assert.Equal(new[] { 90f, 240f, 390f, 90f }, new[] { guard.health, orc.health, warden.health, dog.health });
+		Assert.Equal(new[] { 2, 2, 2, 2 }, new[] { guard.action, orc.action, warden.action, dog.action });
+
+		Warden other = Away(Scenes.Warden(new Vector3(40, 0, -40)));
+		Frames(2);
+		other.GetComponent<Enemy>().GetTapped();
+		Assert.Equal(2, other.action);
+		Assert.Equal(399.5f, other.health);
+		Frames(10);
+	}
+
+	[Fact]
+	public void G1_APatrollingGuardIsCulledIntoASimpleAIAndComesBackWhenThePlayerWalksOn() {
+		PC1 pc = Level();
+		CullAI cull = Scenes.CullZone(new Vector3(3, 1, 0), new Vector3(2, 3, 4)), uncull = Scenes.CullZone(new Vector3(6, 1, 0), new Vector3(2, 3, 4));
+		Guard guard = Scenes.Guard(new Vector3(0, 0, 30), new[] { new Vector3(0, 0, 30), new Vector3(0, 0, 40) });
+		Enemy enemy = guard.GetComponent<Enemy>();
+		enemy.CullWhenPossible = enemy.setTriggers = true;
+		enemy.CullTriggers = new[] { cull };
+		enemy.UnCullTriggers = new[] { uncull };
+		Frames(4);
+		Assert.Equal(enemy, cull.Cull[0]);
+		Frames(10, KeyCode.W);
+		Assert.False(guard);
+		SimpleAI bot = Engine.Components<SimpleAI>().Single();
+		Assert.Equal(1, bot.formerAction);
+		Frames(10);
+		Assert.True(bot.transform.position.z > 31f);
+		Frames(12, KeyCode.W);
+		Assert.False(bot);
+		Guard back = Engine.Components<Guard>().Single();
+		Assert.True(Vector3.Distance(bot.transform.position, back.transform.position) < 0.2f);
+		Assert.Equal(1, back.action);
+		Assert.Equal(1, back.currentPoint);
+		Frames(20);
+		Assert.True(back.transform.position.z > bot.transform.position.z);
+	}
+
 	[Fact]
 	public void G2_AGuardWalksItsRouteSeesThePlayerInFrontNotBehindAWallAndShoots() {
 		PC1 pc = Level();
@@ -75,66 +151,6 @@ public class EnemyTests : SceneTest {
 		Assert.True(dead.gameObject);
 		Assert.False(dead);
 		Assert.Null(dead.GetComponent<Enemy>());
-	}
-
-	static Collider Body(Component enemy) {
-		return enemy.transform.Find("Pelvis").Find("PelvisCol").collider;
-	}
-
-	// Faces away from the player at the origin.
-	static T Away<T>(T enemy) where T : Component {
-		enemy.transform.rotation = Quaternion.LookRotation(enemy.transform.position);
-		return enemy;
-	}
-
-	[Fact]
-	public void G1_SoundsHitsAndTapsReachTheGuardOrcWardenOrDogOnTheObject() {
-		PC1 pc = Level();
-		Guard guard = Away(Scenes.Guard(new Vector3(20, 0, 20)));
-		Orc orc = Away(Scenes.Orc(new Vector3(-20, 0, 20)));
-		Warden warden = Away(Scenes.Warden(new Vector3(20, 0, -20)));
-		Dog dog = Away(Scenes.Dog(new Vector3(-20, 0, -20)));
-		Frames(10);
-		Assert.Equal(new[] { 6, 6, 6, 6 }, new[] { guard.action, orc.action, warden.action, dog.action });
-		pc.MakeSound(pc.transform, 60);
-		Assert.Equal(new[] { true, true, true, true }, new[] { guard.soundHeard, orc.soundHeard, warden.soundHeard, dog.soundHeard });
-		foreach (Component enemy in new Component[] { guard, orc, warden, dog }) Hit(enemy, Body(enemy), 10);
-		Assert.Equal(new[] { 90f, 240f, 390f, 90f }, new[] { guard.health, orc.health, warden.health, dog.health });
-		Assert.Equal(new[] { 2, 2, 2, 2 }, new[] { guard.action, orc.action, warden.action, dog.action });
-
-		Warden other = Away(Scenes.Warden(new Vector3(40, 0, -40)));
-		Frames(2);
-		other.GetComponent<Enemy>().GetTapped();
-		Assert.Equal(2, other.action);
-		Assert.Equal(399.5f, other.health);
-		Frames(10);
-	}
-
-	[Fact]
-	public void G1_APatrollingGuardIsCulledIntoASimpleAIAndComesBackWhenThePlayerWalksOn() {
-		PC1 pc = Level();
-		CullAI cull = Scenes.CullZone(new Vector3(3, 1, 0), new Vector3(2, 3, 4)), uncull = Scenes.CullZone(new Vector3(6, 1, 0), new Vector3(2, 3, 4));
-		Guard guard = Scenes.Guard(new Vector3(0, 0, 30), new[] { new Vector3(0, 0, 30), new Vector3(0, 0, 40) });
-		Enemy enemy = guard.GetComponent<Enemy>();
-		enemy.CullWhenPossible = enemy.setTriggers = true;
-		enemy.CullTriggers = new[] { cull };
-		enemy.UnCullTriggers = new[] { uncull };
-		Frames(4);
-		Assert.Equal(enemy, cull.Cull[0]);
-		Frames(10, KeyCode.W);
-		Assert.False(guard);
-		SimpleAI bot = Engine.Components<SimpleAI>().Single();
-		Assert.Equal(1, bot.formerAction);
-		Frames(10);
-		Assert.True(bot.transform.position.z > 31f);
-		Frames(12, KeyCode.W);
-		Assert.False(bot);
-		Guard back = Engine.Components<Guard>().Single();
-		Assert.True(Vector3.Distance(bot.transform.position, back.transform.position) < 0.2f);
-		Assert.Equal(1, back.action);
-		Assert.Equal(1, back.currentPoint);
-		Frames(20);
-		Assert.True(back.transform.position.z > bot.transform.position.z);
 	}
 
 	[Fact]
@@ -226,22 +242,6 @@ public class EnemyTests : SceneTest {
 		Hit(enemy, dog.PelvisCol.collider, 100);
 		Frames(1);
 		Assert.Single(dog.PelvisCol.gameObject.components.OfType<OutGuard>());
-	}
-
-	// A vent as the levels hold it: "Vent Cover" with the cover ("vent"), the "frame" and the hidden broken cover pieces.
-	static GameObject Vent(Vector3 position) {
-		GameObject vent = Make("Vent Cover", position);
-		foreach (string part in new[] { "vent", "frame", "ventCoverBroken" }) Make(part, position).transform.parent = vent.transform;
-		Scenes.Box(vent.transform.Find("vent").gameObject, new Vector3(1, 1, 0.1f));
-		GameObject piece = Make("piece", position);
-		piece.transform.parent = vent.transform.Find("ventCoverBroken");
-		piece.AddComponent<Renderer>().enabled = false;
-		piece.AddComponent<Rigidbody>().isKinematic = true;
-		return vent;
-	}
-
-	static void Fire(GameObject prefab, Vector3 from, Vector3 direction) {
-		Object.Instantiate(prefab, from, Quaternion.LookRotation(direction));
 	}
 
 	[Fact]
