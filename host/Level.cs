@@ -30,19 +30,12 @@ public static partial class Scenes {
 		if (level == 0) Door(Node("BeginningDoor", null, new Vector3(-100, 0, 10)));
 		PC1 pc = Player(new Vector3(0, 1.3f, 0), level);
 		pc.LevelGeo = geo.renderer;
+		for (int i = 7; i < 10 && level >= 7; i++) {
+			pc.LevelGeometry[i] = Node("LevelGeometry" + i);
+			pc.LevelGeometry[i].AddComponent<Renderer>().material = new Material { name = "LevelGeometry" + i };
+		}
 		pc.talkAtStart = name == "PreLevel1";
 		return pc;
-	}
-
-	public static Door Door(GameObject go) {
-		var door = go.AddComponent<Door>();
-		door.mainDoor = go;
-		door.door = go.transform;
-		door.parts = 1;
-		Box(go, new Vector3(2, 3, 0.2f));
-		go.AddComponent<Renderer>();
-		Fill(door);
-		return door;
 	}
 
 	static Animation Animated(string name, Transform parent) {
@@ -63,6 +56,7 @@ public static partial class Scenes {
 		player.layer = PlayerLayer;
 		var pc = player.AddComponent<PC1>();
 		var cc = player.AddComponent<CharacterController>();
+		player.AddComponent<CharacterPush>();
 		cc.height = 2.6f;
 		pc.CurrentLevel = level;
 		pc.health = pc.maxHealth = 100;

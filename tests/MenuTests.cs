@@ -3,6 +3,224 @@ using UnityEngine;
 using Xunit;
 
 public class MenuTests : SceneTest {
+	// The Main Menu scene as the host builds it, after its first frame.
+	static MainMenuControl Menu() {
+		Play.Load("Main Menu");
+		Frames(1);
+		return GameObject.Find("MenuControl").GetComponent<MainMenuControl>();
+	}
+
+	[Fact]
+	public void M1_TheLogoGivesWayToTheWaitingScreenThenTheMenu() {
+		MainMenuControl menu = Menu();
+		Assert.Contains(menu.logoSound, menu.MusicLoop.played);
+		Assert.True(menu.LogoScreen.activeSelf);
+		Frames(1, KeyCode.Space);
+		Assert.False(menu.LogoScreen.activeSelf);
+		Assert.True(menu.WaitingScreen.activeSelf);
+		Assert.False(menu.PauseMenu.activeSelf);
+		Frames(1);
+		Frames(1, KeyCode.Mouse0);
+		Assert.False(menu.WaitingScreen.activeSelf);
+		Assert.True(menu.Title.activeSelf);
+		Assert.True(menu.PauseMenu.activeSelf);
+		Frames(40);
+		Assert.Equal(menu.menuMusic, menu.MusicLoop.clip);
+		Assert.True(menu.MusicLoop.isPlaying);
+
+		menu = Menu();
+		Frames(195);
+		Assert.True(menu.LogoScreen.activeSelf);
+		Frames(10);
+		Assert.True(menu.WaitingScreen.activeSelf);
+
+		PlayerPrefs.SetInt("LoadingMainMenu", 1);
+		menu = Menu();
+		Assert.False(menu.LogoScreen.activeSelf);
+		Assert.True(menu.LoadingScreen.activeSelf);
+		Frames(40);
+		Assert.False(menu.LoadingScreen.activeSelf);
+		Assert.True(menu.WaitingScreen.activeSelf);
+		Assert.Equal(0, PlayerPrefs.GetInt("LoadingMainMenu"));
+	}
+
+	[Fact]
+	public void M2_NewGameLoadsTheOpeningAndLockedLevelsStayEncrypted() {
+		MainMenuControl menu = Menu();
+		menu.OpenLevelMenu();
+		Assert.Equal("Level 1", menu.levelNameText[0].text);
+		Assert.Equal("Encrypted", menu.levelNameText[3].text);
+		Assert.True(menu.LevelLocks[3].activeSelf);
+		menu.SelectLevel(3);
+		Assert.Equal("????", menu.Hostiles.text);
+		menu.LoadLevel();
+		Assert.Contains(menu.LockedSound, menu.MusicLoop.played);
+		Frames(30);
+		Assert.Equal("Main Menu", Play.Scene);
+
+		menu.CloseLevelMenu();
+		menu.NewGame();
+		Assert.True(menu.LoadingScreen.activeSelf);
+		Assert.Equal(1, PlayerPrefs.GetInt("NewRunThrough"));
+		Frames(10);
+		Assert.True(menu.MusicLoop.volume < 0.33f * 0.6f);
+		Frames(11);
+		Assert.Equal("PreLevel1", Play.Scene);
+		Assert.Equal(1, PlayerPrefs.GetInt("StartWords"));
+		Assert.Equal(0f, AudioListener.volume);
+
+		menu = Menu();
+		menu.OpenLevelMenu();
+		menu.SelectLevel(0);
+		menu.LoadLevel();
+		Frames(21);
+		Assert.Equal("Level_1", Play.Scene);
+		Assert.Equal(11, PlayerPrefs.GetInt("ShotgunLevel"));
+	}
+
+	[Fact]
+	public void M3_SettingsAreSavedOrDiscardedAndLoadedAtStart() {
+		MainMenuControl menu = Menu();
+		menu.OpenSettingsMenu();
+		Assert.False(menu.Title.activeSelf);
+		Assert.Equal("1.00", menu.masterValue.text);
+		menu.OpenAudioTab();
+		menu.masterSlider.value = 0.5f;
+		menu.SetMasterVol();
+		Assert.Equal("0.50", menu.masterValue.text);
+		menu.CancelButton();
+		Assert.True(menu.SaveChangesPopUp.activeSelf);
+		menu.DiscardChanges();
+		Assert.False(menu.SettingsMenu.activeSelf);
+		Assert.Equal(0f, PlayerPrefs.GetFloat("MasterVol"));
+
+		menu.OpenSettingsMenu();
+		Assert.Equal(1f, menu.masterSlider.value);
+		menu.masterSlider.value = 0.5f;
+		menu.SetMasterVol();
+		menu.SetAA(4);
+		menu.CancelButton();
+		menu.SaveChanges();
+		Assert.True(menu.PauseMenu.activeSelf);
+		Assert.Equal(0.5f, PlayerPrefs.GetFloat("MasterVol"));
+		Assert.Equal(0.6f * 0.55f * 0.5f, menu.MusicLoop.volume, 4);
+		Assert.Equal(4, QualitySettings.antiAliasing);
+
+		menu = Menu();
+		Assert.Equal(0.5f, menu.pcscr.mastervol);
+		Assert.Equal(0.6f * 0.5f * 0.55f, menu.MusicLoop.volume, 4);
+	}
+
+	[Fact]
+	public void M4_AKeyPressedAfterBindKeyIsBoundShownAndSaved() {
+		MainMenuControl menu = Menu();
+		Frames(1, KeyCode.Space);
+		Frames(1);
+		Frames(1, KeyCode.Space);
+		menu.OpenSettingsMenu();
+		menu.BindKey(0);
+		Assert.True(menu.BindPopUp.activeSelf);
+		Frames(1, KeyCode.Y);
+		Assert.Equal("Y", menu.pcscr.KeyText[0].text);
+		Assert.False(menu.BindPopUp.activeSelf);
+		menu.BindKey(12);
+		Frames(1, KeyCode.Mouse1);
+		Assert.Equal("Right Click", menu.pcscr.KeyText[12].text);
+		menu.BindKey(4);
+		Frames(1, KeyCode.Escape);
+		Assert.Equal("Space", menu.pcscr.KeyText[4].text);
+		Assert.True(menu.SettingsMenu.activeSelf);
+		menu.SaveChanges();
+		Assert.Equal("Y", PlayerPrefs.GetString("forward"));
+		Assert.Equal("Mouse1", PlayerPrefs.GetString("Shoot"));
+
+		Frames(1);
+		menu.OpenLevelMenu();
+		Frames(1, KeyCode.Escape);
+		Assert.False(menu.LevelMenu.activeSelf);
+		Assert.True(menu.MainMenu.activeSelf);
+		menu.OpenCreditsMenu();
+		Frames(1, KeyCode.Space);
+		Assert.False(menu.Credits.activeSelf);
+		Assert.True(menu.MainMenu.activeSelf);
+	}
+
+	[Fact]
+	public void M5_TheOldMenusNewGameThenNoLoadsTheOpening() {
+		global::MainMenu menu = Scenes.OldMainMenu();
+		Frames(1);
+		Assert.Contains("[New Game]", GUI.drawn);
+		Assert.True(menu.title.renderer.enabled);
+		GUI.click = "New Game";
+		Frames(1);
+		Frames(1);
+		Assert.Contains("Play Tutorial?", GUI.drawn);
+		GUI.click = "No";
+		Frames(1);
+		Frames(1);
+		Assert.Equal(new[] { "<LoadScreen>" }, GUI.drawn);
+		Assert.Equal(1, PlayerPrefs.GetInt("StartWords"));
+		Frames(20);
+		Assert.True(menu.LoopMusic.volume < 0.6f * 0.55f * 0.7f);
+		Frames(20);
+		Assert.Equal("PreLevel1", Play.Scene);
+	}
+
+	[Fact]
+	public void M6_ThePauseMenuAppliesSettingsUnpausesAndReturnsToTheMainMenu() {
+		PC1 pc = Level();
+		GUIControl gui = pc.GUIscr;
+		Frames(1, KeyCode.Escape);
+		Assert.Equal(0f, Time.timeScale);
+		Assert.True(gui.PauseMenu.activeInHierarchy);
+		gui.OpenSettingsMenu();
+		Assert.Equal("80", gui.fovText.text);
+		gui.fovSlider.value = 100;
+		gui.SetFOV();
+		gui.CancelButton();
+		gui.SaveChanges();
+		Assert.Equal(100f, pc.gameCam.fieldOfView);
+		Assert.Equal(100f, PlayerPrefs.GetFloat("FOV"));
+		Assert.True(gui.PauseMenu.activeSelf);
+		gui.Unpause();
+		Assert.Equal(1f, Time.timeScale);
+		Assert.False(gui.gameObject.activeSelf);
+
+		PlayerPrefs.SetInt("NewRunThrough", 1);
+		PlayerPrefs.SetFloat("PlayTime", 5f);
+		Frames(20);
+		Frames(1, KeyCode.Escape);
+		Assert.True(pc.LevelLongRunTime > 1f);
+		gui.OpenMainMenu();
+		Assert.Equal(5f + pc.LevelLongRunTime, PlayerPrefs.GetFloat("PlayTime"), 3);
+		Assert.True(gui.LoadingScreen.activeSelf);
+		Frames(30);
+		Assert.NotEqual("Main Menu", Play.Scene);
+		Frames(15);
+		Assert.Equal("Main Menu", Play.Scene);
+		Frames(1);
+		Assert.True(GameObject.Find("MenuControl").GetComponent<MainMenuControl>().LoadingScreen.activeSelf);
+	}
+
+	[Fact]
+	public void M7_NextTutorialLoadsTheNextOneAndDeathOffersAReplay() {
+		PC1 pc = Level("Knockout");
+		pc.GUIscr.NextTutorial();
+		Assert.Equal(1, PlayerPrefs.GetInt("StartWords"));
+		Frames(45);
+		Assert.Equal("Shooting", Play.Scene);
+
+		pc = Level("Shooting");
+		pc.GetHit(200, 1);
+		Frames(30);
+		Assert.True(pc.GUIscr.EdsDead.activeInHierarchy);
+		Assert.False(pc.GUIscr.PauseMenu.activeSelf);
+		pc.GUIscr.ReplayTutorial();
+		Frames(45);
+		Assert.Equal("Shooting", Play.Scene);
+		Assert.NotSame(pc, PC1.Pc);
+	}
+
 	[Fact]
 	public void M8_LogoScreenLoadsTheMainMenuAfterItsTimeOrAKey() {
 		var logo = Make("Logo", Vector3.zero).AddComponent<LogoScreen>();
@@ -39,6 +257,41 @@ public class MenuTests : SceneTest {
 		finally {
 			SteamManager.Initialized = false;
 		}
+	}
+
+	[Fact]
+	public void M10_ApplySoundRescalesSoundEffectsAndAmbientSounds() {
+		PC1 pc = Level();
+		GameObject hum = Make("Hum", Vector3.zero);
+		hum.tag = "AmbientSound";
+		hum.AddComponent<AudioSource>();
+		hum.AddComponent<AmbientSoundVolume>().vol = 0.5f;
+		pc.MakeNoise(pc.transform.position, true, 0.5f, pc.sounds[5], false);
+		GameObject effect = System.Array.Find(GameObject.FindGameObjectsWithTag("SoundEffect"), s => s.audio.clip == pc.sounds[5]);
+		pc.ambientvol = 0.4f;
+		pc.soundvol = 0.6f;
+		pc.mastervol = 0.5f;
+		pc.ApplySound();
+		Assert.Equal(0.5f * 0.4f * 0.5f, hum.audio.volume, 4);
+		Assert.Equal(0.5f * 0.6f * 0.5f, effect.audio.volume, 4);
+		Assert.Equal(0.4f, PlayerPrefs.GetFloat("AmbientVol"));
+
+		GameObject radio = Make("Radio", Vector3.zero);
+		radio.AddComponent<AudioSource>().volume = 0.8f;
+		radio.AddComponent<SoundVolSet>();
+		GameObject tap = Make("Tap", Vector3.zero);
+		tap.AddComponent<AudioSource>().volume = 0.5f;
+		tap.AddComponent<VolumeConform>();
+		PlayerPrefs.SetFloat("MusicVol", 0.4f);
+		GameObject song = Make("Song", Vector3.zero);
+		song.AddComponent<AudioSource>().clip = new AudioClip { name = "Song" };
+		song.AddComponent<SpecialSceneMusic>();
+		Frames(1);
+		Assert.Equal(0.6f * 0.5f * 0.8f, radio.audio.volume, 4);
+		Assert.Equal(0.5f * 0.6f * 0.5f, tap.audio.volume, 4);
+		Assert.Equal(0.4f * 0.5f * 0.75f, song.audio.volume, 4);
+		Assert.True(song.audio.isPlaying);
+		Assert.Null(song.GetComponent<SpecialSceneMusic>());
 	}
 
 	[Fact]

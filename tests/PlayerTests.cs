@@ -76,32 +76,38 @@ public class PlayerTests : SceneTest {
 		Assert.Equal(-5f, pc.transform.position.z, 0);
 	}
 
-	// Turns the camera to look at a point: Mouse Y pitches it, then the arms' aim follows for a second.
-	static void Aim(PC1 pc, Vector3 target) {
-		Vector3 d = target - pc.look.position;
+	// Turns the body (Mouse X) and the camera (Mouse Y) to follow a thing for a second; the arms' aim follows.
+	static void Aim(PC1 pc, Transform target) {
 		Look look = pc.look.GetComponent<Look>();
-		float pitch = Mathf.Atan2(d.y, new Vector3(d.x, 0, d.z).magnitude) * Mathf.Rad2Deg;
-		Mouse("Mouse Y", (look.RotationY - pitch) / look.SensY);
-		Frames(20);
+		for (int i = 0; i < 20; i++) {
+			Vector3 d = target.position - pc.look.position, facing = pc.transform.right;
+			float pitch = Mathf.Atan2(d.y, new Vector3(d.x, 0, d.z).magnitude) * Mathf.Rad2Deg;
+			float turn = (Mathf.Atan2(-d.z, d.x) - Mathf.Atan2(-facing.z, facing.x)) * Mathf.Rad2Deg;
+			if (turn > 180) turn -= 360;
+			if (turn < -180) turn += 360;
+			Play.Frame(null, new System.Collections.Generic.Dictionary<string, float> {
+				{ "Mouse X", turn / pc.SensX }, { "Mouse Y", (look.RotationY - pitch) / look.SensY } });
+		}
 	}
 
 	[Fact]
 	public void P3_APistolShotSpendsARoundAndHurtsAGuardMoreInTheHeadAndRReloads() {
 		PC1 pc = Level();
 		Guard guard = Scenes.Guard(new Vector3(8, 0, 0));
+		guard.transform.rotation = Quaternion.LookRotation(new Vector3(1, 0, 1));
 		pc.hasPistol = true;
 		Frames(1, KeyCode.Alpha2);
-		Aim(pc, guard.Spine2.position);
+		Aim(pc, guard.Head);
 		Assert.Equal(2, pc.weapon);
 		Frames(1, KeyCode.Mouse0);
 		Assert.Equal(11, pc.clip[2]);
 		Assert.Equal(23, pc.ammo[2]);
-		Assert.Equal(90f, guard.health);
+		Assert.Equal(80f, guard.health);
+		Assert.Equal(1, PlayerPrefs.GetInt("Headshots"));
 		Assert.Equal(2, guard.action);
-		Aim(pc, guard.Head.position);
+		Aim(pc, guard.Spine2);
 		Frames(1, KeyCode.Mouse0);
 		Assert.Equal(70f, guard.health);
-		Assert.Equal(1, PlayerPrefs.GetInt("Headshots"));
 		Frames(1, KeyCode.R);
 		Frames(10);
 		Assert.Equal(10, pc.clip[2]);
@@ -126,7 +132,7 @@ public class PlayerTests : SceneTest {
 		pc.hasShotgun = true;
 		Frames(1);
 		Frames(1, KeyCode.Alpha3);
-		Aim(pc, guard.Spine2.position);
+		Aim(pc, guard.Spine2);
 		Assert.Equal(3, pc.weapon);
 		Frames(1, KeyCode.Mouse0);
 		Assert.Equal(5, pc.clip[3]);
@@ -168,8 +174,7 @@ public class PlayerTests : SceneTest {
 		Assert.NotNull(guard.PelvisCol.GetComponent<OutGuard>());
 
 		Guard tapped = Scenes.Guard(new Vector3(0, 0, 1.6f));
-		Mouse("Mouse X", -90f / pc.SensX);
-		Aim(pc, tapped.Head.position);
+		Aim(pc, tapped.Head);
 		Frames(10, KeyCode.T);
 		Assert.Equal(2, tapped.action);
 		Assert.Equal(99.5f, tapped.health);
@@ -179,15 +184,13 @@ public class PlayerTests : SceneTest {
 	[Fact]
 	public void P5_FOpensADoorInFrontALockedOneOnlyWithItsKey() {
 		PC1 pc = Level();
-		Door door = Scenes.Door(Scenes.Node("Door", null, new Vector3(2.5f, 1.5f, 0)));
-		door.isLocked = true;
-		door.lockType = 3;
+		Door door = Scenes.Door(Scenes.Node("Door", null, new Vector3(2.5f, 0, 0)), 3);
 		Scenes.Pickup(new Vector3(-2, 1, 0), 4, 3);
 		Frames(10);
 		Frames(1, KeyCode.F);
 		Frames(1);
 		Assert.Equal("It's Locked!", pc.tooltipText.text);
-		Assert.Equal(1.5f, door.transform.position.y);
+		Assert.Equal(1.5f, door.door.position.y);
 		Frames(10, KeyCode.S);
 		Assert.True(pc.keys[3]);
 		Frames(10, KeyCode.W);
@@ -195,7 +198,7 @@ public class PlayerTests : SceneTest {
 		Frames(20);
 		Assert.False(door.isLocked);
 		Assert.True(door.isOpen);
-		Assert.Equal(5f, door.transform.position.y, 3);
+		Assert.Equal(5f, door.door.position.y, 3);
 		Assert.Equal("It's Unlocked!", pc.tooltipText.text);
 	}
 
@@ -204,7 +207,7 @@ public class PlayerTests : SceneTest {
 		Scenes.Box(Scenes.Node("Table", null, new Vector3(1.8f, 0.4f, 0)), new Vector3(1, 0.8f, 1));
 		Rigidbody box = Scenes.Prop("Box", new Vector3(1.8f, 1.1f, 0), mass);
 		Frames(5);
-		Aim(pc, box.position);
+		Aim(pc, box.transform);
 		Frames(1, KeyCode.F);
 		Assert.True(pc.isCarrying);
 		Assert.Equal(pc.aimNode, box.transform.parent);
@@ -216,7 +219,7 @@ public class PlayerTests : SceneTest {
 		PC1 pc = Level();
 		Guard guard = BackTurned(new Vector3(7, 0, 0));
 		Rigidbody box = CarryABox(pc, 20);
-		Aim(pc, guard.Spine2.position);
+		Aim(pc, guard.Spine2);
 		Frames(1, KeyCode.Mouse0);
 		Assert.Null(box.transform.parent);
 		Assert.NotNull(box.GetComponent<Thrown>());
@@ -234,7 +237,7 @@ public class PlayerTests : SceneTest {
 		Breakable crate = Scenes.Crate(new Vector3(7, 1.5f, 0), 1);
 		Rigidbody piece = crate.GetComponentInChildren<Rigidbody>();
 		Rigidbody box = CarryABox(pc, 20);
-		Aim(pc, crate.transform.position);
+		Aim(pc, crate.transform);
 		Frames(1, KeyCode.Mouse0);
 		Frames(8);
 		Assert.False(crate);
@@ -249,7 +252,7 @@ public class PlayerTests : SceneTest {
 		guard.transform.rotation = Quaternion.LookRotation(Vector3.right);
 		Frames(1, KeyCode.LeftControl);
 		Frames(5);
-		Aim(pc, guard.Key.transform.position);
+		Aim(pc, guard.Key.transform);
 		Frames(1, KeyCode.F);
 		Frames(1);
 		Assert.True(pc.keys[3]);
@@ -276,8 +279,7 @@ public class PlayerTests : SceneTest {
 		Assert.Equal(Vector3.zero, box.velocity);
 		Assert.InRange(box.position.y, 0.8f, 1.3f);
 
-		Mouse("Mouse X", -90f / pc.SensX);
-		Aim(pc, tap.transform.position);
+		Aim(pc, tap.transform);
 		Frames(1, KeyCode.F);
 		Assert.True(tap.animation.IsPlaying("interact"));
 		Assert.Null(tap.GetComponent<Interact>());
@@ -360,7 +362,7 @@ public class PlayerTests : SceneTest {
 		Guard guard = BackTurned(new Vector3(8, 0, 0));
 		Frames(100);
 		Assert.False(pc.enemyWindow.activeSelf);
-		Aim(pc, guard.Spine2.position);
+		Aim(pc, guard.Spine2);
 		Assert.True(pc.enemyWindow.activeSelf);
 		Assert.Equal(guard.EnemyName, pc.enName.text);
 		Assert.Equal("100", pc.enHealth.text);
@@ -478,23 +480,5 @@ public class PlayerTests : SceneTest {
 		Assert.True(sound);
 		Frames(2);
 		Assert.False(sound);
-	}
-
-	[Fact]
-	public void M10_ApplySoundRescalesSoundEffectsAndAmbientSounds() {
-		PC1 pc = Level();
-		GameObject hum = Make("Hum", Vector3.zero);
-		hum.tag = "AmbientSound";
-		hum.AddComponent<AudioSource>();
-		hum.AddComponent<AmbientSoundVolume>().vol = 0.5f;
-		pc.MakeNoise(pc.transform.position, true, 0.5f, pc.sounds[5], false);
-		GameObject effect = System.Array.Find(GameObject.FindGameObjectsWithTag("SoundEffect"), s => s.audio.clip == pc.sounds[5]);
-		pc.ambientvol = 0.4f;
-		pc.soundvol = 0.6f;
-		pc.mastervol = 0.5f;
-		pc.ApplySound();
-		Assert.Equal(0.5f * 0.4f * 0.5f, hum.audio.volume, 4);
-		Assert.Equal(0.5f * 0.6f * 0.5f, effect.audio.volume, 4);
-		Assert.Equal(0.4f, PlayerPrefs.GetFloat("AmbientVol"));
 	}
 }
