@@ -4,7 +4,7 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// Each test starts from an empty scene with no saved settings, and runs frames as the engine does.
+// Each test starts from an empty scene with no saved settings and the same random numbers, and runs frames as the engine does.
 public abstract class SceneTest : System.IDisposable {
 	protected SceneTest() {
 		Engine.Clear();
@@ -12,6 +12,7 @@ public abstract class SceneTest : System.IDisposable {
 		PlayerPrefs.file = null;
 		PlayerPrefs.Reload();
 		Time.timeScale = 1f;
+		Random.InitState(12345);
 		Application.levelRequested = null;
 	}
 
