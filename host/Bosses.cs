@@ -17,25 +17,10 @@ public static partial class Scenes {
 		foreach (var e in events) clip.AddEvent(new AnimationEvent { functionName = e.method, time = e.time });
 	}
 
-	// An enemy's root: Enemy and the Animation, on the enemy controllers' layer.
-	static GameObject EnemyRoot(string name, Vector3 position) {
-		GameObject root = Node(name, null, position);
-		root.layer = ControllerLayer;
-		Fill(root.AddComponent<Enemy>(), null, "SimpleBot", "Sound2D", "Sound3D", "Icon", "navTemp", "PointHolder", "StartHold");
-		root.AddComponent<Animation>();
-		return root;
-	}
-
 	static Transform Pointer(string name, Transform parent, Vector3 local) {
 		GameObject pointer = Node(name, parent, local);
 		pointer.AddComponent<LookAtPC>();
 		return pointer.transform;
-	}
-
-	static Collider HitBox(string name, Transform parent, Vector3 local, Vector3 size) {
-		GameObject box = Node(name, parent, local);
-		box.layer = HitBoxLayer;
-		return Box(box, size);
 	}
 
 	static EnemyMelee Weapon(string name, Transform parent, Vector3 local, Vector3 size) {
@@ -86,14 +71,16 @@ public static partial class Scenes {
 		return trigger;
 	}
 
-	// The Wraith (Maxwell's Daemon): shield, scythes, entrance, attack clips and its death that frees the doors.
+	// The Wraith (Maxwell's Daemon), floating with no controller: shield, scythes, entrance, attack clips and its death that frees the doors.
 	public static Wraith Wraith(Vector3 position, params GameObject[] deathDoors) {
-		GameObject root = EnemyRoot("Wraith", position);
+		GameObject root = Node("Wraith", null, position);
+		root.layer = ControllerLayer;
+		Fill(root.AddComponent<Enemy>(), null, enemyPrefabs);
+		root.AddComponent<Animation>();
 		var wraith = root.AddComponent<Wraith>();
-		HitBox("Body", root.transform, Vector3.zero, new Vector3(1, 2.5f, 1));
-		Collider shield = HitBox("Shield", root.transform, Vector3.zero, new Vector3(3, 3.2f, 3));
-		shield.gameObject.tag = "Shield";
-		wraith.shield = shield.gameObject;
+		HitBox("Body", root.transform, new Vector3(1, 2.5f, 1), Vector3.zero, false);
+		wraith.shield = HitBox("Shield", root.transform, new Vector3(3, 3.2f, 3), Vector3.zero, false);
+		wraith.shield.tag = "Shield";
 		wraith.Pointer = Pointer("Pointer", root.transform, Vector3.zero);
 		wraith.melscr1 = Weapon("ScytheBlade", root.transform, new Vector3(0, 0, 1.5f), new Vector3(2.5f, 2, 2));
 		wraith.melscr2 = Weapon("ScytheHandle", root.transform, new Vector3(0, 0, 0.8f), new Vector3(1, 2, 1));
