@@ -104,4 +104,114 @@ public static partial class Scenes {
 		KillPlane();
 		return wraith;
 	}
+
+	// Navigation points as the levels hold them: small trigger boxes on the nav layer that Navigate plans routes by.
+	public static Transform[] NavPoints(params Vector3[] points) {
+		var nodes = new Transform[points.Length];
+		for (int i = 0; i < points.Length; i++) {
+			GameObject node = Node("NavPoint" + i, null, points[i]);
+			node.layer = NavLayer;
+			Box(node, new Vector3(0.5f, 0.5f, 0.5f), true);
+			nodes[i] = node.transform;
+		}
+		return nodes;
+	}
+
+	// Navigate on an enemy: casts from Caster and PathCheck at nav height, nav points on the nav layer, walls block.
+	static Navigate Navigator(GameObject root) {
+		var nav = root.AddComponent<Navigate>();
+		nav.NavMask = 1 << NavLayer;
+		nav.NavnWallMask = nav.NavnWallnDoorMask = Geometry;
+		nav.PlayernStuffMask = CoverAndPlayer;
+		nav.points = new Transform[4];
+		nav.Caster = Node("Caster", root.transform, new Vector3(0, 1.5f, 0)).transform;
+		nav.PathCheck = Node("PathCheck", root.transform, new Vector3(0, 1.5f, 0.5f)).transform;
+		Fill(nav);
+		return nav;
+	}
+
+	// A column (BreakType 1, broken by the hammer's wave and swings) or ground (BreakType 2, broken by its smash):
+	// a "Breakable" box on the walls' layer whose pieces are hidden kinematic bodies until it breaks.
+	public static Breakable Pillar(Vector3 position, Vector3 size, int breakType) {
+		GameObject go = Node(breakType == 1 ? "Column" : "BreakableGround", null, position);
+		go.layer = WallLayer;
+		go.tag = "Breakable";
+		Box(go, size);
+		var breakable = go.AddComponent<Breakable>();
+		breakable.BreakType = breakType;
+		for (int i = 0; i < 3; i++) {
+			GameObject piece = Node("Piece" + i, go.transform, new Vector3(0, (i - 1) * 0.3f, 0));
+			piece.AddComponent<Renderer>().enabled = false;
+			var body = piece.AddComponent<Rigidbody>();
+			body.isKinematic = true;
+		}
+		return breakable;
+	}
+
+	// The hammer boss (the Forgotten Sentinel) asleep until woken, its hammer, the wave it sends, its step rings,
+	// Navigate for its patrols, and the elevator (closed Elv1, open Elv2) its death opens.
+	public static HammerBoss HammerBoss(Vector3 position, float yaw) {
+		GameObject root = EnemyRoot("HammerBoss");
+		root.transform.position = position;
+		root.transform.rotation = Quaternion.Euler(0, yaw, 0);
+		var cc = root.GetComponent<CharacterController>();
+		cc.height = 4;
+		cc.radius = 1;
+		cc.center = new Vector3(0, 2, 0);
+		var boss = root.AddComponent<HammerBoss>();
+		Navigator(root);
+		HitBox("Body", root.transform, new Vector3(2, 4, 1.5f), new Vector3(0, 2, 0));
+		HitBox("Head", root.transform, new Vector3(0.8f, 0.8f, 0.8f), new Vector3(0, 4.2f, 0)).tag = "Head";
+		boss.CoverCheck = Node("CoverCheck", root.transform, new Vector3(0, 4, 0.6f)).transform;
+		boss.HeadForward = Node("HeadForward", root.transform, new Vector3(0, 4, 0)).transform;
+		boss.Pointer = Pointer("Pointer", root.transform, new Vector3(0, 3, 0));
+		boss.pointPointer = Node("pointPointer", root.transform, new Vector3(0, 1, 0)).transform;
+		boss.coverAndPlayerMask = CoverAndPlayer;
+		boss.EnemyMask = 1 << ControllerLayer;
+		boss.ColumnMask = 1 << WallLayer;
+		boss.PlayerMask = 1 << PlayerLayer;
+		boss.GroundMask = Geometry | (1 << 9);
+		boss.navTemp = Prefab("navTemp", typeof(Destroy));
+		boss.pointing = Prefab("pointing").transform;
+		boss.slamNode = Node("slamNode", root.transform, new Vector3(0, 0.2f, 2.5f)).transform;
+		boss.waveSpawn = Node("waveSpawn", root.transform, new Vector3(0, 0, 2.5f)).transform;
+		boss.StepNodeR = Node("StepNodeR", root.transform, new Vector3(0.6f, 0.3f, 0)).transform;
+		boss.StepNodeL = Node("StepNodeL", root.transform, new Vector3(-0.6f, 0.3f, 0)).transform;
+		boss.Hammer = Node("Hammer", root.transform, new Vector3(0.9f, 2, 1)).transform;
+		boss.Hammer.gameObject.AddComponent<CapsuleCollider>().enabled = false;
+		boss.melscr1 = Weapon("HammerHead", boss.Hammer, new Vector3(0, 0, 1.5f), new Vector3(1.2f, 3, 2));
+		boss.melscr2 = Weapon("HammerHandle", boss.Hammer, new Vector3(0, 0, 0.5f), new Vector3(0.5f, 1.5f, 1));
+		boss.melscr1.columnBreaker = boss.melscr2.columnBreaker = true;
+		boss.Sound3D = Sound("Sound3D");
+		boss.RingEffect = Prefab("RingEffect", typeof(Destroy));
+		boss.StepRingEffect = Prefab("StepRingEffect", typeof(Destroy));
+		boss.waveAttack = Prefab("HammerWave", typeof(HammerWaveAttack), typeof(Destroy));
+		boss.waveAttack.GetComponent<Destroy>().timer = 4;
+		var wave = boss.waveAttack.GetComponent<HammerWaveAttack>();
+		wave.playerMask = 1 << PlayerLayer;
+		wave.columnMask = 1 << WallLayer;
+		foreach (string node in new[] { "sphereNode", "point1", "point2" })
+			typeof(HammerWaveAttack).GetField(node).SetValue(wave, Node(node, boss.waveAttack.transform, new Vector3(0, 0.5f, 0)).transform);
+		boss.Elv1 = Node("ElevatorClosed", null, position + new Vector3(0, 0, 30));
+		boss.Elv2 = Node("ElevatorOpen", null, position + new Vector3(0, 0, 30));
+		boss.Elv2.AddComponent<Animation>();
+		boss.Elv2.SetActive(false);
+		boss.HealthBar = MeterPart<RectTransform>("HealthBar");
+		boss.HealthPer = MeterPart<Text>("HealthPer");
+		boss.BossName = MeterPart<Text>("BossName");
+		boss.DamageText = MeterPart<Text>("DamageText");
+		Fill(boss, new Dictionary<string, int> { { "sounds", 3 } }, "Player", "lowPlayer");
+		Animation anim = root.animation;
+		Clip(anim, "WakeUp", 2f, ("Woken", 1.95f));
+		Clip(anim, "Swing1", 1f, ("StartDamage", 0.4f), ("Smash", 0.5f));
+		Clip(anim, "Swing2", 1.1f, ("StartDamage", 0.45f), ("Smash", 0.55f));
+		Clip(anim, "RunningSwing", 0.8f, ("Smash", 0.5f));
+		Clip(anim, "RangeSwing", 1.2f, ("FireWave", 0.6f));
+		Clip(anim, "Patrol", 1.2f, ("StepR", 0.3f), ("StepL", 0.9f));
+		Clip(anim, "StartCharge", 0.5f, ("StepR", 0.25f));
+		Clip(anim, "Charge", 0.6f, ("StepR", 0.15f), ("StepL", 0.45f));
+		Clip(anim, "LookAround", 3f);
+		Clip(anim, "Die", 3f, ("ReleaseHammer", 1f));
+		return boss;
+	}
 }

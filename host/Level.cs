@@ -30,6 +30,11 @@ public static partial class Scenes {
 		if (level == 0) Door(Node("BeginningDoor", null, new Vector3(-100, 0, 10)));
 		PC1 pc = Player(new Vector3(0, 1.3f, 0), level);
 		pc.LevelGeo = geo.renderer;
+		// Levels 7 to 9 (Level_8 on) hold the geometries of levels 7, 8 and 9, whose colours PC1.Start keeps alike.
+		if (level >= 7) for (int i = 7; i <= 9; i++) {
+			pc.LevelGeometry[i] = Node("LevelGeometry" + i);
+			pc.LevelGeometry[i].AddComponent<Renderer>().material = new Material { name = "LevelGeometry" + i };
+		}
 		pc.talkAtStart = name == "PreLevel1";
 		return pc;
 	}

@@ -53,4 +53,69 @@ public class BossTests : SceneTest {
 		Assert.False(fight);
 		Assert.False(pc.lockVerticalLooking);
 	}
+
+	[Fact]
+	public void B3_TheHammerBossWakesSmashesANearPlayerAndTheGroundAndItsDeathOpensTheElevator() {
+		PC1 pc = Level("Boss");
+		HammerBoss boss = Scenes.HammerBoss(new Vector3(22, 0, 0), -90);
+		Breakable ground = Scenes.Pillar(new Vector3(4.5f, -0.25f, 3), new Vector3(2, 0.5f, 2), 2);
+		Scenes.WakeTrigger(new Vector3(4, 1.3f, 0), new Vector3(2, 4, 6), boss.gameObject);
+		Frames(10, KeyCode.W);
+		Frames(2);
+		Assert.True(boss.animation.IsPlaying("WakeUp"));
+		Frames(39);
+		Assert.True(boss.isAwakened);
+		Assert.True(pc.BossMeter.activeSelf);
+		Assert.Equal("Forgotten Sentinel", boss.BossName.text);
+		Frames(17);
+		Assert.Equal(pc.Music[1], pc.LoopMusic.clip);
+		Assert.True(boss.animation.IsPlaying("RunningSwing"));
+		Frames(9);
+		Assert.Equal(75f, pc.health);
+		Frames(7);
+		Assert.True(boss.animation.IsPlaying("Swing1"));
+		Frames(9);
+		Assert.Equal(60f, pc.health);
+		Assert.False(ground);
+		Collider body = boss.transform.FindChild("Body").collider;
+		boss.GetComponent<Enemy>().GetHit(800, 0, false, body, body.transform.position, Vector3.right, 200, 1);
+		Assert.False(pc.BossMeter.activeSelf);
+		Assert.True(boss.animation.IsPlaying("Die"));
+		Frames(25);
+		Assert.Null(boss.Hammer.parent);
+		Assert.False(boss.Elv2.activeSelf);
+		Frames(60);
+		Assert.False(pc.BossTime);
+		Assert.False(boss.Elv1.activeSelf);
+		Assert.True(boss.Elv2.activeSelf);
+		Assert.True(boss.Elv2.animation.IsPlaying("Open"));
+	}
+
+	[Fact]
+	public void B3_AFarHammerBossSendsItsWaveThroughAColumnAtThePlayerThenPatrolsTheRouteNavigatePlans() {
+		PC1 pc = Level("Boss");
+		HammerBoss boss = Scenes.HammerBoss(new Vector3(195, 0, 0), -90);
+		Scenes.WakeTrigger(new Vector3(-2, 1.3f, 0), new Vector3(2, 4, 6), boss.gameObject);
+		GameObject wall = Make("Wall", new Vector3(-10, 2, 0));
+		wall.layer = Scenes.WallLayer;
+		Scenes.Box(wall, new Vector3(1, 4, 8));
+		Breakable column = Scenes.Pillar(new Vector3(-12.5f, 2, 0), new Vector3(1, 4, 1), 1);
+		Transform[] nav = Scenes.NavPoints(new Vector3(25, 1.5f, 10), new Vector3(25, 1.5f, -10), new Vector3(40, 1.5f, 0));
+		Frames(60, KeyCode.S);
+		Frames(284);
+		Assert.True(boss.animation.IsPlaying("RangeSwing"));
+		Assert.True(boss.distance > 22);
+		Frames(42);
+		Assert.False(column);
+		Assert.Equal(80f, pc.health);
+		Frames(44);
+		Assert.False(boss.playerSeen);
+		Assert.True(boss.animation.IsPlaying("Patrol"));
+		Assert.Equal(3, boss.route.Length);
+		Assert.Equal(nav[2], boss.route[0]);
+		Assert.Contains(nav[0], boss.route);
+		Assert.Contains(nav[1], boss.route);
+		Frames(120);
+		Assert.True(boss.transform.position.x > 30);
+	}
 }

@@ -412,7 +412,7 @@ public class HammerBoss : MonoBehaviour
 								//Moved out
 								if(playerSeen)
 								{
-									LastSeen = Instantiate(navTemp, lastPos, Quaternion.identity) as Transform;
+									LastSeen = (Instantiate(navTemp, lastPos, Quaternion.identity) as GameObject).transform;
 									checkedSpot = false;
 									setRoute = true;	
 								}
