@@ -6,7 +6,10 @@ using UnityEngine.UI;
 // CharacterController where it walks, an Animation whose clips carry the events the clip files hold, pointers that
 // look at the player, hit boxes (layer 10) and the prefabs it spawns; and the triggers that wake or alert them.
 public static partial class Scenes {
-	public const int NavLayer = 15;
+	// Creatures (spiders, Symlinks, mimics, the hammer boss) have their controllers on a layer of their own: enemy sounds
+	// and the combat check reach them, but guards, which take whatever is on their controllerMask for a guard, don't.
+	public const int CreatureLayer = 13, NavLayer = 15;
+	const int Enemies = (1 << ControllerLayer) | (1 << CreatureLayer);
 
 	static PC1 ScenePlayer() { return GameObject.Find("Player").GetComponent<PC1>(); }
 
@@ -152,6 +155,7 @@ public static partial class Scenes {
 	// Navigate for its patrols, and the elevator (closed Elv1, open Elv2) its death opens.
 	public static HammerBoss HammerBoss(Vector3 position, float yaw) {
 		GameObject root = EnemyRoot("HammerBoss");
+		root.layer = CreatureLayer;
 		root.transform.position = position;
 		root.transform.rotation = Quaternion.Euler(0, yaw, 0);
 		var cc = root.GetComponent<CharacterController>();
@@ -167,7 +171,7 @@ public static partial class Scenes {
 		boss.Pointer = Pointer("Pointer", root.transform, new Vector3(0, 3, 0));
 		boss.pointPointer = Node("pointPointer", root.transform, new Vector3(0, 1, 0)).transform;
 		boss.coverAndPlayerMask = CoverAndPlayer;
-		boss.EnemyMask = 1 << ControllerLayer;
+		boss.EnemyMask = Enemies;
 		boss.ColumnMask = 1 << WallLayer;
 		boss.PlayerMask = 1 << PlayerLayer;
 		boss.GroundMask = Geometry | (1 << 9);
@@ -213,5 +217,85 @@ public static partial class Scenes {
 		Clip(anim, "LookAround", 3f);
 		Clip(anim, "Die", 3f, ("ReleaseHammer", 1f));
 		return boss;
+	}
+
+	// A creature's eyes and pointers: CoverCheck and HeadForward at eye height, Pointer (and Pointer2) turned to the
+	// player by LookAtPC, pointPointer turned by the script's own code.
+	static void Eyes(Component script, float height) {
+		Transform root = script.transform;
+		Set(script, "CoverCheck", Node("CoverCheck", root, new Vector3(0, height, 0.3f)).transform);
+		Set(script, "HeadForward", Node("HeadForward", root, new Vector3(0, height, 0)).transform);
+		Set(script, "Pointer", Pointer("Pointer", root, new Vector3(0, height, 0)));
+		Set(script, "Pointer2", Pointer("Pointer2", root, new Vector3(0, height, 0)));
+		Set(script, "pointPointer", Node("pointPointer", root, new Vector3(0, height, 0)).transform);
+		Set(script, "pointPointer2", Node("pointPointer2", root, new Vector3(0, height, 0)).transform);
+	}
+
+	// A creature's root: EnemyRoot on the creatures' layer with a controller of this height standing on the root's origin.
+	static GameObject Creature(string name, Vector3 position, float height, float radius) {
+		GameObject root = EnemyRoot(name);
+		root.layer = CreatureLayer;
+		root.transform.position = position;
+		var cc = root.GetComponent<CharacterController>();
+		cc.height = height;
+		cc.radius = radius;
+		cc.center = new Vector3(0, height / 2, 0);
+		return root;
+	}
+
+	// A security spider patrolling its route (two or more points), or on a ceiling; it fires at the player it sees.
+	public static GridBug GridBug(Vector3 position, params Vector3[] route) {
+		GameObject prefab = GridBugObject(Vector3.zero);
+		Engine.ToAsset(prefab);
+		GridBug bug = GridBugObject(position).GetComponent<GridBug>();
+		bug.selfPrefab = prefab;
+		bug.route = Route(route);
+		if (route.Length > 1) bug.transform.rotation = Quaternion.LookRotation(Flat(route[1] - route[0]));
+		return bug;
+	}
+
+	static GameObject GridBugObject(Vector3 position) {
+		GameObject root = Creature("GridBug", position, 0.8f, 0.5f);
+		var bug = root.AddComponent<GridBug>();
+		HitBox("BodyCol", root.transform, new Vector3(1, 0.6f, 1.2f), new Vector3(0, 0.4f, 0));
+		Eyes(bug, 0.6f);
+		bug.fireNode = Node("fireNode", root.transform, new Vector3(0, 0.6f, 0.7f)).transform;
+		bug.meshRend = Node("Mesh", root.transform).AddComponent<Renderer>();
+		bug.deadCol = Node("deadCol", root.transform, new Vector3(0, 0.4f, 0));
+		Box(bug.deadCol, new Vector3(1, 0.5f, 1));
+		bug.deadCol.AddComponent<Rigidbody>();
+		bug.deadCol.SetActive(false);
+		bug.coverAndPlayerMask = bug.shotMask = CoverAndPlayer;
+		bug.PlayerMask = 1 << PlayerLayer;
+		EnemyPrefabs(bug);
+		bug.projectile = Prefab("SpiderShot", typeof(Destroy));
+		bug.route = new Transform[0];
+		Fill(bug, new Dictionary<string, int> { { "sounds", 5 } }, "Player", "lowPlayer", "selfPrefab");
+		root.animation.GetClip("Walk").length = 0.42f;
+		return root;
+	}
+
+	// A Symlink wandering the routes Navigate plans; when it sees the player it screams, alerting the enemies
+	// around, and summons a guard (SummonedGuard, a guard prefab) at a nav point near it.
+	public static Symlink Symlink(Vector3 position) {
+		GameObject root = Creature("Symlink", position, 2f, 0.4f);
+		var link = root.AddComponent<Symlink>();
+		Navigator(root);
+		HitBox("BodyCol", root.transform, new Vector3(0.6f, 1.8f, 0.6f), new Vector3(0, 0.9f, 0));
+		Eyes(link, 1.7f);
+		link.coverAndPlayerMask = CoverAndPlayer;
+		link.EnemyMask = Enemies;
+		link.navMask = 1 << NavLayer;
+		EnemyPrefabs(link);
+		Guard summoned = Guard(Vector3.zero);
+		Engine.ToAsset(summoned.gameObject);
+		link.SummonedGuard = summoned.gameObject;
+		Fill(link, new Dictionary<string, int> { { "clips", 1 } }, "Player", "lowPlayer");
+		Animation anim = root.animation;
+		Clip(anim, "WalkAlt", 2f, ("WalkFaster", 0.2f), ("WalkSlower", 1.2f));
+		Clip(anim, "Look1Alt", 3f, ("SetLook", 2.9f));
+		Clip(anim, "Scream", 1.5f, ("Scream", 0.2f), ("SummonGuard", 0.6f));
+		Clip(anim, "Die", 0.5f, ("Destroy", 0.45f));
+		return link;
 	}
 }

@@ -77,7 +77,7 @@ public static partial class Scenes {
 		pc.clip = new[] { 0, 0, 12, 6 };
 		pc.ammo = new[] { 0, 0, 24, 12 };
 		pc.GunMask = pc.fallMask = pc.ignorePlayerMask = pc.DoorMask = ~(1 << PlayerLayer);
-		pc.controllerMask = pc.EnemyMask = 1 << ControllerLayer;
+		pc.controllerMask = pc.EnemyMask = (1 << ControllerLayer) | (1 << CreatureLayer);
 		pc.wallMask = 1 | (1 << WallLayer);
 		pc.LevelGeometry = new GameObject[10];
 

@@ -118,4 +118,50 @@ public class BossTests : SceneTest {
 		Frames(120);
 		Assert.True(boss.transform.position.x > 30);
 	}
+
+	[Fact]
+	public void B4_ASymlinkThatSeesThePlayerScreamsAlertingASpiderSummonsAGuardAndDiesWhenTapped() {
+		PC1 pc = Level("Level_4");
+		Symlink link = Scenes.Symlink(new Vector3(15, 0, 0));
+		link.transform.rotation = Quaternion.Euler(0, -90, 0);
+		Transform[] nav = Scenes.NavPoints(new Vector3(12, 1.5f, 6), new Vector3(12, 1.5f, -6), new Vector3(20, 1.5f, 0));
+		GridBug bug = Scenes.GridBug(new Vector3(30, 0, 10), new Vector3(30, 0, 10), new Vector3(36, 0, 10));
+		Frames(40);
+		Assert.Equal(3, link.route.Length);
+		Assert.True(link.animation.IsPlaying("WalkAlt"));
+		Assert.False(link.playerSeen);
+		Frames(2, KeyCode.W);
+		Assert.True(link.animation.IsPlaying("Scream"));
+		Frames(4);
+		Assert.Contains(Engine.Components<AudioSource>(), s => s.clip == link.clips[0]);
+		Assert.Equal(2, bug.action);
+		Assert.Equal(0, pc.Detections);
+		Frames(8);
+		Guard guard = Assert.Single(Engine.Components<Guard>());
+		Assert.Equal(20f, guard.transform.position.x, 1);
+		Assert.Equal(270f, guard.transform.eulerAngles.y, 0);
+		link.GetComponent<Enemy>().GetTapped();
+		Assert.True(link.animation.IsPlaying("Die"));
+		Frames(10);
+		Assert.False(link);
+	}
+
+	[Fact]
+	public void B4_ASpiderPatrolsSeesOnlyAMovingPlayerAndShootsHimWhileItsIconFollowsIt() {
+		PC1 pc = Level("Level_4");
+		GridBug bug = Scenes.GridBug(new Vector3(20, 0, 0), new Vector3(20, 0, 0), new Vector3(14, 0, 0));
+		var icon = Make("SpiderIcon", Vector3.zero).AddComponent<IconFollow>();
+		icon.target = bug.transform;
+		Frames(40);
+		Assert.Equal(1, bug.action);
+		Assert.True(bug.transform.position.x < 19.6f);
+		Assert.Equal(bug.transform.position + Vector3.up * 0.75f, icon.transform.position);
+		Frames(2, KeyCode.W);
+		Assert.Equal(2, bug.action);
+		Assert.Equal(1, pc.Detections);
+		Frames(15);
+		Assert.Equal(90f, pc.health);
+		Frames(50);
+		Assert.False(icon);
+	}
 }
