@@ -298,4 +298,38 @@ public static partial class Scenes {
 		Clip(anim, "Die", 0.5f, ("Destroy", 0.45f));
 		return link;
 	}
+
+	// A fire extinguisher mimic hanging at its spot: the extinguisher body (a mesh collider on a kinematic body, hit
+	// box) with hidden limbs; it jumps down at a running player near it, chases him and explodes.
+	public static ExtinguisherMimic Mimic(Vector3 position) {
+		GameObject root = Creature("ExtinguisherMimic", position, 0.9f, 0.3f);
+		var mimic = root.AddComponent<ExtinguisherMimic>();
+		GameObject body = Node("Extinguisher", root.transform, new Vector3(0, 0.45f, 0));
+		body.layer = HitBoxLayer;
+		body.transform.localScale = new Vector3(0.4f, 0.9f, 0.4f);
+		mimic.bodyCol = body.AddComponent<MeshCollider>();
+		var weight = body.AddComponent<Rigidbody>();
+		weight.isKinematic = true;
+		weight.mass = 8;
+		mimic.limbsRender = Node("Limbs", root.transform).AddComponent<Renderer>();
+		mimic.limbsRender.enabled = false;
+		mimic.CoverCheck = Node("CoverCheck", root.transform, new Vector3(0, 0.7f, 0.2f)).transform;
+		mimic.coverAndPlayerMask = CoverAndPlayer;
+		mimic.ObstructionMask = Geometry;
+		mimic.mimicExplosion = Prefab("MimicExplosion", typeof(Destroy));
+		for (int i = 0; i < 3; i++) Node("Gib" + i, mimic.mimicExplosion.transform, new Vector3(0, 0.3f * i, 0)).AddComponent<Rigidbody>();
+		Fill(mimic);
+		Clip(root.animation, "JumpDown", 1f, ("Laugh", 0.05f), ("StartFall", 0.3f), ("StopFall", 0.7f));
+		return mimic;
+	}
+
+	// A trigger that drops its target (an inactive mimic) into the scene when the player enters it.
+	public static DropExtinguisher DropTrigger(Vector3 position, Vector3 size, GameObject target) {
+		GameObject go = Node("DropExtinguisher", null, position);
+		Box(go, size, true);
+		var drop = go.AddComponent<DropExtinguisher>();
+		drop.Target = target;
+		target.SetActive(false);
+		return drop;
+	}
 }

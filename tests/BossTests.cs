@@ -164,4 +164,49 @@ public class BossTests : SceneTest {
 		Frames(50);
 		Assert.False(icon);
 	}
+
+	[Fact]
+	public void B5_ADroppedMimicRevealsItselfToARunningPlayerChasesHimAndExplodes() {
+		PC1 pc = Level("Level_3");
+		ExtinguisherMimic mimic = Scenes.Mimic(new Vector3(10, 0, 0));
+		mimic.transform.rotation = Quaternion.Euler(0, -90, 0);
+		Scenes.DropTrigger(new Vector3(4, 1.3f, 0), new Vector3(2, 4, 6), mimic.gameObject);
+		Frames(12, KeyCode.W);
+		Assert.True(mimic.gameObject.activeSelf);
+		Assert.False(mimic.isRevealed);
+		Frames(2, KeyCode.W);
+		Assert.True(mimic.isRevealed);
+		Assert.True(mimic.limbsRender.enabled);
+		Assert.True(mimic.animation.IsPlaying("JumpDown"));
+		Assert.Equal(1, pc.Detections);
+		Frames(20);
+		Assert.Contains(Engine.Components<AudioSource>(), s => s.clip == mimic.SpawnLaugh);
+		Assert.True(mimic.animation.IsPlaying("Run"));
+		Frames(15);
+		Assert.False(mimic);
+		Assert.Equal(60f, pc.health);
+		Assert.NotNull(GameObject.Find("MimicExplosion(Clone)"));
+	}
+
+	[Fact]
+	public void B5_AHiddenMimicKnockedOutBecomesAnExtinguisherThePlayerCanCarry() {
+		PC1 pc = Level("Level_3");
+		ExtinguisherMimic mimic = Scenes.Mimic(new Vector3(1, 0, 0));
+		Frames(10);
+		Assert.False(mimic.isRevealed);
+		Collider body = mimic.bodyCol;
+		mimic.GetComponent<Enemy>().GetHit(5, 60, false, body, body.transform.position, Vector3.right, 100, 1);
+		Frames(2);
+		Assert.False(mimic);
+		Assert.False(mimic.limbsRender.enabled);
+		Assert.Equal(16, body.gameObject.layer);
+		Assert.False(body.rigidbody.isKinematic);
+		Assert.Null(body.transform.parent);
+		var down = new System.Collections.Generic.Dictionary<string, float> { { "Mouse Y", 0.05f } };
+		for (int i = 0; i < 20; i++) Play.Frame(null, down);
+		Frames(1, KeyCode.F);
+		Assert.True(pc.isCarrying);
+		Assert.Equal(pc.aimNode, body.transform.parent);
+		Assert.Equal(23, body.gameObject.layer);
+	}
 }
