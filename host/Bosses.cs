@@ -54,14 +54,6 @@ public static partial class Scenes {
 		kill.Destination2 = Node("Respawn2", null, new Vector3(0, 1.3f, 0)).transform;
 	}
 
-	// A one-part door that can be locked and unlocked (its renderer shows the lock).
-	public static Door LockDoor(string name, Vector3 position) {
-		Door door = Door(Node(name, null, position));
-		if (door.renderer == null) door.gameObject.AddComponent<Renderer>().material = door.UnlockedMat;
-		door.parts = 1;
-		return door;
-	}
-
 	// A trigger box that wakes its enemy (Enemy.WakeUp), may save a checkpoint, lock the camera on the enemy and swap doors.
 	public static TriggerEnemy WakeTrigger(Vector3 position, Vector3 size, GameObject enemy) {
 		GameObject go = Node("TriggerEnemy", null, position);
@@ -154,14 +146,11 @@ public static partial class Scenes {
 	// The hammer boss (the Forgotten Sentinel) asleep until woken, its hammer, the wave it sends, its step rings,
 	// Navigate for its patrols, and the elevator (closed Elv1, open Elv2) its death opens.
 	public static HammerBoss HammerBoss(Vector3 position, float yaw) {
-		GameObject root = EnemyRoot("HammerBoss");
+		GameObject root = EnemyRoot("HammerBoss", 4);
 		root.layer = CreatureLayer;
 		root.transform.position = position;
 		root.transform.rotation = Quaternion.Euler(0, yaw, 0);
-		var cc = root.GetComponent<CharacterController>();
-		cc.height = 4;
-		cc.radius = 1;
-		cc.center = new Vector3(0, 2, 0);
+		root.GetComponent<CharacterController>().radius = 1;
 		var boss = root.AddComponent<HammerBoss>();
 		Navigator(root);
 		HitBox("Body", root.transform, new Vector3(2, 4, 1.5f), new Vector3(0, 2, 0));
@@ -233,13 +222,10 @@ public static partial class Scenes {
 
 	// A creature's root: EnemyRoot on the creatures' layer with a controller of this height standing on the root's origin.
 	static GameObject Creature(string name, Vector3 position, float height, float radius) {
-		GameObject root = EnemyRoot(name);
+		GameObject root = EnemyRoot(name, height);
 		root.layer = CreatureLayer;
 		root.transform.position = position;
-		var cc = root.GetComponent<CharacterController>();
-		cc.height = height;
-		cc.radius = radius;
-		cc.center = new Vector3(0, height / 2, 0);
+		root.GetComponent<CharacterController>().radius = radius;
 		return root;
 	}
 

@@ -30,22 +30,12 @@ public static partial class Scenes {
 		if (level == 0) Door(Node("BeginningDoor", null, new Vector3(-100, 0, 10)));
 		PC1 pc = Player(new Vector3(0, 1.3f, 0), level);
 		pc.LevelGeo = geo.renderer;
-		// Levels 7 to 9 (Level_8 on) hold the geometries of levels 7, 8 and 9, whose colours PC1.Start keeps alike.
-		if (level >= 7) for (int i = 7; i <= 9; i++) {
+		for (int i = 7; i < 10 && level >= 7; i++) {
 			pc.LevelGeometry[i] = Node("LevelGeometry" + i);
 			pc.LevelGeometry[i].AddComponent<Renderer>().material = new Material { name = "LevelGeometry" + i };
 		}
 		pc.talkAtStart = name == "PreLevel1";
 		return pc;
-	}
-
-	public static Door Door(GameObject go) {
-		var door = go.AddComponent<Door>();
-		door.mainDoor = go;
-		door.door = Node("door", go.transform, new Vector3(0, 1.5f, 0)).transform;
-		Box(door.door.gameObject, new Vector3(2, 3, 0.2f));
-		Fill(door);
-		return door;
 	}
 
 	static Animation Animated(string name, Transform parent) {
@@ -66,6 +56,7 @@ public static partial class Scenes {
 		player.layer = PlayerLayer;
 		var pc = player.AddComponent<PC1>();
 		var cc = player.AddComponent<CharacterController>();
+		player.AddComponent<CharacterPush>();
 		cc.height = 2.6f;
 		pc.CurrentLevel = level;
 		pc.health = pc.maxHealth = 100;
@@ -140,6 +131,7 @@ public static partial class Scenes {
 		Fill(pc, playerLengths, "FreeCam", "ToiletNoises", "shell", "projectile", "hitEffect", "muzzleFlash", "soundPrefabs");
 		foreach (Text key in pc.KeyText) key.transform.parent = pc.GUIscr.GameplayTab.transform;
 		for (int i = 0; i < pc.shell.Length; i++) pc.shell[i] = Prefab("shell" + i, typeof(Rigidbody));
+		Limbs(pc);
 		foreach (GameObject hidden in new[] { pc.DFELogo, pc.DTGLogo, pc.ROOTLogo, pc.FadeFromBlack, pc.FadeToBlack, pc.Credits,
 			pc.ThanksForPlaying, pc.BossMeter, pc.tooltipWindow, pc.enemyWindow, pc.blackTheme, pc.classicTheme, pc.OpeningPlane.gameObject,
 			pc.GUIscr.QuitMenu, pc.GUIscr.SettingsMenu, pc.GUIscr.PauseMenu, pc.GUIscr.GameplayTab, pc.GUIscr.AudioTab, pc.GUIscr.RenderingTab,

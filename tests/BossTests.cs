@@ -5,8 +5,7 @@ public class BossTests : SceneTest {
 	[Fact]
 	public void B1_AWokenWraithMakesItsEntranceShowsItsBarFightsAndOnDeathFreesItsDoors() {
 		PC1 pc = Level("Level_7");
-		Door door = Scenes.LockDoor("WraithDoor", new Vector3(0, 0, -30));
-		door.isLocked = true;
+		Door door = Scenes.Door(Scenes.Node("WraithDoor", null, new Vector3(0, 0, -30)), 8);
 		Wraith wraith = Scenes.Wraith(new Vector3(0, -0.7f, -12), door.gameObject);
 		Scenes.WakeTrigger(new Vector3(0, 1.3f, -4), new Vector3(6, 4, 2), wraith.gameObject).lockCam = true;
 		Frames(12, KeyCode.D);

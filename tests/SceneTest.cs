@@ -4,16 +4,18 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// Each test starts from an empty scene with no saved settings and the same random numbers, and runs frames as the engine does.
+// Each test starts from an empty scene with no saved settings, and runs frames as the engine does.
 public abstract class SceneTest : System.IDisposable {
 	protected SceneTest() {
 		Engine.Clear();
 		Engine.errors.Clear();
 		PlayerPrefs.file = null;
 		PlayerPrefs.Reload();
-		Time.timeScale = 1f;
-		Random.InitState(12345);
+		Time.Reset();
 		Application.levelRequested = null;
+		Random.InitState(1);
+		Input.EndFrame();
+		Input.EndFrame();
 	}
 
 	// A script that threw fails the test, though the engine, as Unity, only logs it.
