@@ -318,4 +318,41 @@ public static partial class Scenes {
 		target.SetActive(false);
 		return drop;
 	}
+
+	// A stealth challenge: orcs that start its fight when one of them finds the player; the fight locks its door and
+	// sinks the server; the door unlocks when the first two orcs (KillToOpen1 and 2) are down.
+	public static StealthChallenge StealthChallenge(Door door, Vector3 server, params Orc[] orcs) {
+		var challenge = Node("StealthChallenge").AddComponent<StealthChallenge>();
+		challenge.orcs = orcs;
+		challenge.unLockDoor = door;
+		challenge.Server = Node("Server", null, server).transform;
+		Box(challenge.Server.gameObject, new Vector3(2, 3, 1));
+		if (orcs.Length > 0) challenge.KillToOpen1 = orcs[0];
+		if (orcs.Length > 1) challenge.KillToOpen2 = orcs[1];
+		foreach (Orc orc in orcs) {
+			orc.isStealthChallenge = true;
+			orc.StealthMaster = challenge;
+		}
+		return challenge;
+	}
+
+	// A trigger that a dropped "Plant" falls into: the enemies within radius of its zone hear it at its spot.
+	public static DroppedObjectAlertTrigger DropAlert(Vector3 position, Vector3 size, float radius) {
+		GameObject go = Node("DroppedObjectAlertTrigger", null, position);
+		Box(go, size, true);
+		var alert = go.AddComponent<DroppedObjectAlertTrigger>();
+		alert.AlertSpot = Node("AlertSpot", go.transform).transform;
+		alert.AlertZone = Node("AlertZone", go.transform).transform;
+		alert.radius = radius;
+		return alert;
+	}
+
+	// A potted plant, a light prop that falls when knocked off its place.
+	public static Rigidbody Plant(Vector3 position) {
+		GameObject plant = Node("Plant", null, position);
+		plant.layer = 16;
+		Box(plant, new Vector3(0.4f, 0.6f, 0.4f));
+		plant.AddComponent<Renderer>().material = new Material { name = "Plant" };
+		return plant.AddComponent<Rigidbody>();
+	}
 }

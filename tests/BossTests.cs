@@ -208,4 +208,71 @@ public class BossTests : SceneTest {
 		Assert.Equal(pc.aimNode, body.transform.parent);
 		Assert.Equal(23, body.gameObject.layer);
 	}
+
+	[Fact]
+	public void B6_AnEnemyTriggerWakesItsEnemySavesTheCheckpointAndSwapsTheDoors() {
+		PC1 pc = Level("Level_8");
+		Wraith wraith = Scenes.Wraith(new Vector3(0, -0.7f, -15));
+		GameObject doorway = Make("OpenDoorway", new Vector3(0, 1.5f, 2));
+		GameObject shut = Scenes.Door(Scenes.Node("ShutDoor", null, new Vector3(0, 0, 2)), 8).gameObject;
+		shut.SetActive(false);
+		TriggerEnemy trigger = Scenes.WakeTrigger(new Vector3(0, 1.3f, -4), new Vector3(6, 4, 2), wraith.gameObject);
+		trigger.Checkpoint = true;
+		trigger.DisableDoors = new[] { doorway };
+		trigger.EnableDoors = new[] { shut };
+		KillPlane plane = GameObject.Find("KillPlane").GetComponent<KillPlane>();
+		Transform respawn = plane.Destination2;
+		Frames(8, KeyCode.D);
+		Assert.False(wraith.awake);
+		Frames(4, KeyCode.D);
+		Assert.True(wraith.awake);
+		Assert.False(trigger);
+		Assert.Equal(1, PlayerPrefs.GetInt("AtWraith2"));
+		Assert.Equal(respawn, plane.Destination);
+		Assert.False(doorway.activeSelf);
+		Assert.True(shut.activeSelf);
+		Assert.True(shut.GetComponent<Door>().isLocked);
+	}
+
+	[Fact]
+	public void B6_AStealthChallengeLocksItsDoorWhenItsFightStartsAndUnlocksItWhenItsOrcsAreDown() {
+		PC1 pc = Level("Level_5");
+		Door door = Scenes.Door(Scenes.Node("ChallengeDoor", null, new Vector3(-5, 0, 0)));
+		Orc watcher = Scenes.Orc(new Vector3(30, 0, 0));
+		watcher.transform.rotation = Quaternion.Euler(0, -90, 0);
+		Orc other = Scenes.Orc(new Vector3(40, 0, 30));
+		StealthChallenge challenge = Scenes.StealthChallenge(door, new Vector3(20, 1.5f, 20), watcher, other);
+		Frames(5);
+		Assert.False(challenge.isTriggered);
+		Assert.False(door.isLocked);
+		Frames(20);
+		Assert.True(challenge.isTriggered);
+		Assert.True(door.isLocked);
+		Assert.Equal(5, other.action);
+		Assert.True(challenge.Server.position.y < 1.5f);
+		foreach (Orc orc in new[] { watcher, other })
+			orc.GetComponent<Enemy>().GetHit(300, 0, false, orc.PelvisCol.collider, orc.PelvisCol.position, Vector3.right, 100, 1);
+		Frames(2);
+		Assert.False(door.isLocked);
+	}
+
+	[Fact]
+	public void B6_APlantDroppedIntoItsTriggerAlertsTheEnemiesAround() {
+		PC1 pc = Level("Level_4");
+		GridBug bug = Scenes.GridBug(new Vector3(30, 0, 10), new Vector3(30, 0, 10), new Vector3(36, 0, 10));
+		Guard guard = Scenes.Guard(new Vector3(20, 0, -10));
+		Guard farGuard = Scenes.Guard(new Vector3(-60, 0, 0));
+		DroppedObjectAlertTrigger alert = Scenes.DropAlert(new Vector3(20, 0.5f, 0), new Vector3(2, 1, 2), 30);
+		Rigidbody plant = Scenes.Plant(new Vector3(20, 4, 0));
+		plant.isKinematic = true;
+		Frames(5);
+		Assert.Equal(1, bug.action);
+		Assert.False(guard.soundHeard);
+		plant.isKinematic = false;
+		Frames(20);
+		Assert.Equal(2, bug.action);
+		Assert.True(guard.soundHeard);
+		Assert.Equal(alert.AlertSpot.position, guard.soundPos);
+		Assert.False(farGuard.soundHeard);
+	}
 }
