@@ -26,6 +26,7 @@ public static partial class Scenes {
 		return pointer.transform;
 	}
 
+	// A melee weapon: a trigger on the Ignore Raycast layer that hurts the player while its clip's events power it.
 	static EnemyMelee Weapon(string name, Transform parent, Vector3 local, Vector3 size) {
 		GameObject weapon = Node(name, parent, local);
 		weapon.layer = 2;
@@ -66,7 +67,8 @@ public static partial class Scenes {
 		return trigger;
 	}
 
-	// The Wraith (Maxwell's Daemon), floating with no controller: shield, scythes, entrance, attack clips and its death that frees the doors.
+	// The Wraith (Maxwell's Daemon), floating with no controller: shield, scythes, entrance, attack clips and its
+	// death that frees the doors.
 	public static Wraith Wraith(Vector3 position, params GameObject[] deathDoors) {
 		GameObject root = Node("Wraith", null, position);
 		root.layer = ControllerLayer;
