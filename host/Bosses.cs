@@ -13,13 +13,6 @@ public static partial class Scenes {
 
 	static PC1 ScenePlayer() { return GameObject.Find("Player").GetComponent<PC1>(); }
 
-	// A clip of the given length with the events its clip file holds: ("Method", time) pairs.
-	static void Clip(Animation anim, string state, float length, params (string method, float time)[] events) {
-		AnimationClip clip = anim.GetClip(state);
-		clip.length = length;
-		foreach (var e in events) clip.AddEvent(new AnimationEvent { functionName = e.method, time = e.time });
-	}
-
 	static Transform Pointer(string name, Transform parent, Vector3 local) {
 		GameObject pointer = Node(name, parent, local);
 		pointer.AddComponent<LookAtPC>();
@@ -90,14 +83,14 @@ public static partial class Scenes {
 		wraith.DamageText = MeterPart<Text>("DamageText");
 		Fill(wraith, new Dictionary<string, int> { { "sounds", 3 } });
 		Animation anim = root.animation;
-		Clip(anim, "StartShield", 0.5f, ("OnShield", 0.05f));
-		Clip(anim, "EndShield", 0.4f, ("OffShield", 0.3f));
-		Clip(anim, "SwingH", 0.8f, ("StartDamage", 0.3f), ("StopDamage", 0.5f), ("EndAttack", 0.75f));
-		Clip(anim, "SwingV", 0.8f, ("StartDamage", 0.35f), ("StopDamage", 0.55f), ("EndAttack", 0.75f));
-		Clip(anim, "LungeSwing", 1f, ("StartLunge", 0.1f), ("StartDamage", 0.3f), ("EndAttack", 0.95f));
-		Clip(anim, "Taunt", 1.5f);
-		Clip(anim, "Die", 2f, ("DestroyWraith", 1.95f));
-		Clip(anim, "FinalDie", 3f, ("DestroyWraith", 2.95f));
+		Events(anim, "StartShield", 0.5f, "OnShield", 0.05f);
+		Events(anim, "EndShield", 0.4f, "OffShield", 0.3f);
+		Events(anim, "SwingH", 0.8f, "StartDamage", 0.3f, "StopDamage", 0.5f, "EndAttack", 0.75f);
+		Events(anim, "SwingV", 0.8f, "StartDamage", 0.35f, "StopDamage", 0.55f, "EndAttack", 0.75f);
+		Events(anim, "LungeSwing", 1f, "StartLunge", 0.1f, "StartDamage", 0.3f, "EndAttack", 0.95f);
+		Events(anim, "Taunt", 1.5f);
+		Events(anim, "Die", 2f, "DestroyWraith", 1.95f);
+		Events(anim, "FinalDie", 3f, "DestroyWraith", 2.95f);
 		KillPlane();
 		return wraith;
 	}
@@ -197,16 +190,16 @@ public static partial class Scenes {
 		boss.DamageText = MeterPart<Text>("DamageText");
 		Fill(boss, new Dictionary<string, int> { { "sounds", 3 } }, "Player", "lowPlayer");
 		Animation anim = root.animation;
-		Clip(anim, "WakeUp", 2f, ("Woken", 1.95f));
-		Clip(anim, "Swing1", 1f, ("StartDamage", 0.4f), ("Smash", 0.5f));
-		Clip(anim, "Swing2", 1.1f, ("StartDamage", 0.45f), ("Smash", 0.55f));
-		Clip(anim, "RunningSwing", 0.8f, ("Smash", 0.5f));
-		Clip(anim, "RangeSwing", 1.2f, ("FireWave", 0.6f));
-		Clip(anim, "Patrol", 1.2f, ("StepR", 0.3f), ("StepL", 0.9f));
-		Clip(anim, "StartCharge", 0.5f, ("StepR", 0.25f));
-		Clip(anim, "Charge", 0.6f, ("StepR", 0.15f), ("StepL", 0.45f));
-		Clip(anim, "LookAround", 3f);
-		Clip(anim, "Die", 3f, ("ReleaseHammer", 1f));
+		Events(anim, "WakeUp", 2f, "Woken", 1.95f);
+		Events(anim, "Swing1", 1f, "StartDamage", 0.4f, "Smash", 0.5f);
+		Events(anim, "Swing2", 1.1f, "StartDamage", 0.45f, "Smash", 0.55f);
+		Events(anim, "RunningSwing", 0.8f, "Smash", 0.5f);
+		Events(anim, "RangeSwing", 1.2f, "FireWave", 0.6f);
+		Events(anim, "Patrol", 1.2f, "StepR", 0.3f, "StepL", 0.9f);
+		Events(anim, "StartCharge", 0.5f, "StepR", 0.25f);
+		Events(anim, "Charge", 0.6f, "StepR", 0.15f, "StepL", 0.45f);
+		Events(anim, "LookAround", 3f);
+		Events(anim, "Die", 3f, "ReleaseHammer", 1f);
 		return boss;
 	}
 
@@ -280,10 +273,10 @@ public static partial class Scenes {
 		link.SummonedGuard = summoned.gameObject;
 		Fill(link, new Dictionary<string, int> { { "clips", 1 } }, "Player", "lowPlayer");
 		Animation anim = root.animation;
-		Clip(anim, "WalkAlt", 2f, ("WalkFaster", 0.2f), ("WalkSlower", 1.2f));
-		Clip(anim, "Look1Alt", 3f, ("SetLook", 2.9f));
-		Clip(anim, "Scream", 1.5f, ("Scream", 0.2f), ("SummonGuard", 0.6f));
-		Clip(anim, "Die", 0.5f, ("Destroy", 0.45f));
+		Events(anim, "WalkAlt", 2f, "WalkFaster", 0.2f, "WalkSlower", 1.2f);
+		Events(anim, "Look1Alt", 3f, "SetLook", 2.9f);
+		Events(anim, "Scream", 1.5f, "Scream", 0.2f, "SummonGuard", 0.6f);
+		Events(anim, "Die", 0.5f, "Destroy", 0.45f);
 		return link;
 	}
 
@@ -307,7 +300,7 @@ public static partial class Scenes {
 		mimic.mimicExplosion = Prefab("MimicExplosion", typeof(Destroy));
 		for (int i = 0; i < 3; i++) Node("Gib" + i, mimic.mimicExplosion.transform, new Vector3(0, 0.3f * i, 0)).AddComponent<Rigidbody>();
 		Fill(mimic);
-		Clip(root.animation, "JumpDown", 1f, ("Laugh", 0.05f), ("StartFall", 0.3f), ("StopFall", 0.7f));
+		Events(root.animation, "JumpDown", 1f, "Laugh", 0.05f, "StartFall", 0.3f, "StopFall", 0.7f);
 		return mimic;
 	}
 
