@@ -10,6 +10,13 @@ public class MenuTests : SceneTest {
 		return GameObject.Find("MenuControl").GetComponent<MainMenuControl>();
 	}
 
+	// A trigger box the player walks into, at the player's height.
+	static GameObject Trigger(float x, float size = 2) {
+		GameObject go = Make("Trigger", new Vector3(x, 1.3f, 0));
+		Scenes.Box(go, new Vector3(size, size, size), true);
+		return go;
+	}
+
 	[Fact]
 	public void M1_TheLogoGivesWayToTheWaitingScreenThenTheMenu() {
 		MainMenuControl menu = Menu();
@@ -292,6 +299,32 @@ public class MenuTests : SceneTest {
 		Assert.Equal(0.4f * 0.5f * 0.75f, song.audio.volume, 4);
 		Assert.True(song.audio.isPlaying);
 		Assert.Null(song.GetComponent<SpecialSceneMusic>());
+	}
+
+	[Fact]
+	public void M11_WalkingIntoMusicTriggersSwitchesTheTracks() {
+		PC1 pc = Level();
+		AudioClip levelAmbient = pc.AmbientMusic.clip;
+		var vents = new AudioClip { name = "Inside Vents" };
+		Trigger(3).AddComponent<SetAmbientTrack>().AmbientTrack = vents;
+		Trigger(9).AddComponent<SetAmbientTrack>().AmbientTrack = new AudioClip { name = "Hall" };
+		var chase = new AudioClip { name = "Chase" };
+		GameObject music = Trigger(15);
+		music.AddComponent<MusicTrigger>().Track = chase;
+		Frames(10, KeyCode.W);
+		float full = pc.AmbientMusic.volume;
+		Frames(10);
+		Assert.True(pc.AmbientMusic.volume < full);
+		Assert.Same(levelAmbient, pc.AmbientMusic.clip);
+		Frames(30);
+		Assert.Same(vents, pc.AmbientMusic.clip);
+		Frames(24, KeyCode.W);
+		Frames(40);
+		Assert.Same(levelAmbient, pc.AmbientMusic.clip);
+		Frames(24, KeyCode.W);
+		Assert.Same(chase, pc.LoopMusic.clip);
+		Assert.True(pc.LoopMusic.isPlaying);
+		Assert.False(music);
 	}
 
 	[Fact]
