@@ -31,6 +31,8 @@ public static partial class Scenes {
 		PC1 pc = Player(new Vector3(0, 1.3f, 0), level);
 		pc.LevelGeo = geo.renderer;
 		pc.talkAtStart = name == "PreLevel1";
+		if (level == 0) pc.ElevatorAnim = null;
+		if (pc.talkAtStart) pc.OpeningPlane.gameObject.SetActive(true);
 		return pc;
 	}
 
@@ -98,6 +100,10 @@ public static partial class Scenes {
 
 		pc.pcanim = Animated("Arms", cam.transform).gameObject;
 		pc.pcanim.AddComponent<ArmAnimEvents>();
+		AnimationClip intro = pc.pcanim.animation.GetClip("IntroHands");
+		intro.length = 6.5f;
+		foreach (var e in new[] { ("FogHorn", 0.5f), ("EnableBlackjack", 3f), ("EnableChapterTitle", 5f), ("EndOpeningSequence", 6f) })
+			intro.AddEvent(new AnimationEvent { functionName = e.Item1, time = e.Item2 });
 		pc.leganim = Animated("Legs", player.transform).gameObject;
 		pc.CameraAnim = Animated("CameraAnim", look).gameObject;
 		pc.CameraAnim.AddComponent<RollEvents>();
@@ -107,6 +113,9 @@ public static partial class Scenes {
 		pc.Codeblood.AddComponent<AlphaSwap>().tex = new[] { new Texture2D { name = "Codeblood" } };
 		pc.OpeningPlane = Node("OpeningPlane", player.transform).AddComponent<FadeOutMaterial>();
 		pc.OpeningPlane.gameObject.AddComponent<Renderer>().material = new Material { name = "OpeningPlane" };
+		pc.OpeningPlane.partSyst = pc.OpeningPlane.renderer.material;
+		pc.OpeningPlane.fadingIn = false;
+		pc.OpeningPlane.fadingOut = true;
 		pc.Navigators = new Navigator[8];
 		for (int i = 0; i < 8; i++) {
 			GameObject marker = Node("Navigator" + i, player.transform);

@@ -328,13 +328,64 @@ public class MenuTests : SceneTest {
 	}
 
 	[Fact]
+	public void M12_TheOpeningFallsThroughLogosAndIntroHandsIntoTheLevel() {
+		PlayerPrefs.SetInt("StartWords", 1);
+		Play.Load("PreLevel1");
+		PC1 pc = GameObject.Find("Player").GetComponent<PC1>();
+		pc.transform.position = new Vector3(0, 40, 0);
+		GameObject slow = Make("FallSlow", new Vector3(0, 30, 0));
+		Scenes.Box(slow, new Vector3(4, 4, 4), true);
+		slow.AddComponent<FallSlow>();
+		GameObject whoosh = Make("FallSound", new Vector3(0, 26, 0));
+		Scenes.Box(whoosh, new Vector3(4, 4, 4), true);
+		whoosh.AddComponent<FallSound>();
+		GameObject land = Make("FallNormal", new Vector3(0, 20, 0));
+		Scenes.Box(land, new Vector3(4, 4, 4), true);
+		land.AddComponent<FallSlow>().type = 1;
+		land.GetComponent<FallSlow>().target = slow;
+		Frames(30);
+		Assert.True(pc.FallDamp < 0.8f);
+		Assert.Contains(GameObject.FindGameObjectsWithTag("SoundEffect"), s => s.audio.clip == pc.sounds[26]);
+		Assert.False(pc.weaponMesh[1].enabled);
+		Frames(25);
+		Assert.True(pc.FallDamp > 0.9f);
+		Assert.False(slow);
+
+		Assert.True(pc.OpeningSequence);
+		Assert.True(pc.DFELogo.activeSelf);
+		Frames(1, KeyCode.Mouse0);
+		Assert.True(pc.ROOTLogo.activeSelf);
+		Frames(1);
+		Frames(1, KeyCode.Mouse0);
+		Assert.True(pc.pcanim.animation.IsPlaying("IntroHands"));
+		Assert.True(pc.ArmRRend.enabled);
+		Frames(110);
+		Assert.True(pc.weaponMesh[1].enabled);
+		Assert.True(pc.ChapterHeader.activeSelf);
+		Assert.True(pc.OpeningSequence);
+		Frames(70);
+		Assert.False(pc.OpeningSequence);
+		Assert.True(pc.healthWindow.activeSelf);
+		Assert.False(pc.OpeningPlane);
+		Vector3 at = pc.transform.position;
+		Frames(10, KeyCode.W);
+		Assert.True(pc.transform.position.x > at.x + 2);
+	}
+
+	[Fact]
 	public void M12_OpeningObjectsMoveAndFaceThePlayer() {
 		Make("Player", new Vector3(10, 0, 0));
 		var mover = Make("Debris", Vector3.zero).AddComponent<Move>();
 		var watcher = Make("Watcher", Vector3.zero).AddComponent<LookAtPC>();
+		var smoke = Make("Smoke", Vector3.zero).AddComponent<FadeOutParticle>();
+		smoke.lifeTime = 0.5f;
+		smoke.partSyst = new[] { smoke.gameObject.AddComponent<ParticleSystem>() };
 		Frames(20);
 		Assert.Equal(10f, mover.transform.position.z, 3);
 		Assert.Equal(90f, watcher.transform.eulerAngles.y, 1);
 		Assert.Equal(0f, watcher.transform.eulerAngles.x, 1);
+		Assert.True(smoke.partSyst[0].startColor.a < 100);
+		Frames(30);
+		Assert.False(smoke);
 	}
 }

@@ -5,7 +5,7 @@ using Xunit;
 public class StartTests : SceneTest {
 	[Fact]
 	public void S1_TheStartRunsTheMenuIntoALevelAndPlaysOnThere() {
-		var input = new StringReader("Space\n\nMouse0\nclick NewGame\nwait 30\nwait 45\nW\nW\nbogus line\nwait 60\nEscape\n");
+		var input = new StringReader("Space\n\nMouse0\nclick NewGame\nwait 30\nwait 45\nMouse0\n\nMouse0\nwait 200\nW\nW\nbogus line\nwait 60\nEscape\n");
 		var output = new StringWriter();
 		TextWriter console = System.Console.Out;
 		System.Console.SetIn(input);
@@ -20,6 +20,8 @@ public class StartTests : SceneTest {
 		Assert.Contains("== scene Main Menu\n+ MainMenu\n- LogoScreen\n+ WaitingScreen", shown);
 		Assert.Contains("+ Title\n+ PauseMenu", shown);
 		Assert.Contains("+ LoadingScreen\n== scene PreLevel1", shown);
+		Assert.Contains("+ DFELogo", shown);
+		Assert.Contains("- DFELogo\n+ ROOTLogo\n- ROOTLogo", shown);
 		Assert.Contains("healthText: 100", shown);
 		Assert.Contains("? bogus line", shown);
 		Assert.Contains("+ PauseMenu", shown.Substring(shown.IndexOf("PreLevel1")));
