@@ -13,4 +13,14 @@ public static partial class Scenes {
 		for (int i = 0; i < menu.ColorName.Length; i++) menu.ColorName[i] = "Colour " + (i + 1);
 		return menu;
 	}
+
+	// Shell, the talking character of the dialogue scenes: its animation (turning round, then talking) and script.
+	public static Animation Shell(Vector3 position) {
+		GameObject shell = Node("Shell", null, position);
+		var anim = shell.AddComponent<Animation>();
+		anim.GetClip("NewTurnAround").length = 2f;
+		anim.GetClip("NewTalking").length = 4f;
+		shell.AddComponent<global::Shell>();
+		return anim;
+	}
 }

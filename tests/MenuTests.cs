@@ -229,6 +229,51 @@ public class MenuTests : SceneTest {
 	}
 
 	[Fact]
+	public void M13_DialogueTriggersPauseForShellsWordsAdvancedByClicks() {
+		PC1 pc = Level();
+		pc.words = new[] { "Wake up.", "Walk on." };
+		pc.eof = new[] { 1 };
+		var talk = Trigger(3).AddComponent<DialogueTrigger>();
+		Scenes.Fill(talk);
+		var message = Trigger(9).AddComponent<MessageTrigger>();
+		message.message = "Find the exit";
+		Frames(10, KeyCode.W);
+		Assert.False(talk);
+		Assert.Equal(0f, Time.timeScale);
+		Assert.True(pc.GUIscr.DialoguePopUp.activeSelf);
+		Assert.False(pc.healthWindow.activeSelf);
+		Assert.Equal("Wake up.", pc.dialogueText.text);
+		Frames(6);
+		Frames(1, KeyCode.Mouse0);
+		Frames(1);
+		Assert.Equal("Walk on.", pc.dialogueText.text);
+		Frames(3);
+		Frames(1, KeyCode.Mouse0);
+		Assert.Equal(1f, Time.timeScale);
+		Assert.False(pc.GUIscr.DialoguePopUp.activeSelf);
+		Assert.True(pc.healthWindow.activeSelf);
+		Frames(30, KeyCode.W);
+		Assert.Equal("Find the exit", pc.tooltipText.text);
+		Assert.True(pc.tooltipWindow.activeSelf);
+
+		pc = Level("Epilogue");
+		pc.words = new[] { "So it ends." };
+		pc.eof = new[] { 0 };
+		Animation shell = Scenes.Shell(new Vector3(3, 1.3f, 20));
+		var scene = Trigger(3).AddComponent<ShellDialogueScene>();
+		scene.CamTarget = shell.transform;
+		scene.Shell = shell;
+		Frames(10, KeyCode.W);
+		Assert.True(pc.specialLook);
+		Assert.Equal("So it ends.", pc.dialogueText.text);
+		Assert.True(shell.IsPlaying("NewTurnAround"));
+		Frames(40);
+		Assert.True(shell.IsPlaying("NewTalking"));
+		Vector3 toShell = shell.transform.position - pc.transform.position;
+		Assert.True(Vector3.Dot(pc.transform.right, toShell.normalized) > 0.95f);
+	}
+
+	[Fact]
 	public void M8_LogoScreenLoadsTheMainMenuAfterItsTimeOrAKey() {
 		var logo = Make("Logo", Vector3.zero).AddComponent<LogoScreen>();
 		logo.sound = logo.gameObject.AddComponent<AudioSource>();
