@@ -1,3 +1,4 @@
+using System.Linq;
 using Steamworks;
 using UnityEngine;
 using Xunit;
@@ -271,6 +272,38 @@ public class MenuTests : SceneTest {
 		Assert.True(shell.IsPlaying("NewTalking"));
 		Vector3 toShell = shell.transform.position - pc.transform.position;
 		Assert.True(Vector3.Dot(pc.transform.right, toShell.normalized) > 0.95f);
+	}
+
+	[Fact]
+	public void M14_EndTutorialOpensTheCompleteMenuAndTheEndSceneEndsTheSpecialCamera() {
+		PC1 pc = Level("Knockout");
+		GameObject end = Trigger(3);
+		end.name = "EndTrigger";
+		end.AddComponent<EndTutorial>();
+		Frames(10, KeyCode.W);
+		Assert.False(end);
+		Assert.Equal(0f, Time.timeScale);
+		Assert.True(pc.isPaused);
+		Assert.True(pc.GUIscr.TutorialCompleteMenu.activeInHierarchy);
+		Assert.False(pc.GUIscr.PauseMenu.activeSelf);
+		Assert.False(pc.healthWindow.activeSelf);
+
+		pc = Level("Epilogue");
+		pc.words = new[] { "They are here." };
+		pc.eof = new[] { 0 };
+		var shellScene = Trigger(3).AddComponent<ShellDialogueScene>();
+		shellScene.CamTarget = Make("Target", new Vector3(3, 1.3f, 20)).transform;
+		Frames(10, KeyCode.W);
+		Assert.True(pc.specialLook);
+		EndScene cutscene = Scenes.EndCutscene(new Vector3(10, 2, 0));
+		Frames(21);
+		Assert.Single(Engine.objects, o => o.name == "EnemyLine(Clone)");
+		Assert.Contains(GameObject.FindGameObjectsWithTag("SoundEffect"), s => s.audio.clip == cutscene.Sounds[0]);
+		Frames(29);
+		Assert.Equal(2, GameObject.FindGameObjectsWithTag("SoundEffect").Count(s => s.audio.clip == cutscene.Sounds[1]));
+		Frames(41);
+		Assert.False(cutscene);
+		Assert.False(pc.specialLook);
 	}
 
 	[Fact]
