@@ -134,6 +134,7 @@ public static partial class Scenes {
 		pc.HitEffect = Prefab("HitEffect", typeof(Destroy));
 		pc.MoveHolder = Prefab("MoveHolder");
 		pc.navTemp = Prefab("navTemp");
+		pc.FreeCam = FreeCamRig();
 
 		pc.HUDMaster = Node("HUDMaster", player.transform);
 		GameObject config = Node("ConfigMaster", player.transform);

@@ -48,4 +48,17 @@ public static partial class Scenes {
 		anim.Play("EndScene");
 		return scene;
 	}
+
+	// The free camera prefab (PC1.FreeCam): a root that turns (Look on X) and moves (FreeCam), and a child
+	// "FreeCam" that pitches (Look on Y) and holds the camera.
+	public static GameObject FreeCamRig() {
+		GameObject root = Node("FreeCam");
+		root.AddComponent<Look>().RotXY = Look.RotationAxis.MouseX;
+		GameObject head = Node("FreeCam", root.transform);
+		head.AddComponent<Look>().RotXY = Look.RotationAxis.MouseY;
+		head.AddComponent<Camera>();
+		root.AddComponent<FreeCam>().Cam = head.transform;
+		Engine.ToAsset(root);
+		return root;
+	}
 }

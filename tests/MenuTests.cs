@@ -307,6 +307,28 @@ public class MenuTests : SceneTest {
 	}
 
 	[Fact]
+	public void M15_TheFreeCameraReplacesThePlayerAndMovesAtItsSpeeds() {
+		PC1 pc = Level();
+		pc.hasFlyCam = true;
+		Frames(1, KeyCode.B);
+		Assert.False(pc);
+		Assert.False(pc.HUDMaster);
+		Transform cam = GameObject.Find("FreeCamera").transform;
+		System.Func<int, KeyCode[], float> moved = (n, keys) => {
+			Vector3 at = cam.position;
+			Frames(n, keys);
+			return (cam.position - at).magnitude;
+		};
+		Assert.Equal(5 * 0.2f, moved(4, new[] { KeyCode.W }), 3);
+		Assert.Equal(10 * 0.2f, moved(4, new[] { KeyCode.W, KeyCode.LeftShift }), 3);
+		Frames(1, KeyCode.Tab);
+		Assert.Equal(1.75f * 0.2f, moved(4, new[] { KeyCode.Space }), 3);
+		Frames(1, KeyCode.Alpha3);
+		Assert.Equal(2f * 0.2f, moved(4, new[] { KeyCode.D }), 3);
+		Assert.Equal(2f * 0.2f, moved(4, new[] { KeyCode.LeftControl }), 3);
+	}
+
+	[Fact]
 	public void M8_LogoScreenLoadsTheMainMenuAfterItsTimeOrAKey() {
 		var logo = Make("Logo", Vector3.zero).AddComponent<LogoScreen>();
 		logo.sound = logo.gameObject.AddComponent<AudioSource>();

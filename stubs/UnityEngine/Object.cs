@@ -261,6 +261,8 @@ namespace UnityEngine {
 			foreach (MonoBehaviour b in scripts) if (Live(b)) Call(b, "FixedUpdate");
 			Physics.Step(Time.deltaTime);
 			foreach (MonoBehaviour b in scripts) if (Live(b) && b.started) Call(b, "Update");
+			// Scripts that came alive during Update start in the same frame, after the Updates (as Unity's delayed Start).
+			foreach (MonoBehaviour b in Scripts()) if (!b.started && Live(b)) { b.started = true; Call(b, "Start"); }
 			foreach (Animation a in Components<Animation>()) a.Advance(Time.deltaTime);
 			foreach (AudioSource a in Components<AudioSource>()) a.Advance(dt);
 			GUI.Begin();
