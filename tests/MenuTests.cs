@@ -175,6 +175,30 @@ public class MenuTests : SceneTest {
 	}
 
 	[Fact]
+	public void M5_TheOldMenusOptionsBindAKeyAndApplyGraphics() {
+		Scenes.OldMainMenu();
+		Frames(1);
+		foreach (string label in new[] { "Options", "Keybinds", "Forward- W" }) {
+			GUI.click = label;
+			Frames(1);
+		}
+		Frames(1);
+		Assert.Contains("Press Any Key", GUI.drawn);
+		Frames(1, KeyCode.Y);
+		Frames(1);
+		Assert.Contains("[Forward- Y]", GUI.drawn);
+		GUI.click = "Apply Keybinds";
+		Frames(1);
+		Assert.Equal("Y", PlayerPrefs.GetString("forward"));
+		foreach (string label in new[] { "Graphics", "AntiAliasing x2", "Apply" }) {
+			GUI.click = label;
+			Frames(1);
+		}
+		Assert.Equal(4, QualitySettings.antiAliasing);
+		Assert.Equal(1, PlayerPrefs.GetInt("SetGraphics"));
+	}
+
+	[Fact]
 	public void M6_ThePauseMenuAppliesSettingsUnpausesAndReturnsToTheMainMenu() {
 		PC1 pc = Level();
 		GUIControl gui = pc.GUIscr;
