@@ -31,8 +31,8 @@ public static partial class Scenes {
 		PC1 pc = Player(new Vector3(0, 1.3f, 0), level);
 		pc.LevelGeo = geo.renderer;
 		pc.talkAtStart = name == "PreLevel1";
-		if (level == 0) pc.ElevatorAnim = null;
-		if (pc.talkAtStart) pc.OpeningPlane.gameObject.SetActive(true);
+		if (level == 0) pc.ElevatorAnim = null; // level 0 begins at its door, not in an elevator
+		if (pc.talkAtStart) pc.OpeningPlane.gameObject.SetActive(true); // the opening's fade plane
 		return pc;
 	}
 
