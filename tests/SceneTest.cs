@@ -13,6 +13,8 @@ public abstract class SceneTest : System.IDisposable {
 		PlayerPrefs.Reload();
 		Time.timeScale = 1f;
 		Application.levelRequested = null;
+		Input.Set(new KeyCode[0], null);
+		Input.EndFrame(); // no key held over from another test's last frame
 	}
 
 	// A script that threw fails the test, though the engine, as Unity, only logs it.
