@@ -11,9 +11,9 @@ public class MenuTests : SceneTest {
 		return GameObject.Find("MenuControl").GetComponent<MainMenuControl>();
 	}
 
-	// A trigger box the player walks into, at the player's height.
-	static GameObject Trigger(float x, float size = 2) {
-		GameObject go = Make("Trigger", new Vector3(x, 1.3f, 0));
+	// A trigger box the player walks (or falls) into, by default at the player's height.
+	static GameObject Trigger(float x, float y = 1.3f, float size = 2) {
+		GameObject go = Make("Trigger", new Vector3(x, y, 0));
 		Scenes.Box(go, new Vector3(size, size, size), true);
 		return go;
 	}
@@ -457,16 +457,12 @@ public class MenuTests : SceneTest {
 		Play.Load("PreLevel1");
 		PC1 pc = GameObject.Find("Player").GetComponent<PC1>();
 		pc.transform.position = new Vector3(0, 40, 0);
-		GameObject slow = Make("FallSlow", new Vector3(0, 30, 0));
-		Scenes.Box(slow, new Vector3(4, 4, 4), true);
+		GameObject slow = Trigger(0, 30, 4);
 		slow.AddComponent<FallSlow>();
-		GameObject whoosh = Make("FallSound", new Vector3(0, 26, 0));
-		Scenes.Box(whoosh, new Vector3(4, 4, 4), true);
-		whoosh.AddComponent<FallSound>();
-		GameObject land = Make("FallNormal", new Vector3(0, 20, 0));
-		Scenes.Box(land, new Vector3(4, 4, 4), true);
-		land.AddComponent<FallSlow>().type = 1;
-		land.GetComponent<FallSlow>().target = slow;
+		Trigger(0, 26, 4).AddComponent<FallSound>();
+		var normal = Trigger(0, 20, 4).AddComponent<FallSlow>();
+		normal.type = 1;
+		normal.target = slow;
 		Frames(30);
 		Assert.True(pc.FallDamp < 0.8f);
 		Assert.Contains(GameObject.FindGameObjectsWithTag("SoundEffect"), s => s.audio.clip == pc.sounds[26]);
