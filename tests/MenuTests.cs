@@ -254,105 +254,6 @@ public class MenuTests : SceneTest {
 	}
 
 	[Fact]
-	public void M13_DialogueTriggersPauseForShellsWordsAdvancedByClicks() {
-		PC1 pc = Level();
-		pc.words = new[] { "Wake up.", "Walk on." };
-		pc.eof = new[] { 1 };
-		var talk = Trigger(3).AddComponent<DialogueTrigger>();
-		Scenes.Fill(talk);
-		var message = Trigger(9).AddComponent<MessageTrigger>();
-		message.message = "Find the exit";
-		Frames(10, KeyCode.W);
-		Assert.False(talk);
-		Assert.Equal(0f, Time.timeScale);
-		Assert.True(pc.GUIscr.DialoguePopUp.activeSelf);
-		Assert.False(pc.healthWindow.activeSelf);
-		Assert.Equal("Wake up.", pc.dialogueText.text);
-		Frames(6);
-		Frames(1, KeyCode.Mouse0);
-		Frames(1);
-		Assert.Equal("Walk on.", pc.dialogueText.text);
-		Frames(3);
-		Frames(1, KeyCode.Mouse0);
-		Assert.Equal(1f, Time.timeScale);
-		Assert.False(pc.GUIscr.DialoguePopUp.activeSelf);
-		Assert.True(pc.healthWindow.activeSelf);
-		Frames(30, KeyCode.W);
-		Assert.Equal("Find the exit", pc.tooltipText.text);
-		Assert.True(pc.tooltipWindow.activeSelf);
-
-		pc = Level("Epilogue");
-		pc.words = new[] { "So it ends." };
-		pc.eof = new[] { 0 };
-		Animation shell = Scenes.Shell(new Vector3(3, 1.3f, 20));
-		var scene = Trigger(3).AddComponent<ShellDialogueScene>();
-		scene.CamTarget = shell.transform;
-		scene.Shell = shell;
-		Frames(10, KeyCode.W);
-		Assert.True(pc.specialLook);
-		Assert.Equal("So it ends.", pc.dialogueText.text);
-		Assert.True(shell.IsPlaying("NewTurnAround"));
-		Frames(40);
-		Assert.True(shell.IsPlaying("NewTalking"));
-		Vector3 toShell = shell.transform.position - pc.transform.position;
-		Assert.True(Vector3.Dot(pc.transform.right, toShell.normalized) > 0.95f);
-	}
-
-	[Fact]
-	public void M14_EndTutorialOpensTheCompleteMenuAndTheEndSceneEndsTheSpecialCamera() {
-		PC1 pc = Level("Knockout");
-		GameObject end = Trigger(3);
-		end.name = "EndTrigger";
-		end.AddComponent<EndTutorial>();
-		Frames(10, KeyCode.W);
-		Assert.False(end);
-		Assert.Equal(0f, Time.timeScale);
-		Assert.True(pc.isPaused);
-		Assert.True(pc.GUIscr.TutorialCompleteMenu.activeInHierarchy);
-		Assert.False(pc.GUIscr.PauseMenu.activeSelf);
-		Assert.False(pc.healthWindow.activeSelf);
-
-		pc = Level("Epilogue");
-		pc.words = new[] { "They are here." };
-		pc.eof = new[] { 0 };
-		var shellScene = Trigger(3).AddComponent<ShellDialogueScene>();
-		shellScene.CamTarget = Make("Target", new Vector3(3, 1.3f, 20)).transform;
-		Frames(10, KeyCode.W);
-		Assert.True(pc.specialLook);
-		EndScene cutscene = Scenes.EndCutscene(new Vector3(10, 2, 0));
-		Frames(21);
-		Assert.Single(Engine.objects, o => o.name == "EnemyLine(Clone)");
-		Assert.Contains(GameObject.FindGameObjectsWithTag("SoundEffect"), s => s.audio.clip == cutscene.Sounds[0]);
-		Frames(29);
-		Assert.Equal(2, GameObject.FindGameObjectsWithTag("SoundEffect").Count(s => s.audio.clip == cutscene.Sounds[1]));
-		Frames(41);
-		Assert.False(cutscene);
-		Assert.False(pc.specialLook);
-	}
-
-	[Fact]
-	public void M15_TheFreeCameraReplacesThePlayerAndMovesAtItsSpeeds() {
-		PC1 pc = Level();
-		pc.hasFlyCam = true;
-		Frames(1, KeyCode.B);
-		Assert.False(pc);
-		Assert.False(pc.HUDMaster);
-		Transform cam = GameObject.Find("FreeCamera").transform;
-		System.Func<int, KeyCode[], float> moved = (n, keys) => {
-			Vector3 at = cam.position;
-			Frames(n, keys);
-			return (cam.position - at).magnitude;
-		};
-		Assert.Equal(5 * 0.2f, moved(4, new[] { KeyCode.W }), 3);
-		Assert.Equal(10 * 0.2f, moved(4, new[] { KeyCode.W, KeyCode.LeftShift }), 3);
-		Frames(1, KeyCode.Tab);
-		Assert.Equal(1.75f * 0.2f, moved(4, new[] { KeyCode.Space }), 3);
-		Frames(1, KeyCode.Alpha3);
-		Assert.Equal(2f * 0.2f, moved(4, new[] { KeyCode.D }), 3);
-		Assert.Equal(2f * 0.2f, moved(4, new[] { KeyCode.LeftControl }), 3);
-	}
-
-	[Fact]
 	public void M8_LogoScreenLoadsTheMainMenuAfterItsTimeOrAKey() {
 		var logo = Make("Logo", Vector3.zero).AddComponent<LogoScreen>();
 		logo.sound = logo.gameObject.AddComponent<AudioSource>();
@@ -507,5 +408,104 @@ public class MenuTests : SceneTest {
 		Assert.True(smoke.partSyst[0].startColor.a < 100);
 		Frames(30);
 		Assert.False(smoke);
+	}
+
+	[Fact]
+	public void M13_DialogueTriggersPauseForShellsWordsAdvancedByClicks() {
+		PC1 pc = Level();
+		pc.words = new[] { "Wake up.", "Walk on." };
+		pc.eof = new[] { 1 };
+		var talk = Trigger(3).AddComponent<DialogueTrigger>();
+		Scenes.Fill(talk);
+		var message = Trigger(9).AddComponent<MessageTrigger>();
+		message.message = "Find the exit";
+		Frames(10, KeyCode.W);
+		Assert.False(talk);
+		Assert.Equal(0f, Time.timeScale);
+		Assert.True(pc.GUIscr.DialoguePopUp.activeSelf);
+		Assert.False(pc.healthWindow.activeSelf);
+		Assert.Equal("Wake up.", pc.dialogueText.text);
+		Frames(6);
+		Frames(1, KeyCode.Mouse0);
+		Frames(1);
+		Assert.Equal("Walk on.", pc.dialogueText.text);
+		Frames(3);
+		Frames(1, KeyCode.Mouse0);
+		Assert.Equal(1f, Time.timeScale);
+		Assert.False(pc.GUIscr.DialoguePopUp.activeSelf);
+		Assert.True(pc.healthWindow.activeSelf);
+		Frames(30, KeyCode.W);
+		Assert.Equal("Find the exit", pc.tooltipText.text);
+		Assert.True(pc.tooltipWindow.activeSelf);
+
+		pc = Level("Epilogue");
+		pc.words = new[] { "So it ends." };
+		pc.eof = new[] { 0 };
+		Animation shell = Scenes.Shell(new Vector3(3, 1.3f, 20));
+		var scene = Trigger(3).AddComponent<ShellDialogueScene>();
+		scene.CamTarget = shell.transform;
+		scene.Shell = shell;
+		Frames(10, KeyCode.W);
+		Assert.True(pc.specialLook);
+		Assert.Equal("So it ends.", pc.dialogueText.text);
+		Assert.True(shell.IsPlaying("NewTurnAround"));
+		Frames(40);
+		Assert.True(shell.IsPlaying("NewTalking"));
+		Vector3 toShell = shell.transform.position - pc.transform.position;
+		Assert.True(Vector3.Dot(pc.transform.right, toShell.normalized) > 0.95f);
+	}
+
+	[Fact]
+	public void M14_EndTutorialOpensTheCompleteMenuAndTheEndSceneEndsTheSpecialCamera() {
+		PC1 pc = Level("Knockout");
+		GameObject end = Trigger(3);
+		end.name = "EndTrigger";
+		end.AddComponent<EndTutorial>();
+		Frames(10, KeyCode.W);
+		Assert.False(end);
+		Assert.Equal(0f, Time.timeScale);
+		Assert.True(pc.isPaused);
+		Assert.True(pc.GUIscr.TutorialCompleteMenu.activeInHierarchy);
+		Assert.False(pc.GUIscr.PauseMenu.activeSelf);
+		Assert.False(pc.healthWindow.activeSelf);
+
+		pc = Level("Epilogue");
+		pc.words = new[] { "They are here." };
+		pc.eof = new[] { 0 };
+		var shellScene = Trigger(3).AddComponent<ShellDialogueScene>();
+		shellScene.CamTarget = Make("Target", new Vector3(3, 1.3f, 20)).transform;
+		Frames(10, KeyCode.W);
+		Assert.True(pc.specialLook);
+		EndScene cutscene = Scenes.EndCutscene(new Vector3(10, 2, 0));
+		Frames(21);
+		Assert.Single(Engine.objects, o => o.name == "EnemyLine(Clone)");
+		Assert.Contains(GameObject.FindGameObjectsWithTag("SoundEffect"), s => s.audio.clip == cutscene.Sounds[0]);
+		Frames(29);
+		Assert.Equal(2, GameObject.FindGameObjectsWithTag("SoundEffect").Count(s => s.audio.clip == cutscene.Sounds[1]));
+		Frames(41);
+		Assert.False(cutscene);
+		Assert.False(pc.specialLook);
+	}
+
+	[Fact]
+	public void M15_TheFreeCameraReplacesThePlayerAndMovesAtItsSpeeds() {
+		PC1 pc = Level();
+		pc.hasFlyCam = true;
+		Frames(1, KeyCode.B);
+		Assert.False(pc);
+		Assert.False(pc.HUDMaster);
+		Transform cam = GameObject.Find("FreeCamera").transform;
+		System.Func<int, KeyCode[], float> moved = (n, keys) => {
+			Vector3 at = cam.position;
+			Frames(n, keys);
+			return (cam.position - at).magnitude;
+		};
+		Assert.Equal(5 * 0.2f, moved(4, new[] { KeyCode.W }), 3);
+		Assert.Equal(10 * 0.2f, moved(4, new[] { KeyCode.W, KeyCode.LeftShift }), 3);
+		Frames(1, KeyCode.Tab);
+		Assert.Equal(1.75f * 0.2f, moved(4, new[] { KeyCode.Space }), 3);
+		Frames(1, KeyCode.Alpha3);
+		Assert.Equal(2f * 0.2f, moved(4, new[] { KeyCode.D }), 3);
+		Assert.Equal(2f * 0.2f, moved(4, new[] { KeyCode.LeftControl }), 3);
 	}
 }
