@@ -35,6 +35,8 @@ public static partial class Scenes {
 			pc.LevelGeometry[i].AddComponent<Renderer>().material = new Material { name = "LevelGeometry" + i };
 		}
 		pc.talkAtStart = name == "PreLevel1";
+		if (level == 0) pc.ElevatorAnim = null; // level 0 begins at its door, not in an elevator
+		if (pc.talkAtStart) pc.OpeningPlane.gameObject.SetActive(true); // the opening's fade plane
 		return pc;
 	}
 
@@ -94,6 +96,10 @@ public static partial class Scenes {
 
 		pc.pcanim = Animated("Arms", cam.transform).gameObject;
 		pc.pcanim.AddComponent<ArmAnimEvents>();
+		AnimationClip intro = pc.pcanim.animation.GetClip("IntroHands");
+		intro.length = 6.5f;
+		foreach (var e in new[] { ("FogHorn", 0.5f), ("EnableBlackjack", 3f), ("EnableChapterTitle", 5f), ("EndOpeningSequence", 6f) })
+			intro.AddEvent(new AnimationEvent { functionName = e.Item1, time = e.Item2 });
 		pc.leganim = Animated("Legs", player.transform).gameObject;
 		pc.CameraAnim = Animated("CameraAnim", look).gameObject;
 		pc.CameraAnim.AddComponent<RollEvents>();
@@ -103,6 +109,9 @@ public static partial class Scenes {
 		pc.Codeblood.AddComponent<AlphaSwap>().tex = new[] { new Texture2D { name = "Codeblood" } };
 		pc.OpeningPlane = Node("OpeningPlane", player.transform).AddComponent<FadeOutMaterial>();
 		pc.OpeningPlane.gameObject.AddComponent<Renderer>().material = new Material { name = "OpeningPlane" };
+		pc.OpeningPlane.partSyst = pc.OpeningPlane.renderer.material;
+		pc.OpeningPlane.fadingIn = false;
+		pc.OpeningPlane.fadingOut = true;
 		pc.Navigators = new Navigator[8];
 		for (int i = 0; i < 8; i++) {
 			GameObject marker = Node("Navigator" + i, player.transform);
@@ -121,6 +130,7 @@ public static partial class Scenes {
 		pc.HitEffect = Prefab("HitEffect", typeof(Destroy));
 		pc.MoveHolder = Prefab("MoveHolder");
 		pc.navTemp = Prefab("navTemp");
+		pc.FreeCam = FreeCamRig();
 
 		pc.HUDMaster = Node("HUDMaster", player.transform);
 		GameObject config = Node("ConfigMaster", player.transform);
