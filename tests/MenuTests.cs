@@ -1,3 +1,4 @@
+using System.Linq;
 using Steamworks;
 using UnityEngine;
 using Xunit;
@@ -8,6 +9,13 @@ public class MenuTests : SceneTest {
 		Play.Load("Main Menu");
 		Frames(1);
 		return GameObject.Find("MenuControl").GetComponent<MainMenuControl>();
+	}
+
+	// A trigger box the player walks (or falls) into, by default at the player's height.
+	static GameObject Trigger(float x, float y = 1.3f, float size = 2) {
+		GameObject go = Make("Trigger", new Vector3(x, y, 0));
+		Scenes.Box(go, new Vector3(size, size, size), true);
+		return go;
 	}
 
 	[Fact]
@@ -167,6 +175,30 @@ public class MenuTests : SceneTest {
 	}
 
 	[Fact]
+	public void M5_TheOldMenusOptionsBindAKeyAndApplyGraphics() {
+		Scenes.OldMainMenu();
+		Frames(1);
+		foreach (string label in new[] { "Options", "Keybinds", "Forward- W" }) {
+			GUI.click = label;
+			Frames(1);
+		}
+		Frames(1);
+		Assert.Contains("Press Any Key", GUI.drawn);
+		Frames(1, KeyCode.Y);
+		Frames(1);
+		Assert.Contains("[Forward- Y]", GUI.drawn);
+		GUI.click = "Apply Keybinds";
+		Frames(1);
+		Assert.Equal("Y", PlayerPrefs.GetString("forward"));
+		foreach (string label in new[] { "Graphics", "AntiAliasing x2", "Apply" }) {
+			GUI.click = label;
+			Frames(1);
+		}
+		Assert.Equal(4, QualitySettings.antiAliasing);
+		Assert.Equal(1, PlayerPrefs.GetInt("SetGraphics"));
+	}
+
+	[Fact]
 	public void M6_ThePauseMenuAppliesSettingsUnpausesAndReturnsToTheMainMenu() {
 		PC1 pc = Level();
 		GUIControl gui = pc.GUIscr;
@@ -295,13 +327,185 @@ public class MenuTests : SceneTest {
 	}
 
 	[Fact]
+	public void M11_WalkingIntoMusicTriggersSwitchesTheTracks() {
+		PC1 pc = Level();
+		AudioClip levelAmbient = pc.AmbientMusic.clip;
+		var vents = new AudioClip { name = "Inside Vents" };
+		Trigger(3).AddComponent<SetAmbientTrack>().AmbientTrack = vents;
+		Trigger(9).AddComponent<SetAmbientTrack>().AmbientTrack = new AudioClip { name = "Hall" };
+		var chase = new AudioClip { name = "Chase" };
+		GameObject music = Trigger(15);
+		music.AddComponent<MusicTrigger>().Track = chase;
+		Frames(10, KeyCode.W);
+		float full = pc.AmbientMusic.volume;
+		Frames(10);
+		Assert.True(pc.AmbientMusic.volume < full);
+		Assert.Same(levelAmbient, pc.AmbientMusic.clip);
+		Frames(30);
+		Assert.Same(vents, pc.AmbientMusic.clip);
+		Frames(24, KeyCode.W);
+		Frames(40);
+		Assert.Same(levelAmbient, pc.AmbientMusic.clip);
+		Frames(24, KeyCode.W);
+		Assert.Same(chase, pc.LoopMusic.clip);
+		Assert.True(pc.LoopMusic.isPlaying);
+		Assert.False(music);
+	}
+
+	[Fact]
+	public void M12_TheOpeningFallsThroughLogosAndIntroHandsIntoTheLevel() {
+		PlayerPrefs.SetInt("StartWords", 1);
+		Play.Load("PreLevel1");
+		PC1 pc = GameObject.Find("Player").GetComponent<PC1>();
+		pc.transform.position = new Vector3(0, 40, 0);
+		GameObject slow = Trigger(0, 30, 4);
+		slow.AddComponent<FallSlow>();
+		Trigger(0, 26, 4).AddComponent<FallSound>();
+		var normal = Trigger(0, 20, 4).AddComponent<FallSlow>();
+		normal.type = 1;
+		normal.target = slow;
+		Frames(30);
+		Assert.True(pc.FallDamp < 0.8f);
+		Assert.Contains(GameObject.FindGameObjectsWithTag("SoundEffect"), s => s.audio.clip == pc.sounds[26]);
+		Assert.False(pc.weaponMesh[1].enabled);
+		Frames(25);
+		Assert.True(pc.FallDamp > 0.9f);
+		Assert.False(slow);
+
+		Assert.True(pc.OpeningSequence);
+		Assert.True(pc.DFELogo.activeSelf);
+		Frames(1, KeyCode.Mouse0);
+		Assert.True(pc.ROOTLogo.activeSelf);
+		Frames(1);
+		Frames(1, KeyCode.Mouse0);
+		Assert.True(pc.pcanim.animation.IsPlaying("IntroHands"));
+		Assert.True(pc.ArmRRend.enabled);
+		Frames(110);
+		Assert.True(pc.weaponMesh[1].enabled);
+		Assert.True(pc.ChapterHeader.activeSelf);
+		Assert.True(pc.OpeningSequence);
+		Frames(70);
+		Assert.False(pc.OpeningSequence);
+		Assert.True(pc.healthWindow.activeSelf);
+		Assert.False(pc.OpeningPlane);
+		Vector3 at = pc.transform.position;
+		Frames(10, KeyCode.W);
+		Assert.True(pc.transform.position.x > at.x + 2);
+	}
+
+	[Fact]
 	public void M12_OpeningObjectsMoveAndFaceThePlayer() {
 		Make("Player", new Vector3(10, 0, 0));
 		var mover = Make("Debris", Vector3.zero).AddComponent<Move>();
 		var watcher = Make("Watcher", Vector3.zero).AddComponent<LookAtPC>();
+		var smoke = Make("Smoke", Vector3.zero).AddComponent<FadeOutParticle>();
+		smoke.lifeTime = 0.5f;
+		smoke.partSyst = new[] { smoke.gameObject.AddComponent<ParticleSystem>() };
 		Frames(20);
 		Assert.Equal(10f, mover.transform.position.z, 3);
 		Assert.Equal(90f, watcher.transform.eulerAngles.y, 1);
 		Assert.Equal(0f, watcher.transform.eulerAngles.x, 1);
+		Assert.True(smoke.partSyst[0].startColor.a < 100);
+		Frames(30);
+		Assert.False(smoke);
+	}
+
+	[Fact]
+	public void M13_DialogueTriggersPauseForShellsWordsAdvancedByClicks() {
+		PC1 pc = Level();
+		pc.words = new[] { "Wake up.", "Walk on." };
+		pc.eof = new[] { 1 };
+		var talk = Trigger(3).AddComponent<DialogueTrigger>();
+		Scenes.Fill(talk);
+		var message = Trigger(9).AddComponent<MessageTrigger>();
+		message.message = "Find the exit";
+		Frames(10, KeyCode.W);
+		Assert.False(talk);
+		Assert.Equal(0f, Time.timeScale);
+		Assert.True(pc.GUIscr.DialoguePopUp.activeSelf);
+		Assert.False(pc.healthWindow.activeSelf);
+		Assert.Equal("Wake up.", pc.dialogueText.text);
+		Frames(6);
+		Frames(1, KeyCode.Mouse0);
+		Frames(1);
+		Assert.Equal("Walk on.", pc.dialogueText.text);
+		Frames(3);
+		Frames(1, KeyCode.Mouse0);
+		Assert.Equal(1f, Time.timeScale);
+		Assert.False(pc.GUIscr.DialoguePopUp.activeSelf);
+		Assert.True(pc.healthWindow.activeSelf);
+		Frames(30, KeyCode.W);
+		Assert.Equal("Find the exit", pc.tooltipText.text);
+		Assert.True(pc.tooltipWindow.activeSelf);
+
+		pc = Level("Epilogue");
+		pc.words = new[] { "So it ends." };
+		pc.eof = new[] { 0 };
+		Animation shell = Scenes.Shell(new Vector3(3, 1.3f, 20));
+		var scene = Trigger(3).AddComponent<ShellDialogueScene>();
+		scene.CamTarget = shell.transform;
+		scene.Shell = shell;
+		Frames(10, KeyCode.W);
+		Assert.True(pc.specialLook);
+		Assert.Equal("So it ends.", pc.dialogueText.text);
+		Assert.True(shell.IsPlaying("NewTurnAround"));
+		Frames(40);
+		Assert.True(shell.IsPlaying("NewTalking"));
+		Vector3 toShell = shell.transform.position - pc.transform.position;
+		Assert.True(Vector3.Dot(pc.transform.right, toShell.normalized) > 0.95f);
+	}
+
+	[Fact]
+	public void M14_EndTutorialOpensTheCompleteMenuAndTheEndSceneEndsTheSpecialCamera() {
+		PC1 pc = Level("Knockout");
+		GameObject end = Trigger(3);
+		end.name = "EndTrigger";
+		end.AddComponent<EndTutorial>();
+		Frames(10, KeyCode.W);
+		Assert.False(end);
+		Assert.Equal(0f, Time.timeScale);
+		Assert.True(pc.isPaused);
+		Assert.True(pc.GUIscr.TutorialCompleteMenu.activeInHierarchy);
+		Assert.False(pc.GUIscr.PauseMenu.activeSelf);
+		Assert.False(pc.healthWindow.activeSelf);
+
+		pc = Level("Epilogue");
+		pc.words = new[] { "They are here." };
+		pc.eof = new[] { 0 };
+		var shellScene = Trigger(3).AddComponent<ShellDialogueScene>();
+		shellScene.CamTarget = Make("Target", new Vector3(3, 1.3f, 20)).transform;
+		Frames(10, KeyCode.W);
+		Assert.True(pc.specialLook);
+		EndScene cutscene = Scenes.EndCutscene(new Vector3(10, 2, 0));
+		Frames(21);
+		Assert.Single(Engine.objects, o => o.name == "EnemyLine(Clone)");
+		Assert.Contains(GameObject.FindGameObjectsWithTag("SoundEffect"), s => s.audio.clip == cutscene.Sounds[0]);
+		Frames(29);
+		Assert.Equal(2, GameObject.FindGameObjectsWithTag("SoundEffect").Count(s => s.audio.clip == cutscene.Sounds[1]));
+		Frames(41);
+		Assert.False(cutscene);
+		Assert.False(pc.specialLook);
+	}
+
+	[Fact]
+	public void M15_TheFreeCameraReplacesThePlayerAndMovesAtItsSpeeds() {
+		PC1 pc = Level();
+		pc.hasFlyCam = true;
+		Frames(1, KeyCode.B);
+		Assert.False(pc);
+		Assert.False(pc.HUDMaster);
+		Transform cam = GameObject.Find("FreeCamera").transform;
+		System.Func<int, KeyCode[], float> moved = (n, keys) => {
+			Vector3 at = cam.position;
+			Frames(n, keys);
+			return (cam.position - at).magnitude;
+		};
+		Assert.Equal(5 * 0.2f, moved(4, new[] { KeyCode.W }), 3);
+		Assert.Equal(10 * 0.2f, moved(4, new[] { KeyCode.W, KeyCode.LeftShift }), 3);
+		Frames(1, KeyCode.Tab);
+		Assert.Equal(1.75f * 0.2f, moved(4, new[] { KeyCode.Space }), 3);
+		Frames(1, KeyCode.Alpha3);
+		Assert.Equal(2f * 0.2f, moved(4, new[] { KeyCode.D }), 3);
+		Assert.Equal(2f * 0.2f, moved(4, new[] { KeyCode.LeftControl }), 3);
 	}
 }
