@@ -5,8 +5,7 @@ public class BossTests : SceneTest {
 	[Fact]
 	public void B1_AWokenWraithMakesItsEntranceShowsItsBarFightsAndOnDeathFreesItsDoors() {
 		PC1 pc = Level("Level_7");
-		Door door = Scenes.LockDoor("WraithDoor", new Vector3(0, 0, -30));
-		door.isLocked = true;
+		Door door = Scenes.Door(Scenes.Node("WraithDoor", null, new Vector3(0, 0, -30)), 8);
 		Wraith wraith = Scenes.Wraith(new Vector3(0, -0.7f, -12), door.gameObject);
 		Scenes.WakeTrigger(new Vector3(0, 1.3f, -4), new Vector3(6, 4, 2), wraith.gameObject).lockCam = true;
 		Frames(12, KeyCode.D);
@@ -52,5 +51,228 @@ public class BossTests : SceneTest {
 		Frames(2);
 		Assert.False(fight);
 		Assert.False(pc.lockVerticalLooking);
+	}
+
+	[Fact]
+	public void B3_TheHammerBossWakesSmashesANearPlayerAndTheGroundAndItsDeathOpensTheElevator() {
+		PC1 pc = Level("Boss");
+		HammerBoss boss = Scenes.HammerBoss(new Vector3(22, 0, 0), -90);
+		Breakable ground = Scenes.Pillar(new Vector3(4.5f, -0.25f, 3), new Vector3(2, 0.5f, 2), 2);
+		Scenes.WakeTrigger(new Vector3(4, 1.3f, 0), new Vector3(2, 4, 6), boss.gameObject);
+		Frames(10, KeyCode.W);
+		Frames(2);
+		Assert.True(boss.animation.IsPlaying("WakeUp"));
+		Frames(39);
+		Assert.True(boss.isAwakened);
+		Assert.True(pc.BossMeter.activeSelf);
+		Assert.Equal("Forgotten Sentinel", boss.BossName.text);
+		Frames(17);
+		Assert.Equal(pc.Music[1], pc.LoopMusic.clip);
+		Assert.True(boss.animation.IsPlaying("RunningSwing"));
+		Frames(9);
+		Assert.Equal(75f, pc.health);
+		Frames(7);
+		Assert.True(boss.animation.IsPlaying("Swing1"));
+		Frames(9);
+		Assert.Equal(60f, pc.health);
+		Assert.False(ground);
+		Collider body = boss.transform.FindChild("Body").collider;
+		boss.GetComponent<Enemy>().GetHit(800, 0, false, body, body.transform.position, Vector3.right, 200, 1);
+		Assert.False(pc.BossMeter.activeSelf);
+		Assert.True(boss.animation.IsPlaying("Die"));
+		Frames(25);
+		Assert.Null(boss.Hammer.parent);
+		Assert.False(boss.Elv2.activeSelf);
+		Frames(60);
+		Assert.False(pc.BossTime);
+		Assert.False(boss.Elv1.activeSelf);
+		Assert.True(boss.Elv2.activeSelf);
+		Assert.True(boss.Elv2.animation.IsPlaying("Open"));
+	}
+
+	[Fact]
+	public void B3_AFarHammerBossSendsItsWaveThroughAColumnAtThePlayerThenPatrolsTheRouteNavigatePlans() {
+		PC1 pc = Level("Boss");
+		HammerBoss boss = Scenes.HammerBoss(new Vector3(195, 0, 0), -90);
+		Scenes.WakeTrigger(new Vector3(-2, 1.3f, 0), new Vector3(2, 4, 6), boss.gameObject);
+		GameObject wall = Make("Wall", new Vector3(-10, 2, 0));
+		wall.layer = Scenes.WallLayer;
+		Scenes.Box(wall, new Vector3(1, 4, 8));
+		Breakable column = Scenes.Pillar(new Vector3(-12.5f, 2, 0), new Vector3(1, 4, 1), 1);
+		Transform[] nav = Scenes.NavPoints(new Vector3(25, 1.5f, 10), new Vector3(25, 1.5f, -10), new Vector3(40, 1.5f, 0));
+		Frames(60, KeyCode.S);
+		Frames(284);
+		Assert.True(boss.animation.IsPlaying("RangeSwing"));
+		Assert.True(boss.distance > 22);
+		Frames(42);
+		Assert.False(column);
+		Assert.Equal(80f, pc.health);
+		Frames(44);
+		Assert.False(boss.playerSeen);
+		Assert.True(boss.animation.IsPlaying("Patrol"));
+		Assert.Equal(3, boss.route.Length);
+		Assert.Equal(nav[2], boss.route[0]);
+		Assert.Contains(nav[0], boss.route);
+		Assert.Contains(nav[1], boss.route);
+		Frames(120);
+		Assert.True(boss.transform.position.x > 30);
+	}
+
+	[Fact]
+	public void B4_ASymlinkThatSeesThePlayerScreamsAlertingASpiderSummonsAGuardAndDiesWhenTapped() {
+		PC1 pc = Level("Level_4");
+		Symlink link = Scenes.Symlink(new Vector3(15, 0, 0));
+		link.transform.rotation = Quaternion.Euler(0, -90, 0);
+		Transform[] nav = Scenes.NavPoints(new Vector3(12, 1.5f, 6), new Vector3(12, 1.5f, -6), new Vector3(20, 1.5f, 0));
+		GridBug bug = Scenes.GridBug(new Vector3(30, 0, 10), new Vector3(30, 0, 10), new Vector3(36, 0, 10));
+		Frames(40);
+		Assert.Equal(3, link.route.Length);
+		Assert.True(link.animation.IsPlaying("WalkAlt"));
+		Assert.False(link.playerSeen);
+		Frames(2, KeyCode.W);
+		Assert.True(link.animation.IsPlaying("Scream"));
+		Frames(4);
+		Assert.Contains(Engine.Components<AudioSource>(), s => s.clip == link.clips[0]);
+		Assert.Equal(2, bug.action);
+		Assert.Equal(0, pc.Detections);
+		Frames(8);
+		Guard guard = Assert.Single(Engine.Components<Guard>());
+		Assert.Equal(20f, guard.transform.position.x, 1);
+		Assert.Equal(270f, guard.transform.eulerAngles.y, 0);
+		link.GetComponent<Enemy>().GetTapped();
+		Assert.True(link.animation.IsPlaying("Die"));
+		Frames(10);
+		Assert.False(link);
+	}
+
+	[Fact]
+	public void B4_ASpiderPatrolsSeesOnlyAMovingPlayerAndShootsHimWhileItsIconFollowsIt() {
+		PC1 pc = Level("Level_4");
+		GridBug bug = Scenes.GridBug(new Vector3(20, 0, 0), new Vector3(20, 0, 0), new Vector3(14, 0, 0));
+		var icon = Make("SpiderIcon", Vector3.zero).AddComponent<IconFollow>();
+		icon.target = bug.transform;
+		Frames(40);
+		Assert.Equal(1, bug.action);
+		Assert.True(bug.transform.position.x < 19.6f);
+		Assert.Equal(bug.transform.position + Vector3.up * 0.75f, icon.transform.position);
+		Frames(2, KeyCode.W);
+		Assert.Equal(2, bug.action);
+		Assert.Equal(1, pc.Detections);
+		Frames(15);
+		Assert.Equal(90f, pc.health);
+		Frames(50);
+		Assert.False(icon);
+	}
+
+	[Fact]
+	public void B5_ADroppedMimicRevealsItselfToARunningPlayerChasesHimAndExplodes() {
+		PC1 pc = Level("Level_3");
+		ExtinguisherMimic mimic = Scenes.Mimic(new Vector3(10, 0, 0));
+		mimic.transform.rotation = Quaternion.Euler(0, -90, 0);
+		Scenes.DropTrigger(new Vector3(4, 1.3f, 0), new Vector3(2, 4, 6), mimic.gameObject);
+		Frames(12, KeyCode.W);
+		Assert.True(mimic.gameObject.activeSelf);
+		Assert.False(mimic.isRevealed);
+		Frames(2, KeyCode.W);
+		Assert.True(mimic.isRevealed);
+		Assert.True(mimic.limbsRender.enabled);
+		Assert.True(mimic.animation.IsPlaying("JumpDown"));
+		Assert.Equal(1, pc.Detections);
+		Frames(20);
+		Assert.Contains(Engine.Components<AudioSource>(), s => s.clip == mimic.SpawnLaugh);
+		Assert.True(mimic.animation.IsPlaying("Run"));
+		Frames(15);
+		Assert.False(mimic);
+		Assert.Equal(60f, pc.health);
+		Assert.NotNull(GameObject.Find("MimicExplosion(Clone)"));
+	}
+
+	[Fact]
+	public void B5_AHiddenMimicKnockedOutBecomesAnExtinguisherThePlayerCanCarry() {
+		PC1 pc = Level("Level_3");
+		ExtinguisherMimic mimic = Scenes.Mimic(new Vector3(1, 0, 0));
+		Frames(10);
+		Assert.False(mimic.isRevealed);
+		Collider body = mimic.bodyCol;
+		mimic.GetComponent<Enemy>().GetHit(5, 60, false, body, body.transform.position, Vector3.right, 100, 1);
+		Frames(2);
+		Assert.False(mimic);
+		Assert.False(mimic.limbsRender.enabled);
+		Assert.Equal(16, body.gameObject.layer);
+		Assert.False(body.rigidbody.isKinematic);
+		Assert.Null(body.transform.parent);
+		var down = new System.Collections.Generic.Dictionary<string, float> { { "Mouse Y", 0.05f } };
+		for (int i = 0; i < 20; i++) Play.Frame(null, down);
+		Frames(1, KeyCode.F);
+		Assert.True(pc.isCarrying);
+		Assert.Equal(pc.aimNode, body.transform.parent);
+		Assert.Equal(23, body.gameObject.layer);
+	}
+
+	[Fact]
+	public void B6_AnEnemyTriggerWakesItsEnemySavesTheCheckpointAndSwapsTheDoors() {
+		PC1 pc = Level("Level_8");
+		Wraith wraith = Scenes.Wraith(new Vector3(0, -0.7f, -15));
+		GameObject doorway = Make("OpenDoorway", new Vector3(0, 1.5f, 2));
+		GameObject shut = Scenes.Door(Scenes.Node("ShutDoor", null, new Vector3(0, 0, 2)), 8).gameObject;
+		shut.SetActive(false);
+		TriggerEnemy trigger = Scenes.WakeTrigger(new Vector3(0, 1.3f, -4), new Vector3(6, 4, 2), wraith.gameObject);
+		trigger.Checkpoint = true;
+		trigger.DisableDoors = new[] { doorway };
+		trigger.EnableDoors = new[] { shut };
+		KillPlane plane = GameObject.Find("KillPlane").GetComponent<KillPlane>();
+		Transform respawn = plane.Destination2;
+		Frames(8, KeyCode.D);
+		Assert.False(wraith.awake);
+		Frames(4, KeyCode.D);
+		Assert.True(wraith.awake);
+		Assert.False(trigger);
+		Assert.Equal(1, PlayerPrefs.GetInt("AtWraith2"));
+		Assert.Equal(respawn, plane.Destination);
+		Assert.False(doorway.activeSelf);
+		Assert.True(shut.activeSelf);
+		Assert.True(shut.GetComponent<Door>().isLocked);
+	}
+
+	[Fact]
+	public void B6_AStealthChallengeLocksItsDoorWhenItsFightStartsAndUnlocksItWhenItsOrcsAreDown() {
+		PC1 pc = Level("Level_5");
+		Door door = Scenes.Door(Scenes.Node("ChallengeDoor", null, new Vector3(-5, 0, 0)));
+		Orc watcher = Scenes.Orc(new Vector3(30, 0, 0));
+		watcher.transform.rotation = Quaternion.Euler(0, -90, 0);
+		Orc other = Scenes.Orc(new Vector3(40, 0, 30));
+		StealthChallenge challenge = Scenes.StealthChallenge(door, new Vector3(20, 1.5f, 20), watcher, other);
+		Frames(5);
+		Assert.False(challenge.isTriggered);
+		Assert.False(door.isLocked);
+		Frames(20);
+		Assert.True(challenge.isTriggered);
+		Assert.True(door.isLocked);
+		Assert.Equal(5, other.action);
+		Assert.True(challenge.Server.position.y < 1.5f);
+		foreach (Orc orc in new[] { watcher, other })
+			orc.GetComponent<Enemy>().GetHit(300, 0, false, orc.PelvisCol.collider, orc.PelvisCol.position, Vector3.right, 100, 1);
+		Frames(2);
+		Assert.False(door.isLocked);
+	}
+
+	[Fact]
+	public void B6_APlantDroppedIntoItsTriggerAlertsTheEnemiesAround() {
+		PC1 pc = Level("Level_4");
+		GridBug bug = Scenes.GridBug(new Vector3(30, 0, 10), new Vector3(30, 0, 10), new Vector3(36, 0, 10));
+		Guard guard = Scenes.Guard(new Vector3(20, 0, -10));
+		Guard farGuard = Scenes.Guard(new Vector3(-60, 0, 0));
+		DroppedObjectAlertTrigger alert = Scenes.DropAlert(new Vector3(20, 0.5f, 0), new Vector3(2, 1, 2), 30);
+		Rigidbody plant = Scenes.Plant(new Vector3(20, 4, 0));
+		plant.isKinematic = true;
+		Frames(5);
+		Assert.Equal(1, bug.action);
+		Assert.False(guard.soundHeard);
+		plant.isKinematic = false;
+		Frames(20);
+		Assert.Equal(2, bug.action);
+		Assert.True(guard.soundHeard);
+		Assert.Equal(alert.AlertSpot.position, guard.soundPos);
+		Assert.False(farGuard.soundHeard);
 	}
 }
