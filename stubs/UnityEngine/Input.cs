@@ -44,7 +44,7 @@ namespace UnityEngine {
 		public int button { get; internal set; }
 	}
 
-	public enum ScaleMode { StretchToFill, ScaleAndCrop, ScaleToFit }
+	public enum ScaleMode { StretchToFill, ScaleToFit }
 
 	public class GUIStyle {
 		public int fontSize { get; set; }

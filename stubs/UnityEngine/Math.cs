@@ -28,29 +28,29 @@ namespace UnityEngine {
 		public static Vector3 forward { get { return new Vector3(0f, 0f, 1f); } }
 		public static Vector3 right { get { return new Vector3(1f, 0f, 0f); } }
 
-		public float sqrMagnitude { get { return x * x + y * y + z * z; } }
+		internal float sqrMagnitude { get { return x * x + y * y + z * z; } }
 		public float magnitude { get { return (float)System.Math.Sqrt(x * x + y * y + z * z); } }
 
 		public Vector3 normalized {
 			get {
 				float m = magnitude;
-				return m > 1e-5f ? this / m : zero;
+				return m > 1e-5f ? this * (1f / m) : zero;
 			}
 		}
 
-		public static float Dot(Vector3 a, Vector3 b) {
+		internal static float Dot(Vector3 a, Vector3 b) {
 			return a.x * b.x + a.y * b.y + a.z * b.z;
 		}
 
-		public static Vector3 Cross(Vector3 a, Vector3 b) {
+		internal static Vector3 Cross(Vector3 a, Vector3 b) {
 			return new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
 		}
 
-		public static Vector3 Scale(Vector3 a, Vector3 b) {
+		internal static Vector3 Scale(Vector3 a, Vector3 b) {
 			return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
 		}
 
-		public static Vector3 Lerp(Vector3 a, Vector3 b, float t) {
+		internal static Vector3 Lerp(Vector3 a, Vector3 b, float t) {
 			t = Mathf.Clamp01(t);
 			return new Vector3(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t);
 		}
@@ -69,8 +69,6 @@ namespace UnityEngine {
 		public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
 		public static Vector3 operator -(Vector3 a) { return new Vector3(-a.x, -a.y, -a.z); }
 		public static Vector3 operator *(Vector3 a, float d) { return new Vector3(a.x * d, a.y * d, a.z * d); }
-		public static Vector3 operator *(float d, Vector3 a) { return new Vector3(a.x * d, a.y * d, a.z * d); }
-		public static Vector3 operator /(Vector3 a, float d) { return new Vector3(a.x / d, a.y / d, a.z / d); }
 
 		// Approximate, as in Unity.
 		public static bool operator ==(Vector3 a, Vector3 b) { return (a - b).sqrMagnitude < 9.99999944E-11f; }
@@ -95,9 +93,9 @@ namespace UnityEngine {
 		public float x;
 		public float y;
 		public float z;
-		public float w;
+		internal float w;
 
-		public Quaternion(float x, float y, float z, float w) {
+		internal Quaternion(float x, float y, float z, float w) {
 			this.x = x;
 			this.y = y;
 			this.z = z;
@@ -119,11 +117,11 @@ namespace UnityEngine {
 		}
 
 		// z first, then x, then y: Ry * Rx * Rz.
-		public static Quaternion Euler(float x, float y, float z) {
+		internal static Quaternion Euler(float x, float y, float z) {
 			return AngleAxis(y, Vector3.up) * AngleAxis(x, Vector3.right) * AngleAxis(z, Vector3.forward);
 		}
 
-		public static Quaternion Euler(Vector3 euler) {
+		internal static Quaternion Euler(Vector3 euler) {
 			return Euler(euler.x, euler.y, euler.z);
 		}
 
@@ -170,7 +168,7 @@ namespace UnityEngine {
 			return LookRotation(forward, Vector3.up);
 		}
 
-		public static Quaternion LookRotation(Vector3 forward, Vector3 up) {
+		internal static Quaternion LookRotation(Vector3 forward, Vector3 up) {
 			Vector3 f = forward.normalized;
 			if (f.sqrMagnitude == 0f) return identity;
 			Vector3 r = Vector3.Cross(up, f);
@@ -236,7 +234,7 @@ namespace UnityEngine {
 			return Normalize(new Quaternion(a.x * wa + b.x * wb, a.y * wa + b.y * wb, a.z * wa + b.z * wb, a.w * wa + b.w * wb));
 		}
 
-		public static Quaternion Inverse(Quaternion q) {
+		internal static Quaternion Inverse(Quaternion q) {
 			float n = Dot(q, q);
 			if (n == 0f) return q;
 			return new Quaternion(-q.x / n, -q.y / n, -q.z / n, q.w / n);
@@ -253,8 +251,8 @@ namespace UnityEngine {
 		public static Vector3 operator *(Quaternion q, Vector3 v) {
 			// v + 2w(q x v) + 2 q x (q x v)
 			Vector3 u = new Vector3(q.x, q.y, q.z);
-			Vector3 t = 2f * Vector3.Cross(u, v);
-			return v + q.w * t + Vector3.Cross(u, t);
+			Vector3 t = Vector3.Cross(u, v) * 2f;
+			return v + t * q.w + Vector3.Cross(u, t);
 		}
 
 		// Approximate, as in Unity.
@@ -280,7 +278,7 @@ namespace UnityEngine {
 		public float r;
 		public float g;
 		public float b;
-		public float a;
+		internal float a;
 
 		public Color(float r, float g, float b, float a) {
 			this.r = r;
@@ -289,12 +287,12 @@ namespace UnityEngine {
 			this.a = a;
 		}
 
-		public Color(float r, float g, float b) : this(r, g, b, 1f) {
+		internal Color(float r, float g, float b) : this(r, g, b, 1f) {
 		}
 
 		public static Color white { get { return new Color(1f, 1f, 1f, 1f); } }
-		public static Color black { get { return new Color(0f, 0f, 0f, 1f); } }
-		public static Color clear { get { return new Color(0f, 0f, 0f, 0f); } }
+		internal static Color black { get { return new Color(0f, 0f, 0f, 1f); } }
+		internal static Color clear { get { return new Color(0f, 0f, 0f, 0f); } }
 
 		public override string ToString() {
 			return "RGBA(" + Fmt.F(r, "F3") + ", " + Fmt.F(g, "F3") + ", " + Fmt.F(b, "F3") + ", " + Fmt.F(a, "F3") + ")";
@@ -311,35 +309,35 @@ namespace UnityEngine {
 			m_height = height;
 		}
 
-		public float x { get { return m_x; } set { m_x = value; } }
+		internal float x { get { return m_x; } set { m_x = value; } }
 		public float y { get { return m_y; } set { m_y = value; } }
-		public float width { get { return m_width; } set { m_width = value; } }
+		internal float width { get { return m_width; } set { m_width = value; } }
 		public float height { get { return m_height; } set { m_height = value; } }
 	}
 
 	public static class Mathf {
-		public const float PI = 3.14159274f;
-		public const float Deg2Rad = PI / 180f;
-		public const float Rad2Deg = 180f / PI;
-		public const float Infinity = float.PositiveInfinity;
+		internal const float PI = 3.14159274f;
+		internal const float Deg2Rad = PI / 180f;
+		internal const float Rad2Deg = 180f / PI;
+		internal const float Infinity = float.PositiveInfinity;
 
 		public static float Clamp(float value, float min, float max) { return value < min ? min : (value > max ? max : value); }
-		public static int Clamp(int value, int min, int max) { return value < min ? min : (value > max ? max : value); }
-		public static float Clamp01(float value) { return Clamp(value, 0f, 1f); }
+		internal static int Clamp(int value, int min, int max) { return value < min ? min : (value > max ? max : value); }
+		internal static float Clamp01(float value) { return Clamp(value, 0f, 1f); }
 		public static int FloorToInt(float f) { return (int)System.Math.Floor(f); }
 		public static int RoundToInt(float f) { return (int)System.Math.Round(f); }
 		public static float Round(float f) { return (float)System.Math.Round(f); }
-		public static float Abs(float f) { return System.Math.Abs(f); }
+		internal static float Abs(float f) { return System.Math.Abs(f); }
 		internal static float Sign(float f) { return f >= 0f ? 1f : -1f; }
-		public static float Min(float a, float b) { return a < b ? a : b; }
-		public static float Max(float a, float b) { return a > b ? a : b; }
-		public static float Sqrt(float f) { return (float)System.Math.Sqrt(f); }
-		public static float Sin(float f) { return (float)System.Math.Sin(f); }
-		public static float Cos(float f) { return (float)System.Math.Cos(f); }
-		public static float Atan2(float y, float x) { return (float)System.Math.Atan2(y, x); }
-		public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
+		internal static float Min(float a, float b) { return a < b ? a : b; }
+		internal static float Max(float a, float b) { return a > b ? a : b; }
+		internal static float Sqrt(float f) { return (float)System.Math.Sqrt(f); }
+		internal static float Sin(float f) { return (float)System.Math.Sin(f); }
+		internal static float Cos(float f) { return (float)System.Math.Cos(f); }
+		internal static float Atan2(float y, float x) { return (float)System.Math.Atan2(y, x); }
+		internal static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
 
-		public static bool Approximately(float a, float b) {
+		internal static bool Approximately(float a, float b) {
 			return System.Math.Abs(b - a) < System.Math.Max(1e-6f * System.Math.Max(System.Math.Abs(a), System.Math.Abs(b)), float.Epsilon * 8f);
 		}
 	}
@@ -352,7 +350,7 @@ namespace UnityEngine {
 		}
 
 		// 0..1, both ends inclusive.
-		public static float value { get { return (float)(rng.Next() / (double)(int.MaxValue - 1)); } }
+		internal static float value { get { return (float)(rng.Next() / (double)(int.MaxValue - 1)); } }
 
 		// Inclusive of max.
 		public static float Range(float min, float max) {

@@ -20,7 +20,7 @@ namespace UnityEngine {
 	public class AnimationState {
 		internal AnimationClip clip;
 		internal bool playing;
-		public string name { get; internal set; }
+		internal string name { get; set; }
 		public float time { get; set; }
 		public float speed { get; set; } = 1f;
 		public int layer { get; set; }

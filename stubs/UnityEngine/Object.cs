@@ -135,9 +135,9 @@ namespace UnityEngine {
 		public static void print(object message) { Debug.Log(message); }
 	}
 
-	public enum Space { World, Self }
+	public enum Space { World = 1 }
 
-	public class Transform : Component, IEnumerable<Transform> {
+	public class Transform : Component {
 		Transform parentT;
 		internal readonly List<Transform> children = new List<Transform>();
 		public Vector3 localPosition { get; set; }
@@ -178,12 +178,12 @@ namespace UnityEngine {
 		public Vector3 right { get { return rotation * Vector3.right; } }
 		public Vector3 up { get { return rotation * Vector3.up; } }
 
-		public void Translate(Vector3 v) { Translate(v, Space.Self); }
+		public void Translate(Vector3 v) { Translate(v, default(Space)); }
 		public void Translate(Vector3 v, Space space) { position = position + (space == Space.World ? v : rotation * v); }
-		public void Rotate(Vector3 euler) { Rotate(euler, Space.Self); }
-		public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z), Space.Self); }
+		public void Rotate(Vector3 euler) { Rotate(euler, default(Space)); }
+		public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z), default(Space)); }
 		public void Rotate(Vector3 euler, Space space) {
-			localRotation = space == Space.Self ? localRotation * Quaternion.Euler(euler) : localRotation * Quaternion.Inverse(rotation) * Quaternion.Euler(euler) * rotation;
+			localRotation = space == default(Space) ? localRotation * Quaternion.Euler(euler) : localRotation * Quaternion.Inverse(rotation) * Quaternion.Euler(euler) * rotation;
 		}
 		public void LookAt(Transform target) { LookAt(target.position, Vector3.up); }
 		public void LookAt(Vector3 point) { LookAt(point, Vector3.up); }
@@ -194,8 +194,6 @@ namespace UnityEngine {
 		public Transform Find(string childName) { return children.FirstOrDefault(c => !c.destroyed && c.gameObject.name == childName); }
 		public Transform FindChild(string childName) { return Find(childName); }
 		internal IEnumerable<Transform> Tree() { yield return this; foreach (Transform c in children.ToArray()) foreach (Transform t in c.Tree()) yield return t; }
-		public IEnumerator<Transform> GetEnumerator() { return children.ToList().GetEnumerator(); }
-		System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() { return GetEnumerator(); }
 	}
 
 	// The frame loop and the object registry, in Unity's order.

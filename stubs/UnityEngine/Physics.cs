@@ -46,25 +46,23 @@ namespace UnityEngine {
 			float oldBottom = Center.y - height / 2;
 			transform.position = transform.position + motion;
 			isGrounded = false;
-			CollisionFlags flags = CollisionFlags.None;
 			foreach (Collider c in Physics.Solid().Where(c => c.transform.root != transform.root)) {
 				if (!Overlaps(c)) continue;
 				float top = c.Max(0).y;
 				if (motion.y <= 0 && oldBottom >= top - 0.05f) {
 					transform.position = transform.position + new Vector3(0, top - (Center.y - height / 2), 0);
 					isGrounded = true;
-					flags |= CollisionFlags.Below;
 				}
 				else if (motion != Vector3.zero) {
-					flags |= CollisionFlags.Sides;
 					Engine.Send(gameObject, "OnControllerColliderHit", new ControllerColliderHit(c, motion.normalized, c.ClosestPointOnBounds(Center)));
 				}
 			}
-			return flags;
+			return default(CollisionFlags);
 		}
 	}
 
-	public enum CollisionFlags { None = 0, Sides = 1, Above = 2, Below = 4 }
+	// What a move touched: the scripts never read it.
+	public enum CollisionFlags { }
 
 	public class ControllerColliderHit {
 		internal ControllerColliderHit(Collider c, Vector3 dir, Vector3 p) { collider = c; moveDirection = dir; point = p; }
