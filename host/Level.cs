@@ -97,10 +97,7 @@ public static partial class Scenes {
 
 		pc.pcanim = Animated("Arms", cam.transform).gameObject;
 		pc.pcanim.AddComponent<ArmAnimEvents>();
-		AnimationClip intro = pc.pcanim.animation.GetClip("IntroHands");
-		intro.length = 6.5f;
-		foreach (var e in new[] { ("FogHorn", 0.5f), ("EnableBlackjack", 3f), ("EnableChapterTitle", 5f), ("EndOpeningSequence", 6f) })
-			intro.AddEvent(new AnimationEvent { functionName = e.Item1, time = e.Item2 });
+		Events(pc.pcanim.animation, "IntroHands", 6.5f, "FogHorn", 0.5f, "EnableBlackjack", 3f, "EnableChapterTitle", 5f, "EndOpeningSequence", 6f);
 		pc.leganim = Animated("Legs", player.transform).gameObject;
 		pc.CameraAnim = Animated("CameraAnim", look).gameObject;
 		pc.CameraAnim.AddComponent<RollEvents>();
