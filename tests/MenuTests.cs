@@ -11,13 +11,6 @@ public class MenuTests : SceneTest {
 		return GameObject.Find("MenuControl").GetComponent<MainMenuControl>();
 	}
 
-	// A trigger box the player walks (or falls) into, by default at the player's height.
-	static GameObject Trigger(float x, float y = 1.3f, float size = 2) {
-		GameObject go = Make("Trigger", new Vector3(x, y, 0));
-		Scenes.Box(go, new Vector3(size, size, size), true);
-		return go;
-	}
-
 	[Fact]
 	public void M1_TheLogoGivesWayToTheWaitingScreenThenTheMenu() {
 		MainMenuControl menu = Menu();

@@ -29,6 +29,13 @@ public abstract class SceneTest : System.IDisposable {
 		return go;
 	}
 
+	// A trigger box the player walks (or falls) into, by default at the player's height.
+	protected static GameObject Trigger(float x, float y = 1.3f, float size = 2, float z = 0) {
+		GameObject go = Make("Trigger", new Vector3(x, y, z));
+		Scenes.Box(go, new Vector3(size, size, size), true);
+		return go;
+	}
+
 	// A level scene as the host builds it, run until the player can move.
 	protected static PC1 Level(string name = "Level_2") {
 		Play.Load(name);

@@ -2,13 +2,6 @@ using UnityEngine;
 using Xunit;
 
 public class WorldTests : SceneTest {
-	static GameObject Trigger(Vector3 position) {
-		var go = Make("Trigger", position);
-		go.transform.localScale = new Vector3(2, 2, 2);
-		go.AddComponent<Collider>().isTrigger = true;
-		return go;
-	}
-
 	static bool Heard(AudioClip clip) {
 		return System.Array.Exists(GameObject.FindGameObjectsWithTag("SoundEffect"), s => s.audio.clip == clip);
 	}
@@ -206,7 +199,7 @@ public class WorldTests : SceneTest {
 		var shown = Make("Shown", Vector3.zero);
 		var hidden = Make("Hidden", Vector3.zero);
 		hidden.SetActive(false);
-		var cull = Trigger(new Vector3(3, 1.5f, 0)).AddComponent<GameobjectCull>();
+		var cull = Trigger(3, 1.5f).AddComponent<GameobjectCull>();
 		cull.Cull = new[] { shown };
 		cull.UnCull = new[] { hidden };
 
@@ -218,10 +211,10 @@ public class WorldTests : SceneTest {
 			prop.AddComponent<Collider>();
 			prop.AddComponent<Rigidbody>();
 		}
-		var physTrigger = Trigger(new Vector3(7, 1.5f, 0)).AddComponent<PhysicsCullTrigger>();
+		var physTrigger = Trigger(7, 1.5f).AddComponent<PhysicsCullTrigger>();
 		physTrigger.Cull = new PhysicsCull[0];
 		physTrigger.UnCull = new[] { props };
-		var cullAgain = Trigger(new Vector3(11, 1.5f, 0)).AddComponent<PhysicsCullTrigger>();
+		var cullAgain = Trigger(11, 1.5f).AddComponent<PhysicsCullTrigger>();
 		cullAgain.Cull = new[] { props };
 		cullAgain.UnCull = new PhysicsCull[0];
 		Frames(2);
@@ -248,7 +241,7 @@ public class WorldTests : SceneTest {
 			prop.AddComponent<Rigidbody>();
 		}
 		fixedBox.rigidbody.isKinematic = true;
-		var push = Trigger(new Vector3(10, 1.5f, 0)).AddComponent<PushPlayerTrigger>();
+		var push = Trigger(10, 1.5f).AddComponent<PushPlayerTrigger>();
 		push.StaggerDir = Make("StaggerDir", new Vector3(10, 1.5f, 0)).transform;
 		push.StaggerDir.parent = push.transform;
 		Frames(2);
@@ -362,7 +355,7 @@ public class WorldTests : SceneTest {
 		var cull = Make("CullVolume", new Vector3(0, -50, 0)).AddComponent<CullRender>();
 		cull.Cull = new[] { shown.renderer };
 		cull.UnCull = new[] { hidden.renderer };
-		var plane = Trigger(new Vector3(3, 0, 0)).AddComponent<KillPlane>();
+		var plane = Trigger(3, 0).AddComponent<KillPlane>();
 		plane.Destination = Make("Destination", new Vector3(50, 1.3f, 50)).transform;
 		plane.ChangeRenderOnTeleport = true;
 		plane.rendscr = cull;
@@ -371,7 +364,7 @@ public class WorldTests : SceneTest {
 		Assert.False(shown.renderer.enabled);
 		Assert.True(hidden.renderer.enabled);
 
-		Trigger(new Vector3(50, 1.3f, 50)).AddComponent<KillPlane>().Teleport = false;
+		Trigger(50, 1.3f, 2, 50).AddComponent<KillPlane>().Teleport = false;
 		Frames(2);
 		Assert.True(pc.dead);
 	}
