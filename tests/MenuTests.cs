@@ -359,7 +359,7 @@ public class MenuTests : SceneTest {
 		normal.target = slow;
 		Frames(30);
 		Assert.True(pc.FallDamp < 0.8f);
-		Assert.Contains(GameObject.FindGameObjectsWithTag("SoundEffect"), s => s.audio.clip == pc.sounds[26]);
+		Assert.True(Heard(pc.sounds[26]));
 		Assert.False(pc.weaponMesh[1].enabled);
 		Frames(25);
 		Assert.True(pc.FallDamp > 0.9f);
@@ -472,7 +472,7 @@ public class MenuTests : SceneTest {
 		EndScene cutscene = Scenes.EndCutscene(new Vector3(10, 2, 0));
 		Frames(21);
 		Assert.Single(Engine.objects, o => o.name == "EnemyLine(Clone)");
-		Assert.Contains(GameObject.FindGameObjectsWithTag("SoundEffect"), s => s.audio.clip == cutscene.Sounds[0]);
+		Assert.True(Heard(cutscene.Sounds[0]));
 		Frames(29);
 		Assert.Equal(2, GameObject.FindGameObjectsWithTag("SoundEffect").Count(s => s.audio.clip == cutscene.Sounds[1]));
 		Frames(41);

@@ -49,7 +49,7 @@ public class PlayerTests : SceneTest {
 		}
 		Frames(1, KeyCode.Space);
 		Assert.Equal(1f - 2.2f * Play.FrameTime, pc.Jump, 3);
-		Assert.Contains(GameObject.FindGameObjectsWithTag("SoundEffect"), s => s.audio.clip == pc.sounds[17]);
+		Assert.True(Heard(pc.sounds[17]));
 	}
 
 	static void Mouse(string axis, float value) {
@@ -447,7 +447,7 @@ public class PlayerTests : SceneTest {
 		Assert.False(pc.FadeFromBlack.activeSelf);
 		Frames(40);
 		Assert.True(pc.LevelHeader.activeSelf);
-		Assert.Contains(GameObject.FindGameObjectsWithTag("SoundEffect"), s => s.audio.clip == pc.sounds[35]);
+		Assert.True(Heard(pc.sounds[35]));
 		Frames(220);
 		Assert.False(pc.LevelHeader.activeSelf);
 		Assert.True(pc.GUIscr.PauseMenu.activeSelf);

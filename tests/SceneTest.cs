@@ -36,6 +36,11 @@ public abstract class SceneTest : System.IDisposable {
 		return go;
 	}
 
+	// Whether a sound effect playing this clip is in the scene.
+	protected static bool Heard(AudioClip clip) {
+		return System.Array.Exists(GameObject.FindGameObjectsWithTag("SoundEffect"), s => s.audio.clip == clip);
+	}
+
 	// A level scene as the host builds it, run until the player can move.
 	protected static PC1 Level(string name = "Level_2") {
 		Play.Load(name);

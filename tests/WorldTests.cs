@@ -2,10 +2,6 @@ using UnityEngine;
 using Xunit;
 
 public class WorldTests : SceneTest {
-	static bool Heard(AudioClip clip) {
-		return System.Array.Exists(GameObject.FindGameObjectsWithTag("SoundEffect"), s => s.audio.clip == clip);
-	}
-
 	// Runs frames with these keys held until done (at most 300); returns how many ran.
 	static int Until(System.Func<bool> done, params KeyCode[] keys) {
 		int n = 0;
