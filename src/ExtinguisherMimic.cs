@@ -195,6 +195,7 @@ public class ExtinguisherMimic : MonoBehaviour {
 
 			if (stamina <= 0)
 			{
+				enabled = false;
 				limbsRender.enabled = false;
 
 				bodyCol.convex = true;

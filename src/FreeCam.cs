@@ -119,8 +119,8 @@ public class FreeCam : MonoBehaviour {
 		{
 			speed = rideSpeed;
 		}
-		transform.Translate(transform.right * moveX * speed * Time.deltaTime);
-		transform.Translate(transform.up * moveY * speed * Time.deltaTime);
-		transform.Translate(Cam.forward * moveZ * speed * Time.deltaTime);
+		transform.Translate(transform.right * moveX * speed * Time.deltaTime, Space.World);
+		transform.Translate(transform.up * moveY * speed * Time.deltaTime, Space.World);
+		transform.Translate(Cam.forward * moveZ * speed * Time.deltaTime, Space.World);
 	}
 }

@@ -6,7 +6,8 @@ public class BossTests : SceneTest {
 	public void B1_AWokenWraithMakesItsEntranceShowsItsBarFightsAndOnDeathFreesItsDoors() {
 		PC1 pc = Level("Level_7");
 		Door door = Scenes.Door(Scenes.Node("WraithDoor", null, new Vector3(0, 0, -30)), 8);
-		Wraith wraith = Scenes.Wraith(new Vector3(0, -0.7f, -12), door.gameObject);
+		Wraith wraith = Scenes.Wraith(new Vector3(9.5f, -0.7f, -2.5f), door.gameObject);
+		wraith.transform.rotation = Quaternion.Euler(0, -90, 0);
 		Scenes.WakeTrigger(new Vector3(0, 1.3f, -4), new Vector3(6, 4, 2), wraith.gameObject).lockCam = true;
 		Frames(12, KeyCode.D);
 		Assert.True(wraith.awake);
@@ -197,6 +198,8 @@ public class BossTests : SceneTest {
 		mimic.GetComponent<Enemy>().GetHit(5, 60, false, body, body.transform.position, Vector3.right, 100, 1);
 		Frames(2);
 		Assert.False(mimic);
+		Assert.Null(GameObject.Find("MimicExplosion(Clone)"));
+		Assert.Equal(100f, pc.health);
 		Assert.False(mimic.limbsRender.enabled);
 		Assert.Equal(16, body.gameObject.layer);
 		Assert.False(body.rigidbody.isKinematic);

@@ -88,6 +88,12 @@ public class EnemyTests : SceneTest {
 		Assert.Equal(1, back.currentPoint);
 		Frames(20);
 		Assert.True(back.transform.position.z > bot.transform.position.z);
+		Frames(12, KeyCode.S);
+		Assert.False(back);
+		SimpleAI again = Engine.Components<SimpleAI>().Single();
+		Frames(12, KeyCode.W);
+		Assert.False(again);
+		Assert.Single(Engine.Components<Guard>());
 	}
 
 	[Fact]

@@ -70,9 +70,12 @@ public class MenuTests : SceneTest {
 		Assert.Equal(1, PlayerPrefs.GetInt("StartWords"));
 		Assert.Equal(0f, AudioListener.volume);
 
+		PlayerPrefs.SetInt("SetDetections", 1);
+		PlayerPrefs.SetFloat("Level1Time", 5.95f);
 		menu = Menu();
 		menu.OpenLevelMenu();
 		menu.SelectLevel(0);
+		Assert.Equal("0:06", menu.BestLevelTime.text);
 		menu.LoadLevel();
 		Frames(21);
 		Assert.Equal("Level_1", Play.Scene);
@@ -110,6 +113,21 @@ public class MenuTests : SceneTest {
 		menu = Menu();
 		Assert.Equal(0.5f, menu.pcscr.mastervol);
 		Assert.Equal(0.6f * 0.5f * 0.55f, menu.MusicLoop.volume, 4);
+		menu.OpenSettingsMenu();
+		menu.OpenRenderingTab();
+		menu.SetTexRes(1);
+		menu.RestoreDefaults();
+		menu.SaveChanges();
+		Assert.Equal(0, QualitySettings.masterTextureLimit);
+		Assert.Equal(2, QualitySettings.antiAliasing);
+
+		menu.OpenSettingsMenu();
+		menu.OpenColorTab();
+		menu.SetPrimeColor(3);
+		menu.CancelColors();
+		menu.DiscardColors();
+		Frames(1, KeyCode.Escape);
+		Assert.False(menu.SettingsMenu.activeSelf);
 	}
 
 	[Fact]
@@ -147,7 +165,7 @@ public class MenuTests : SceneTest {
 	}
 
 	[Fact]
-	public void M5_TheOldMenusNewGameThenNoLoadsTheOpening() {
+	public void M5_TheOldMenusNewGameLoadsTheOpeningAndItsLevelSelectTheLevels() {
 		global::MainMenu menu = Scenes.OldMainMenu();
 		Frames(1);
 		Assert.Contains("[New Game]", GUI.drawn);
@@ -165,6 +183,15 @@ public class MenuTests : SceneTest {
 		Assert.True(menu.LoopMusic.volume < 0.6f * 0.55f * 0.7f);
 		Frames(20);
 		Assert.Equal("PreLevel1", Play.Scene);
+
+		Engine.Clear();
+		Scenes.OldMainMenu();
+		foreach (string label in new[] { "Level Select", "Level 1" }) {
+			GUI.click = label;
+			Frames(2);
+		}
+		Frames(40);
+		Assert.Equal("Level_1", Play.Scene);
 	}
 
 	[Fact]
@@ -206,6 +233,22 @@ public class MenuTests : SceneTest {
 		gui.SaveChanges();
 		Assert.Equal(100f, pc.gameCam.fieldOfView);
 		Assert.Equal(100f, PlayerPrefs.GetFloat("FOV"));
+		Assert.True(gui.PauseMenu.activeSelf);
+		gui.OpenSettingsMenu();
+		gui.OpenRenderingTab();
+		gui.SetTexRes(1);
+		gui.RestoreDefaults();
+		gui.SaveChanges();
+		Assert.Equal(0, QualitySettings.masterTextureLimit);
+		Assert.Equal(2, QualitySettings.antiAliasing);
+		gui.OpenSettingsMenu();
+		gui.OpenColorTab();
+		gui.SetPrimeColor(3);
+		gui.CancelColors();
+		gui.DiscardColors();
+		Frames(1);
+		Frames(1, KeyCode.Escape);
+		Assert.False(gui.SettingsMenu.activeSelf);
 		Assert.True(gui.PauseMenu.activeSelf);
 		gui.Unpause();
 		Assert.Equal(1f, Time.timeScale);
@@ -493,7 +536,9 @@ public class MenuTests : SceneTest {
 			Frames(n, keys);
 			return (cam.position - at).magnitude;
 		};
+		Vector3 view = GameObject.Find("FreeCam").transform.forward, from = cam.position;
 		Assert.Equal(5 * 0.2f, moved(4, new[] { KeyCode.W }), 3);
+		Assert.Equal(1f, Vector3.Dot((cam.position - from).normalized, view), 3);
 		Assert.Equal(10 * 0.2f, moved(4, new[] { KeyCode.W, KeyCode.LeftShift }), 3);
 		Frames(1, KeyCode.Tab);
 		Assert.Equal(1.75f * 0.2f, moved(4, new[] { KeyCode.Space }), 3);

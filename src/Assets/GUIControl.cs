@@ -560,11 +560,13 @@ public class GUIControl : MonoBehaviour {
 		texHigh.isOn = true;
 		texMed.isOn = false;
 		texLow.isOn = false;
+		theTexRes = 0;
 		
 		aa8.isOn = false;
 		aa4.isOn = false;
 		aa2.isOn = true;
 		aaOff.isOn = false;
+		theAA = 2;
 		
 		anisoOn.isOn = true;
 		anisoOff.isOn = false;
@@ -779,6 +781,7 @@ public class GUIControl : MonoBehaviour {
 		ColorTab.SetActive(false);
 		RenderingTab.SetActive(true);
 		TabsWindow.SetActive(true);
+		pcscr.menu = 1;
 		
 		UnsavedColors = false;
 	}

@@ -804,10 +804,12 @@ public class MainMenuControl : MonoBehaviour
 		texHigh.isOn = true;
 		texMed.isOn = false;
 		texLow.isOn = false;
+		theTexRes = 0;
 		aa8.isOn = false;
 		aa4.isOn = false;
 		aa2.isOn = true;
 		aaOff.isOn = false;
+		theAA = 2;
 		anisoOn.isOn = true;
 		anisoOff.isOn = false;
 		vsyncOn.isOn = true;
@@ -945,6 +947,7 @@ public class MainMenuControl : MonoBehaviour
 		ColorTab.SetActive(false);
 		RenderingTab.SetActive(true);
 		TabsWindow.SetActive(true);
+		pcscr.menu = 1;
 		UnsavedColors = false;
 	}
 
@@ -1193,8 +1196,8 @@ public class MainMenuControl : MonoBehaviour
 				if(tempTime/60f > 1f){
 					tempMin = Mathf.FloorToInt(tempTime/60f);
 					tempSec = tempTime - (tempMin*60);
-					tempSec = Mathf.RoundToInt(tempSec);
 				}
+				tempSec = Mathf.RoundToInt(tempSec);
 				if(tempSec < 10){
 					BestLevelTime.text = "" + tempMin + ":0" + tempSec;
 				}

@@ -237,32 +237,32 @@ public class MainMenu : MonoBehaviour {
             if (latest >= 0 && GUI.Button(box1l, "Level 1")) {
                 PlayerPrefs.SetInt("StartWords", 1);
                 loadDelay = 10f;
-                StartLoad("Level1");
+                StartLoad("Level_1");
             }
             if (latest >= 1 && GUI.Button(box2l, "Level 2")) {
                 PlayerPrefs.SetInt("StartWords", 1);
                 loadDelay = 10f;
-                StartLoad("Level2");
+                StartLoad("Level_2");
             }
             if (latest >= 2 && GUI.Button(box3l, "Level 3")) {
                 loadDelay = 10f;
                 PlayerPrefs.SetInt("StartWords", 1);
-                StartLoad("Level3");
+                StartLoad("Level_3");
             }
             if (latest >= 3 && GUI.Button(box4l, "Level 4")) {
                 loadDelay = 10f;
                 PlayerPrefs.SetInt("StartWords", 1);
-                StartLoad("Level4");
+                StartLoad("Level_4");
             }
             if (latest >= 4 && GUI.Button(box5l, "Level 5")) {
                 loadDelay = 10f;
                 PlayerPrefs.SetInt("StartWords", 1);
-                StartLoad("Level5");
+                StartLoad("Level_5");
             }
             if (latest >= 5 && GUI.Button(box1, "Level 6")) {
                 loadDelay = 10f;
                 PlayerPrefs.SetInt("StartWords", 1);
-                StartLoad("Level6");
+                StartLoad("Level_6");
             }
             if (latest >= 6 && GUI.Button(box2, "Level 7")) {
                 if (latest > 6) {
@@ -270,7 +270,7 @@ public class MainMenu : MonoBehaviour {
                 }
                 loadDelay = 10f;
                 PlayerPrefs.SetInt("StartWords", 1);
-                StartLoad("Level7");
+                StartLoad("Level_7");
             }
             if (latest >= 7 && GUI.Button(box3, "Level 8")) {
                 if (latest > 7) {
@@ -278,7 +278,7 @@ public class MainMenu : MonoBehaviour {
                 }
                 loadDelay = 10f;
                 PlayerPrefs.SetInt("StartWords", 1);
-                StartLoad("Level8");
+                StartLoad("Level_8");
             }
             if (latest >= 8 && GUI.Button(box4, "Level 9")) {
                 if (latest > 8) {
@@ -286,7 +286,7 @@ public class MainMenu : MonoBehaviour {
                 }
                 loadDelay = 10f;
                 PlayerPrefs.SetInt("StartWords", 1);
-                StartLoad("Level9");
+                StartLoad("Level_9");
             }
             if (latest >= 9 && GUI.Button(box5, "Level 10")) {
                 PlayerPrefs.SetInt("StartWords", 1);

@@ -242,7 +242,7 @@ public class Wraith : MonoBehaviour
 					
 				if(PCAngle < 10)
 				{
-					transform.Translate(transform.forward * speed * Time.deltaTime);
+					transform.Translate(transform.forward * speed * Time.deltaTime, Space.World);
 				}
 			}
 			else if(attackType == 1)
@@ -283,7 +283,7 @@ public class Wraith : MonoBehaviour
 				{
 					lungeSpeed = 0;
 				}
-				transform.Translate(transform.forward * lungeSpeed * Time.deltaTime);
+				transform.Translate(transform.forward * lungeSpeed * Time.deltaTime, Space.World);
 			}
 			
 			if(!shieldTime && !animation.IsPlaying("Taunt") && !animation.IsPlaying("EndShield") && !animation.IsPlaying("SwingH") && !animation.IsPlaying("SwingV") && !animation.IsPlaying("LungeSwing"))

@@ -143,6 +143,7 @@ public class SimpleAI : MonoBehaviour
 			temps2.route = route;
 			temps2.hasKey = hasKey;
 			temps2.currentPoint = currentPoint;
+			temps2.selfPrefab = Clone;
 			temps2.willPoint = WillPoint;
 			Enemy temps3 = temps.GetComponent<Enemy>();
 			temps3.CullWhenPossible = true;
@@ -163,6 +164,7 @@ public class SimpleAI : MonoBehaviour
 			temps2.action = formerAction;
 			temps2.route = route;
 			temps2.currentPoint = currentPoint;
+			temps2.selfPrefab = Clone;
 			Enemy temps3 = temps.GetComponent<Enemy>();
 			temps3.CullWhenPossible = true;
 			temps3.GetComponent<Enemy>().CanCull = false;
@@ -183,6 +185,7 @@ public class SimpleAI : MonoBehaviour
 			temps2.action = formerAction;
 			temps2.route = route;
 			temps2.currentPoint = currentPoint;
+			temps2.selfPrefab = Clone;
 			Enemy temps3 = temps.GetComponent<Enemy>();
 			temps3.CullWhenPossible = true;
 			temps3.GetComponent<Enemy>().CanCull = false;
@@ -218,6 +221,7 @@ public class SimpleAI : MonoBehaviour
 			temps2.route = route;
 			temps2.hasKey = hasKey;
 			temps2.currentPoint = currentPoint;
+			temps2.selfPrefab = Clone;
 			temps2.routeDir = routeDir;
 			temps2.targetDistance = targetDistance;
 			temps2.circularRoute = circularRoute;
@@ -247,6 +251,7 @@ public class SimpleAI : MonoBehaviour
 			temps2.action = formerAction;
 			temps2.route = route;
 			temps2.currentPoint = currentPoint;
+			temps2.selfPrefab = Clone;
 			temps2.routeDir = routeDir;
 			temps2.targetDistance = targetDistance;
 			temps2.circularRoute = circularRoute;
