@@ -73,6 +73,7 @@ public static partial class Scenes {
 		guard.Weapon = Node("Weapon", guard.HandR, new Vector3(0, -0.1f, 0.2f)).transform;
 		guard.WeaponCol = HitBox("WeaponCol", guard.Weapon, new Vector3(0.08f, 0.15f, 0.3f)).transform;
 		guard.PickupCol = Node("PickupCol", guard.Weapon).transform;
+		guard.PickupCol.gameObject.layer = PickupLayer;
 		Box(guard.PickupCol.gameObject, new Vector3(0.5f, 0.5f, 0.5f), true);
 		var ammo = guard.PickupCol.gameObject.AddComponent<Pickup>();
 		ammo.PickupType = 3;
@@ -352,6 +353,7 @@ public static partial class Scenes {
 	// The key an enemy drops: a floating key pickup.
 	static GameObject KeyPickup() {
 		GameObject key = Prefab("SpawnKey", typeof(Pickup));
+		key.layer = PickupLayer;
 		key.GetComponent<Pickup>().PickupType = 4;
 		Box(key, new Vector3(0.5f, 0.5f, 0.5f), true);
 		Fill(key.GetComponent<Pickup>());

@@ -4,7 +4,7 @@ using UnityEngine.UI;
 
 public static partial class Scenes {
 	// Layers as the level scenes use them.
-	public const int PlayerLayer = 8, HitBoxLayer = 10, WallLayer = 11, ControllerLayer = 12;
+	public const int PlayerLayer = 8, HitBoxLayer = 10, WallLayer = 11, ControllerLayer = 12, PickupLayer = 17;
 
 	// The level number that each level scene's Player holds.
 	static readonly Dictionary<string, int> levels = new Dictionary<string, int> {

@@ -11,6 +11,7 @@ using UnityEngine.UI;
 //   wait N             N frames with no input (an empty line is one)
 //   click Handler [arg] a uGUI button's OnClick: calls the handler by name on the scene's scripts
 //   gui Label          clicks the IMGUI button with this label
+//   slider N V         moves the Nth IMGUI slider drawn in the frame (from 1) to V
 public static class Program {
 	static readonly Dictionary<GameObject, bool> shown = new Dictionary<GameObject, bool>();
 	static readonly Dictionary<Text, string> texts = new Dictionary<Text, string>();
@@ -28,6 +29,7 @@ public static class Program {
 				else if (words[0] == "wait") for (int i = int.Parse(words[1]); i > 0; i--) Frame(() => Play.Frame());
 				else if (words[0] == "click") Frame(() => { Click(words[1], string.Join(" ", words.Skip(2))); Play.Frame(); });
 				else if (words[0] == "gui") Frame(() => { GUI.click = string.Join(" ", words.Skip(1)); Play.Frame(); });
+				else if (words[0] == "slider") Frame(() => { GUI.slider = int.Parse(words[1]); GUI.sliderValue = float.Parse(words[2], CultureInfo.InvariantCulture); Play.Frame(); });
 				else { var keys = Keys(words); var axes = Axes(words); Frame(() => Play.Frame(keys, axes)); }
 			}
 			catch (Exception e) when (e is FormatException || e is ArgumentException || e is IndexOutOfRangeException || e is MissingMethodException) {

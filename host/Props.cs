@@ -38,9 +38,15 @@ public static partial class Scenes {
 		foreach (string roll in new[] { "RollForward", "RollBack", "RollLeft", "RollRight" }) Events(pc.CameraAnim.animation, roll, 1f, "RollSlow", 0.4f, "JumpTime", 0.6f);
 	}
 
+	// The project's physics settings: pickups are on a layer of their own that meets only the Player's.
+	static Scenes() {
+		for (int layer = 0; layer < 32; layer++) if (layer != PlayerLayer) Physics.Apart(PickupLayer, layer);
+	}
+
 	// A floating pickup the Player walks into: 1 health, 3 ammo of ammoType, 4 key number power, 5 clearance.
 	public static Pickup Pickup(Vector3 position, int type, int power, int ammoType = 0) {
 		GameObject go = Node(type == 4 ? "Key" + power : "Pickup", null, position);
+		go.layer = PickupLayer;
 		Box(go, new Vector3(0.5f, 0.5f, 0.5f), true);
 		var pickup = go.AddComponent<Pickup>();
 		pickup.PickupType = type;

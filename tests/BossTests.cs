@@ -262,17 +262,21 @@ public class BossTests : SceneTest {
 	[Fact]
 	public void B6_APlantDroppedIntoItsTriggerAlertsTheEnemiesAround() {
 		PC1 pc = Level("Level_4");
-		GridBug bug = Scenes.GridBug(new Vector3(30, 0, 10), new Vector3(30, 0, 10), new Vector3(36, 0, 10));
+		GridBug bug = Scenes.GridBug(new Vector3(-20, 0, 15), new Vector3(-20, 0, 15), new Vector3(-26, 0, 15));
 		Guard guard = Scenes.Guard(new Vector3(20, 0, -10));
+		guard.transform.rotation = Quaternion.LookRotation(Vector3.right);
 		Guard farGuard = Scenes.Guard(new Vector3(-60, 0, 0));
-		DroppedObjectAlertTrigger alert = Scenes.DropAlert(new Vector3(20, 0.5f, 0), new Vector3(2, 1, 2), 30);
-		Rigidbody plant = Scenes.Plant(new Vector3(20, 4, 0));
-		plant.isKinematic = true;
+		DroppedObjectAlertTrigger alert = Scenes.DropAlert(new Vector3(0, 0.25f, -1.6f), new Vector3(2, 0.5f, 2), 30);
+		Scenes.Box(Scenes.Node("Table", null, new Vector3(1.8f, 0.4f, 0)), new Vector3(1, 0.8f, 1));
+		Rigidbody plant = Scenes.Plant(new Vector3(1.8f, 1.2f, 0));
 		Frames(5);
+		Aim(pc, plant.transform);
+		Frames(1, KeyCode.F);
+		Aim(pc, Scenes.Node("AboveTheTrigger", null, new Vector3(0, 1.3f, -3)).transform);
 		Assert.Equal(1, bug.action);
 		Assert.False(guard.soundHeard);
-		plant.isKinematic = false;
-		Frames(20);
+		Frames(1, KeyCode.Mouse1);
+		Frames(10);
 		Assert.Equal(2, bug.action);
 		Assert.True(guard.soundHeard);
 		Assert.Equal(alert.AlertSpot.position, guard.soundPos);

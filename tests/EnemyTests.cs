@@ -148,6 +148,7 @@ public class EnemyTests : SceneTest {
 		Guard woken = Engine.Components<Guard>().Single(g => g != keeper);
 		Assert.Equal(2, woken.action);
 		Assert.Equal(82.5f, woken.health);
+		Object.Destroy(woken.gameObject);
 
 		Hit(keeper, keeper.HeadCol.collider, 100);
 		OutGuard dead = keeper.PelvisCol.GetComponent<OutGuard>();
@@ -157,6 +158,10 @@ public class EnemyTests : SceneTest {
 		Assert.True(dead.gameObject);
 		Assert.False(dead);
 		Assert.Null(dead.GetComponent<Enemy>());
+		Assert.False(pc.keys[3]);
+		Assert.Equal(24, pc.ammo[2]);
+		Frames(44, KeyCode.S);
+		Assert.True(pc.keys[3]);
 	}
 
 	[Fact]
@@ -175,7 +180,8 @@ public class EnemyTests : SceneTest {
 
 		Hit(orc, Body(orc), 300);
 		Assert.Equal(5, Engine.Components<Pickup>().Single(p => p.PickupType == 4).power);
-		Frames(1);
+		Frames(20);
+		Assert.False(pc.keys[5]);
 		Assert.False(orc);
 		Assert.False(orc.Key);
 		Assert.Equal(22, orc.PelvisCol.gameObject.layer);

@@ -216,6 +216,15 @@ public class MenuTests : SceneTest {
 		}
 		Assert.Equal(4, QualitySettings.antiAliasing);
 		Assert.Equal(1, PlayerPrefs.GetInt("SetGraphics"));
+		GUI.click = "Gameplay";
+		Frames(1);
+		GUI.slider = 1;
+		GUI.sliderValue = 100;
+		Frames(1);
+		Assert.Contains("100", GUI.drawn);
+		GUI.click = "Apply";
+		Frames(1);
+		Assert.Equal(100f, PlayerPrefs.GetFloat("FOV"));
 	}
 
 	[Fact]
@@ -514,9 +523,12 @@ public class MenuTests : SceneTest {
 		Assert.True(pc.specialLook);
 		EndScene cutscene = Scenes.EndCutscene(new Vector3(10, 2, 0));
 		Frames(21);
-		Assert.Single(Engine.objects, o => o.name == "EnemyLine(Clone)");
+		LineRenderer line1 = Assert.Single(Engine.Components<LineRenderer>());
 		Assert.True(Heard(cutscene.Sounds[0]));
 		Frames(29);
+		LineRenderer line2 = Assert.Single(Engine.Components<LineRenderer>(), line => line != line1);
+		Assert.Equal(cutscene.Places[0].position, line1.positions[0]);
+		Assert.Equal(cutscene.Places[1].position, line2.positions[0]);
 		Assert.Equal(2, GameObject.FindGameObjectsWithTag("SoundEffect").Count(s => s.audio.clip == cutscene.Sounds[1]));
 		Frames(41);
 		Assert.False(cutscene);

@@ -76,20 +76,6 @@ public class PlayerTests : SceneTest {
 		Assert.Equal(-5f, pc.transform.position.z, 0);
 	}
 
-	// Turns the body (Mouse X) and the camera (Mouse Y) to follow a thing for a second; the arms' aim follows.
-	static void Aim(PC1 pc, Transform target) {
-		Look look = pc.look.GetComponent<Look>();
-		for (int i = 0; i < 20; i++) {
-			Vector3 d = target.position - pc.look.position, facing = pc.transform.right;
-			float pitch = Mathf.Atan2(d.y, new Vector3(d.x, 0, d.z).magnitude) * Mathf.Rad2Deg;
-			float turn = (Mathf.Atan2(-d.z, d.x) - Mathf.Atan2(-facing.z, facing.x)) * Mathf.Rad2Deg;
-			if (turn > 180) turn -= 360;
-			if (turn < -180) turn += 360;
-			Play.Frame(null, new System.Collections.Generic.Dictionary<string, float> {
-				{ "Mouse X", turn / pc.SensX }, { "Mouse Y", (look.RotationY - pitch) / look.SensY } });
-		}
-	}
-
 	[Fact]
 	public void P3_APistolShotSpendsARoundAndHurtsAGuardMoreInTheHeadAndRReloads() {
 		PC1 pc = Level();
@@ -163,22 +149,23 @@ public class PlayerTests : SceneTest {
 	}
 
 	[Fact]
-	public void P4_TheBlackjackKnocksOutAGuardFromBehindAndTIsATap() {
+	public void P4_TIsATapAndTheBlackjackKnocksOutAGuardFromBehind() {
 		PC1 pc = Level();
-		Guard guard = BackTurned(new Vector3(1.6f, 0, 0));
-		Frames(2);
-		Frames(1, KeyCode.Mouse0);
-		Assert.True(pc.pcanim.animation.IsPlaying("SwingBlackjack"));
-		Frames(6);
-		Assert.False(guard);
-		Assert.NotNull(guard.PelvisCol.GetComponent<OutGuard>());
-
 		Guard tapped = Scenes.Guard(new Vector3(0, 0, 1.6f));
 		Aim(pc, tapped.Head);
 		Frames(10, KeyCode.T);
 		Assert.Equal(2, tapped.action);
 		Assert.Equal(99.5f, tapped.health);
 		Assert.Equal(1, pc.Detections);
+		Object.Destroy(tapped.gameObject);
+
+		Guard guard = BackTurned(new Vector3(1.6f, 0, 0));
+		Aim(pc, guard.Head);
+		Frames(1, KeyCode.Mouse0);
+		Assert.True(pc.pcanim.animation.IsPlaying("SwingBlackjack"));
+		Frames(6);
+		Assert.False(guard);
+		Assert.NotNull(guard.PelvisCol.GetComponent<OutGuard>());
 	}
 
 	[Fact]

@@ -48,5 +48,19 @@ public abstract class SceneTest : System.IDisposable {
 		return PC1.Pc;
 	}
 
+	// Turns the body (Mouse X) and the camera (Mouse Y) to follow a thing for a second; the arms' aim follows.
+	protected static void Aim(PC1 pc, Transform target) {
+		Look look = pc.look.GetComponent<Look>();
+		for (int i = 0; i < 20; i++) {
+			Vector3 d = target.position - pc.look.position, facing = pc.transform.right;
+			float pitch = Mathf.Atan2(d.y, new Vector3(d.x, 0, d.z).magnitude) * Mathf.Rad2Deg;
+			float turn = (Mathf.Atan2(-d.z, d.x) - Mathf.Atan2(-facing.z, facing.x)) * Mathf.Rad2Deg;
+			if (turn > 180) turn -= 360;
+			if (turn < -180) turn += 360;
+			Play.Frame(null, new System.Collections.Generic.Dictionary<string, float> {
+				{ "Mouse X", turn / pc.SensX }, { "Mouse Y", (look.RotationY - pitch) / look.SensY } });
+		}
+	}
+
 	protected static void Frames(int count, params KeyCode[] keys) { Play.Frames(count, keys); }
 }

@@ -58,17 +58,21 @@ namespace UnityEngine {
 	public static class GUI {
 		internal static readonly List<string> drawn = new List<string>();
 		internal static string click;
+		// The slider (1 for the first one drawn in the frame) that the host moves to sliderValue; 0 for none.
+		internal static int slider;
+		internal static float sliderValue;
+		static int sliders;
 		public static Color color { get; set; } = Color.white;
 		public static GUISkin skin { get; set; } = new GUISkin();
 
-		internal static void Begin() { drawn.Clear(); }
-		internal static void End() { click = null; }
+		internal static void Begin() { drawn.Clear(); sliders = 0; }
+		internal static void End() { click = null; slider = 0; }
 		public static void Label(Rect position, string text) { drawn.Add(text); }
 		public static void Box(Rect position, string text) { drawn.Add(text); }
 		public static bool Button(Rect position, string text) { drawn.Add("[" + text + "]"); return text == click; }
 		public static void DrawTexture(Rect position, Texture image) { if (image != null) drawn.Add("<" + image.name + ">"); }
 		public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode, bool alphaBlend) { DrawTexture(position, image); }
-		public static float HorizontalSlider(Rect position, float value, float leftValue, float rightValue) { return value; }
+		public static float HorizontalSlider(Rect position, float value, float leftValue, float rightValue) { return ++sliders == slider ? sliderValue : value; }
 	}
 
 	public static class Screen {

@@ -20,6 +20,7 @@ namespace UnityEngine {
 	public class AnimationState {
 		internal AnimationClip clip;
 		internal bool playing;
+		internal float fade; // what is left of a fade-out: the state stops when it ends
 		internal string name { get; set; }
 		public float time { get; set; }
 		public float speed { get; set; } = 1f;
@@ -43,11 +44,21 @@ namespace UnityEngine {
 		public bool Play(string name) {
 			AnimationState s = this[name];
 			foreach (AnimationState o in states.Values) if (o != s && o.layer == s.layer) o.playing = false;
-			if (!s.playing) { s.playing = true; s.time = 0; }
+			Begin(s);
 			return true;
 		}
-		public void CrossFade(string name) { Play(name); }
-		public void CrossFade(string name, float fadeLength) { Play(name); }
+		public void CrossFade(string name) { CrossFade(name, 0.3f); }
+		// The other states of the layer fade out over fadeLength, still playing until the fade ends.
+		public void CrossFade(string name, float fadeLength) {
+			AnimationState s = this[name];
+			foreach (AnimationState o in states.Values)
+				if (o != s && o.layer == s.layer) { o.fade = fadeLength; o.playing = o.playing && fadeLength > 0; }
+			Begin(s);
+		}
+		static void Begin(AnimationState s) {
+			s.fade = 0;
+			if (!s.playing) { s.playing = true; s.time = 0; }
+		}
 		public void Stop() { foreach (AnimationState s in states.Values) s.playing = false; }
 		public IEnumerator GetEnumerator() { return states.Values.ToList().GetEnumerator(); }
 
@@ -59,7 +70,7 @@ namespace UnityEngine {
 				s.time += dt * s.speed;
 				foreach (AnimationEvent e in s.clip.events.ToArray())
 					if (before <= e.time && e.time < s.time) Engine.Send(gameObject, e.functionName);
-				if (s.time >= s.clip.length) s.playing = false;
+				if (s.time >= s.clip.length || (s.fade > 0 && (s.fade -= dt) <= 0)) s.playing = false;
 			}
 		}
 		internal override void Cloned() {
@@ -128,8 +139,9 @@ namespace UnityEngine {
 	}
 
 	public class LineRenderer : Renderer {
-		internal readonly Dictionary<int, Vector3> positions = new Dictionary<int, Vector3>();
+		internal Dictionary<int, Vector3> positions = new Dictionary<int, Vector3>();
 		public void SetPosition(int index, Vector3 position) { positions[index] = position; }
+		internal override void Cloned() { positions = new Dictionary<int, Vector3>(positions); }
 	}
 
 	public class Mesh : Object {

@@ -76,7 +76,9 @@ namespace UnityEngine {
 		Vector3 v;
 		public Vector3 velocity { get { return v; } set { v = value; resting = false; } }
 		public float mass { get; set; } = 1f;
-		public bool isKinematic { get; set; }
+		bool kinematic;
+		// A body that stops being kinematic wakes, as Unity's does.
+		public bool isKinematic { get { return kinematic; } set { if (kinematic && !value) resting = false; kinematic = value; } }
 		public bool useGravity { get; set; } = true;
 		public Vector3 position { get { return transform.position; } }
 		public void AddForce(Vector3 force) { velocity = v + force * (1f / mass); }
@@ -124,6 +126,9 @@ namespace UnityEngine {
 	public static class Physics {
 		const int DefaultRaycastLayers = ~(1 << 2);
 		static readonly HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
+		// The project's layer collision matrix: the pairs of layers that don't meet (set by the host).
+		static readonly HashSet<(int, int)> apart = new HashSet<(int, int)>();
+		internal static void Apart(int a, int b) { apart.Add((a, b)); apart.Add((b, a)); }
 
 		internal static IEnumerable<Collider> All() { return Engine.Components<Collider>().Where(c => c.Live); }
 		internal static IEnumerable<Collider> Solid() { return All().Where(c => !c.isTrigger); }
@@ -189,6 +194,12 @@ namespace UnityEngine {
 
 		// As in Unity, a trigger pair needs a body or a character controller on one side.
 		static bool Moves(Collider c) { return c is CharacterController || c.attachedRigidbody != null; }
+		// Nor does it report a pair of one body, or of layers kept apart.
+		static bool Meet(Collider a, Collider b) {
+			if (apart.Contains((a.gameObject.layer, b.gameObject.layer))) return false;
+			Rigidbody body = a.attachedRigidbody;
+			return body == null || body != b.attachedRigidbody;
+		}
 
 		// Falling bodies and trigger messages, once a frame.
 		internal static void Step(float dt) {
@@ -209,7 +220,7 @@ namespace UnityEngine {
 			var now = new HashSet<(Collider, Collider)>();
 			foreach (Collider t in all.Where(c => c.isTrigger))
 				foreach (Collider c in all)
-					if (c != t && c.gameObject != t.gameObject && (Moves(c) || Moves(t)) && t.Overlaps(c) && !now.Contains((c, t))) now.Add((t, c));
+					if (c != t && c.gameObject != t.gameObject && (Moves(c) || Moves(t)) && t.Overlaps(c) && Meet(c, t) && !now.Contains((c, t))) now.Add((t, c));
 			foreach (var pair in now) {
 				string message = touching.Contains(pair) ? "OnTriggerStay" : "OnTriggerEnter";
 				Engine.Send(pair.Item1.gameObject, message, pair.Item2);
