@@ -9,7 +9,7 @@ public static partial class Scenes {
 	// Creatures (spiders, Symlinks, mimics, the hammer boss) have their controllers on a layer of their own: enemy sounds
 	// and the combat check reach them, but guards, which take whatever is on their controllerMask for a guard, don't.
 	public const int CreatureLayer = 13, NavLayer = 15;
-	const int Enemies = (1 << ControllerLayer) | (1 << CreatureLayer);
+	const int Enemies = (1 << ControllerLayer) | (1 << OtherEnemyLayer) | (1 << CreatureLayer);
 
 	static PC1 ScenePlayer() { return GameObject.Find("Player").GetComponent<PC1>(); }
 
@@ -24,6 +24,7 @@ public static partial class Scenes {
 		GameObject weapon = Node(name, parent, local);
 		weapon.layer = 2;
 		Box(weapon, size, true);
+		weapon.AddComponent<Rigidbody>().isKinematic = true;
 		return weapon.AddComponent<EnemyMelee>();
 	}
 
@@ -144,7 +145,6 @@ public static partial class Scenes {
 		GameObject root = EnemyRoot("HammerBoss", 4);
 		root.layer = CreatureLayer;
 		root.transform.position = position;
-		root.transform.rotation = Quaternion.Euler(0, yaw, 0);
 		root.GetComponent<CharacterController>().radius = 1;
 		var boss = root.AddComponent<HammerBoss>();
 		Navigator(root);
@@ -193,6 +193,9 @@ public static partial class Scenes {
 		Events(anim, "WakeUp", 2f, "Woken", 1.95f);
 		Events(anim, "Swing1", 1f, "StartDamage", 0.4f, "Smash", 0.5f);
 		Events(anim, "Swing2", 1.1f, "StartDamage", 0.45f, "Smash", 0.55f);
+		// Swing2, the swing at a column, brings the hammer down 2 m further in front at the blow, and back.
+		anim.GetClip("Swing2").moves.Add((0.45f, "Hammer", new Vector3(0.9f, 2, 3)));
+		anim.GetClip("Swing2").moves.Add((1f, "Hammer", boss.Hammer.localPosition));
 		Events(anim, "RunningSwing", 0.8f, "Smash", 0.5f);
 		Events(anim, "RangeSwing", 1.2f, "FireWave", 0.6f);
 		Events(anim, "Patrol", 1.2f, "StepR", 0.3f, "StepL", 0.9f);
@@ -200,6 +203,7 @@ public static partial class Scenes {
 		Events(anim, "Charge", 0.6f, "StepR", 0.15f, "StepL", 0.45f);
 		Events(anim, "LookAround", 3f);
 		Events(anim, "Die", 3f, "ReleaseHammer", 1f);
+		root.transform.rotation = Quaternion.Euler(0, yaw, 0); // turned last, so that its parts stand in its own frame
 		return boss;
 	}
 

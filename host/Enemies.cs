@@ -8,6 +8,9 @@ using UnityEngine;
 // clips, masks and the animation events its clip files carry. The root stands where it is placed: its origin is at its
 // feet. Each is placed from a prefab of itself (selfPrefab), which OutGuard and SimpleAI spawn it again from.
 public static partial class Scenes {
+	// The controllers of the enemies that are not guards (orcs, wardens, dogs): guards take whatever is on their
+	// controllerMask for a guard, so theirs holds the guards' layer only.
+	public const int OtherEnemyLayer = 14;
 	// What the enemies' masks hold: geometry and doors (0), the Player and walls; controllers are the enemies.
 	const int CoverAndPlayer = 1 | (1 << PlayerLayer) | (1 << WallLayer), Geometry = 1 | (1 << WallLayer);
 	// What a thrown or fired thing hits: geometry, the Player, walls, props (16) and bodies (22).
@@ -107,7 +110,7 @@ public static partial class Scenes {
 	}
 
 	static GameObject OrcObject(bool key) {
-		GameObject root = EnemyRoot("Orc", 2.2f);
+		GameObject root = EnemyRoot("Orc", 2.2f, OtherEnemyLayer);
 		var orc = root.AddComponent<Orc>();
 		orc.controller = root.GetComponent<CharacterController>();
 		orc.walkSpeed = 1f;
@@ -149,7 +152,7 @@ public static partial class Scenes {
 	}
 
 	static GameObject WardenObject() {
-		GameObject root = EnemyRoot("Warden", 2.4f);
+		GameObject root = EnemyRoot("Warden", 2.4f, OtherEnemyLayer);
 		var warden = root.AddComponent<Warden>();
 		warden.controller = root.GetComponent<CharacterController>();
 		Dictionary<string, Transform> bones = Skeleton(warden, humanBones);
@@ -180,7 +183,7 @@ public static partial class Scenes {
 	}
 
 	static GameObject DogObject() {
-		GameObject root = EnemyRoot("Dog", 1f);
+		GameObject root = EnemyRoot("Dog", 1f, OtherEnemyLayer);
 		root.GetComponent<CharacterController>().radius = 0.35f;
 		var dog = root.AddComponent<Dog>();
 		dog.controller = root.GetComponent<CharacterController>();
@@ -206,10 +209,10 @@ public static partial class Scenes {
 		"selfPrefab", "soundNav", "Emote", "TeleportEffect", "SpawnedTeleportEffect1", "SpawnedTeleportEffect2", "PlayerSpotPursue",
 		"projectile", "MuzzleFlash", "WeaponDrop", "Sadness", "shield", "Key", "SpawnKey", "ProjectileAttack", "doorToLock" };
 
-	// The root of an enemy: Enemy, a CharacterController standing on the root's origin, an Animation.
-	static GameObject EnemyRoot(string name, float height) {
+	// The root of an enemy on its controllers' layer: Enemy, a CharacterController standing on the root's origin, an Animation.
+	static GameObject EnemyRoot(string name, float height, int layer = ControllerLayer) {
 		GameObject root = Node(name);
-		root.layer = ControllerLayer;
+		root.layer = layer;
 		var enemy = root.AddComponent<Enemy>();
 		var cc = root.AddComponent<CharacterController>();
 		cc.height = height;
@@ -238,8 +241,8 @@ public static partial class Scenes {
 		Set(script, "coverAndPlayerMask", (LayerMask)CoverAndPlayer, true);
 		Set(script, "StepMask", (LayerMask)CoverAndPlayer, true);
 		Set(script, "StepLosMask", (LayerMask)CoverAndPlayer, true);
-		Set(script, "controllerMask", (LayerMask)(1 << ControllerLayer), true);
-		Set(script, "EnemyMask", (LayerMask)(1 << ControllerLayer), true);
+		Set(script, "controllerMask", (LayerMask)((1 << ControllerLayer) | (1 << script.gameObject.layer)), true);
+		Set(script, "EnemyMask", (LayerMask)((1 << ControllerLayer) | (1 << OtherEnemyLayer)), true);
 		foreach (string mask in new[] { "InTheWayMask", "VentMask", "InteractMask" }) Set(script, mask, (LayerMask)Geometry, true);
 	}
 

@@ -7,7 +7,7 @@ public static partial class Scenes {
 	public const int PlayerLayer = 8, HitBoxLayer = 10, WallLayer = 11, ControllerLayer = 12, PickupLayer = 17;
 
 	// The level number that each level scene's Player holds.
-	static readonly Dictionary<string, int> levels = new Dictionary<string, int> {
+	internal static readonly Dictionary<string, int> levels = new Dictionary<string, int> {
 		{ "Movement", -1 }, { "Simple Sneak", -2 }, { "Harder Sneak", -3 }, { "Knockout", -4 }, { "Shooting", -5 },
 		{ "Bathroom", -6 }, { "PreLevel1", 0 }, { "Level_1", 0 }, { "Level_2", 1 }, { "Level_3", 2 }, { "Level_4", 3 },
 		{ "Level_5", 4 }, { "Level_6", 5 }, { "Level_7", 6 }, { "Level_7Point1", 6 }, { "Level_8", 7 }, { "Level_8Point1", 7 },
@@ -26,7 +26,7 @@ public static partial class Scenes {
 		floor.AddComponent<Renderer>().material = new Material { name = "Floor" };
 		GameObject geo = Node("LevelGeo");
 		geo.AddComponent<Renderer>().material = new Material { name = "LevelGeo" };
-		int level = levels.ContainsKey(name) ? levels[name] : 1;
+		int level = levels[name];
 		if (level == 0) Door(Node("BeginningDoor", null, new Vector3(-100, 0, 10)));
 		PC1 pc = Player(new Vector3(0, 1.3f, 0), level);
 		pc.LevelGeo = geo.renderer;
@@ -70,8 +70,8 @@ public static partial class Scenes {
 		pc.clip = new[] { 0, 0, 12, 6 };
 		pc.ammo = new[] { 0, 0, 24, 12 };
 		pc.fallMask = pc.ignorePlayerMask = pc.DoorMask = ~(1 << PlayerLayer);
-		pc.GunMask = ~((1 << PlayerLayer) | (1 << ControllerLayer));
-		pc.controllerMask = pc.EnemyMask = (1 << ControllerLayer) | (1 << CreatureLayer);
+		pc.GunMask = ~((1 << PlayerLayer) | (1 << ControllerLayer) | (1 << OtherEnemyLayer) | (1 << 2)); // 2: the enemies' melee triggers
+		pc.controllerMask = pc.EnemyMask = Enemies;
 		pc.wallMask = 1 | (1 << WallLayer);
 		pc.LevelGeometry = new GameObject[10];
 
@@ -119,6 +119,7 @@ public static partial class Scenes {
 		foreach (string music in new[] { "LoopMusic", "PauseMusic", "AmbientMusic" }) {
 			var source = Node(music, player.transform).AddComponent<AudioSource>();
 			source.clip = new AudioClip { name = music };
+			source.loop = true;
 			typeof(PC1).GetField(music).SetValue(pc, source);
 		}
 		pc.Sound2D = Sound("Sound2D");
@@ -136,6 +137,7 @@ public static partial class Scenes {
 		pc.GUIscr = config.AddComponent<GUIControl>();
 		Fill(pc.GUIscr);
 		Swatches(pc.GUIscr.PrimSwatches, pc.GUIscr.SecSwatches, pc.GUIscr.ColorTab);
+		pc.GUIscr.DialoguePopUp.transform.parent = player.transform; // shown while ConfigMaster is off
 		Fill(pc, playerLengths, "FreeCam", "ToiletNoises", "shell", "projectile", "hitEffect", "muzzleFlash", "soundPrefabs");
 		foreach (Text key in pc.KeyText) key.transform.parent = pc.GUIscr.GameplayTab.transform;
 		for (int i = 0; i < pc.shell.Length; i++) pc.shell[i] = Prefab("shell" + i, typeof(Rigidbody));

@@ -28,15 +28,21 @@ public static partial class Scenes {
 			control.SaveColorsPopUp, control.TabsWindow, control.LevelMenu, control.LoadingScreen, control.Credits,
 			control.TutorialPropmtMenu, control.TutorialMenu, control.WaitingScreen, variables.blackTheme, variables.classicTheme })
 			panel.SetActive(false);
+		foreach (GameObject levelLock in control.LevelLocks) levelLock.SetActive(false);
 		for (int i = 0; i < 10; i++) control.levelNameText[i].text = "Level " + (i + 1);
 		return control;
 	}
 
-	// The colour swatches of a settings menu's colour tab: children "0" to "7", each an Image.
+	static readonly Color[] swatchColors = {
+		new Color(0, 0, 0), new Color(1, 1, 1), new Color(1, 0, 0), new Color(1, 0.5f, 0),
+		new Color(1, 1, 0), new Color(0, 1, 0), new Color(0, 1, 1), new Color(0, 0, 1),
+	};
+
+	// The colour swatches of a settings menu's colour tab: children "0" to "7", each an Image of its preset colour.
 	static void Swatches(GameObject primary, GameObject secondary, GameObject tab) {
 		foreach (GameObject swatches in new[] { primary, secondary }) {
 			swatches.transform.parent = tab.transform;
-			for (int i = 0; i < 8; i++) Node("" + i, swatches.transform).AddComponent<Image>();
+			for (int i = 0; i < 8; i++) Node("" + i, swatches.transform).AddComponent<Image>().color = swatchColors[i];
 		}
 	}
 }

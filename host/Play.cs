@@ -7,6 +7,11 @@ public static class Play {
 	public static string Scene { get; private set; }
 
 	public static void Load(string level) {
+		// As Unity does for a scene that is not in the build: an error is logged and the scene stays.
+		if (level != "Main Menu" && !Scenes.levels.ContainsKey(level)) {
+			Debug.Log("Level '" + level + "' couldn't be loaded because it has not been added to the build settings.");
+			return;
+		}
 		Engine.Clear();
 		Scene = level;
 		if (level == "Main Menu") Scenes.MainMenu();

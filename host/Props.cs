@@ -34,6 +34,7 @@ public static partial class Scenes {
 		var kicks = legs.AddComponent<ArmAnimEvents>();
 		kicks.foot = MeleeBox("Kick", pc.KickCol1.transform, new Vector3(1.1f, -0.4f, 0), new Vector3(0.8f, 0.8f, 0.8f), 1);
 		kicks.foot2 = MeleeBox("Stomp", pc.KickCol2.transform, new Vector3(0.9f, -0.9f, 0), new Vector3(0.7f, 0.6f, 0.7f), 1);
+		kicks.foot.transform.localRotation = kicks.foot2.transform.localRotation = Quaternion.Euler(0, 90, 0); // facing where the player faces
 		foreach (string kick in new[] { "Kick", "Stomp" }) Events(legs.animation, kick, 1f, "startKicking", 0.15f, "stopKicking", 0.45f);
 		foreach (string roll in new[] { "RollForward", "RollBack", "RollLeft", "RollRight" }) Events(pc.CameraAnim.animation, roll, 1f, "RollSlow", 0.4f, "JumpTime", 0.6f);
 	}

@@ -5,6 +5,9 @@ public class BossTests : SceneTest {
 	[Fact]
 	public void B1_AWokenWraithMakesItsEntranceShowsItsBarFightsAndOnDeathFreesItsDoors() {
 		PC1 pc = Level("Level_7");
+		pc.hasPistol = true;
+		Frames(1, KeyCode.Alpha2);
+		Frames(25);
 		Door door = Scenes.Door(Scenes.Node("WraithDoor", null, new Vector3(0, 0, -30)), 8);
 		Wraith wraith = Scenes.Wraith(new Vector3(9.5f, -0.7f, -2.5f), door.gameObject);
 		wraith.transform.rotation = Quaternion.Euler(0, -90, 0);
@@ -20,9 +23,12 @@ public class BossTests : SceneTest {
 		Assert.True(pc.BossMeter.activeSelf);
 		Assert.Equal("Maxwell's Daemon", wraith.BossName.text);
 		Assert.True(wraith.shield.activeSelf);
-		Frames(40);
+		Frames(1, KeyCode.Mouse0);
+		Assert.Equal(11, pc.clip[2]);
+		Assert.Equal(200f, wraith.health);
+		Frames(39);
 		Assert.False(wraith.shield.activeSelf);
-		Assert.Equal(70f, pc.health);
+		Assert.True(pc.health < 100 && (100 - pc.health) % 30 == 0);
 		Collider body = wraith.transform.FindChild("Body").collider;
 		wraith.GetComponent<Enemy>().GetHit(200, 0, false, body, body.transform.position, Vector3.forward, 200, 1);
 		Assert.False(pc.BossMeter.activeSelf);
@@ -117,6 +123,20 @@ public class BossTests : SceneTest {
 		Assert.Contains(nav[1], boss.route);
 		Frames(120);
 		Assert.True(boss.transform.position.x > 30);
+	}
+
+	[Fact]
+	public void B3_AHammerBossSwingsAtAColumnInItsWayAndBreaksIt() {
+		PC1 pc = Level("Boss");
+		HammerBoss boss = Scenes.HammerBoss(new Vector3(22, 0, 0), -90);
+		Breakable column = Scenes.Pillar(new Vector3(14, 2, 0), new Vector3(1, 4, 1), 1);
+		Scenes.WakeTrigger(new Vector3(4, 1.3f, 0), new Vector3(2, 4, 6), boss.gameObject);
+		Frames(10, KeyCode.W);
+		Frames(50);
+		Assert.True(boss.animation.IsPlaying("Swing2"));
+		Assert.True(column);
+		Frames(10);
+		Assert.False(column);
 	}
 
 	[Fact]

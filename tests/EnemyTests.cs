@@ -112,6 +112,16 @@ public class EnemyTests : SceneTest {
 	}
 
 	[Fact]
+	public void G2_AGuardWalksItsRouteBehindADog() {
+		PC1 pc = Level();
+		Guard guard = Scenes.Guard(new Vector3(40, 0, 0), new[] { new Vector3(40, 0, 0), new Vector3(40, 0, 20) });
+		Dog dog = Scenes.Dog(new Vector3(40, 0, 3));
+		Frames(60);
+		Assert.Equal(1, guard.action);
+		Assert.True(guard.transform.position.z > 2);
+	}
+
+	[Fact]
 	public void G2_AGuardHearsANoiseSearchesThereAndGoesBackToItsRoute() {
 		PC1 pc = Level();
 		Wall(new Vector3(5, 2, 0), new Vector3(0.5f, 4, 60));

@@ -52,6 +52,7 @@ public class MenuTests : SceneTest {
 		Assert.Equal("Level 1", menu.levelNameText[0].text);
 		Assert.Equal("Encrypted", menu.levelNameText[3].text);
 		Assert.True(menu.LevelLocks[3].activeSelf);
+		Assert.False(menu.LevelLocks[0].activeSelf);
 		menu.SelectLevel(3);
 		Assert.Equal("????", menu.Hostiles.text);
 		menu.LoadLevel();
@@ -124,6 +125,8 @@ public class MenuTests : SceneTest {
 		menu.OpenSettingsMenu();
 		menu.OpenColorTab();
 		menu.SetPrimeColor(3);
+		menu.SetSecColor(5);
+		Assert.NotEqual(menu.PreviewPrime, menu.PreviewSec);
 		menu.CancelColors();
 		menu.DiscardColors();
 		Frames(1, KeyCode.Escape);
@@ -253,6 +256,8 @@ public class MenuTests : SceneTest {
 		gui.OpenSettingsMenu();
 		gui.OpenColorTab();
 		gui.SetPrimeColor(3);
+		gui.SetSecColor(5);
+		Assert.NotEqual(gui.PreviewPrime, gui.PreviewSec);
 		gui.CancelColors();
 		gui.DiscardColors();
 		Frames(1);
@@ -391,6 +396,7 @@ public class MenuTests : SceneTest {
 		Frames(24, KeyCode.W);
 		Frames(40);
 		Assert.Same(levelAmbient, pc.AmbientMusic.clip);
+		Assert.True(pc.AmbientMusic.isPlaying);
 		Frames(24, KeyCode.W);
 		Assert.Same(chase, pc.LoopMusic.clip);
 		Assert.True(pc.LoopMusic.isPlaying);
@@ -467,7 +473,7 @@ public class MenuTests : SceneTest {
 		Frames(10, KeyCode.W);
 		Assert.False(talk);
 		Assert.Equal(0f, Time.timeScale);
-		Assert.True(pc.GUIscr.DialoguePopUp.activeSelf);
+		Assert.True(pc.GUIscr.DialoguePopUp.activeInHierarchy);
 		Assert.False(pc.healthWindow.activeSelf);
 		Assert.Equal("Wake up.", pc.dialogueText.text);
 		Frames(6);
@@ -493,6 +499,7 @@ public class MenuTests : SceneTest {
 		Frames(10, KeyCode.W);
 		Assert.True(pc.specialLook);
 		Assert.Equal("So it ends.", pc.dialogueText.text);
+		Assert.True(pc.GUIscr.DialoguePopUp.activeInHierarchy);
 		Assert.True(shell.IsPlaying("NewTurnAround"));
 		Frames(40);
 		Assert.True(shell.IsPlaying("NewTalking"));

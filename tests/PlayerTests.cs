@@ -135,7 +135,7 @@ public class PlayerTests : SceneTest {
 	}
 
 	[Fact]
-	public void P4_AKickFromBehindKnocksAGuardsStaminaDown() {
+	public void P4_AKickFromBehindKnocksAGuardsStaminaDownAndACratesPiecesFlyAhead() {
 		PC1 pc = Level();
 		Guard guard = BackTurned(new Vector3(1.6f, 0, 0));
 		Frames(2);
@@ -146,6 +146,16 @@ public class PlayerTests : SceneTest {
 		Assert.Equal(70f, guard.stamina);
 		Assert.Equal(80f, guard.health);
 		Assert.Equal(2, guard.action);
+
+		Object.Destroy(guard.gameObject);
+		Breakable crate = Scenes.Crate(new Vector3(1.6f, 0.5f, 0), 1);
+		Rigidbody piece = crate.GetComponentInChildren<Rigidbody>();
+		Frames(20);
+		Frames(1, KeyCode.LeftShift);
+		Frames(6);
+		Assert.False(crate);
+		Assert.True(piece.velocity.x > 10);
+		Assert.Equal(0f, piece.velocity.z, 3);
 	}
 
 	[Fact]

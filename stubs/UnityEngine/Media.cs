@@ -13,6 +13,8 @@ namespace UnityEngine {
 
 	public class AnimationClip : Object {
 		internal readonly List<AnimationEvent> events = new List<AnimationEvent>();
+		// Where the clip's curves put a child of the animated object, from a time on (no blending).
+		internal readonly List<(float time, string child, Vector3 position)> moves = new List<(float, string, Vector3)>();
 		internal float length { get; set; } = 1f;
 		public void AddEvent(AnimationEvent evt) { events.Add(evt); }
 	}
@@ -68,6 +70,8 @@ namespace UnityEngine {
 				if (!s.playing) continue;
 				float before = s.time;
 				s.time += dt * s.speed;
+				foreach (var m in s.clip.moves)
+					if (before <= m.time && m.time < s.time) transform.Find(m.child).localPosition = m.position;
 				foreach (AnimationEvent e in s.clip.events.ToArray())
 					if (before <= e.time && e.time < s.time) Engine.Send(gameObject, e.functionName);
 				if (s.time >= s.clip.length || (s.fade > 0 && (s.fade -= dt) <= 0)) s.playing = false;
