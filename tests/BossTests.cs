@@ -42,7 +42,7 @@ public class BossTests : SceneTest {
 	[Fact]
 	public void B2_TheWraithFightShowsTheWeaponMarkersAndEndsWhenItsProjectilesAreGone() {
 		PC1 pc = Level("Level_7");
-		Make("lornesMark", Vector3.zero);
+		GameObject mark = Make("lornesMark", new Vector3(5, 0, 5));
 		var fight = Make("WraithFight", new Vector3(10, 0, 0)).AddComponent<WraithFight>();
 		GameObject projectile = Make("WraithProjectile", new Vector3(10, 0, 0));
 		projectile.transform.parent = fight.transform;
@@ -53,7 +53,10 @@ public class BossTests : SceneTest {
 		Assert.True(pc.inWraithFight);
 		Assert.True(pc.Navigators[6].renderer.enabled);
 		Assert.False(pc.Navigators[7].renderer.enabled);
-		Assert.Equal(pc.transform.position, pc.enemyAimNode.position);
+		Assert.Equal(pc.transform.position, mark.transform.position);
+		Frames(5, KeyCode.W);
+		Assert.True(pc.transform.position.x > 0.5f);
+		Assert.Equal(pc.transform.position, mark.transform.position);
 		Object.Destroy(projectile);
 		Frames(2);
 		Assert.False(fight);

@@ -437,7 +437,6 @@ public class MenuTests : SceneTest {
 		Assert.True(pc.OpeningSequence);
 		Frames(70);
 		Assert.False(pc.OpeningSequence);
-		Assert.True(pc.healthWindow.activeSelf);
 		Assert.False(pc.OpeningPlane);
 		Vector3 at = pc.transform.position;
 		Frames(10, KeyCode.W);

@@ -471,9 +471,10 @@ public class PlayerTests : SceneTest {
 	[Fact]
 	public void P8_ANoiseIsHeardForItsTimeThenRemovesItself() {
 		PC1 pc = Level();
+		pc.sounds[5].length = 3;
 		pc.MakeNoise(pc.transform.position, false, 1f, pc.sounds[5], false);
 		GameObject sound = System.Array.Find(GameObject.FindGameObjectsWithTag("SoundEffect"), s => s.audio.clip == pc.sounds[5]);
-		Frames(39);
+		Frames(79);
 		Assert.True(sound);
 		Frames(2);
 		Assert.False(sound);

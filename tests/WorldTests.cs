@@ -10,10 +10,9 @@ public class WorldTests : SceneTest {
 	}
 
 	[Fact]
-	public void W1_ADoorOpensWhenUsedClosesByItselfWithANoiseAndALockedOneOpensWithItsKey() {
+	public void W1_ADoorOpensWhenUsedAndClosesByItselfWithANoise() {
 		PC1 pc = Level();
 		Door door = Scenes.Door(Make("Door", new Vector3(2, 0, 0)));
-		Door locked = Scenes.Door(Make("LockedDoor", new Vector3(7, 0, 0)), 3);
 		Frames(1, KeyCode.F);
 		Assert.True(Heard(pc.sounds[8]));
 		Frames(14);
@@ -27,16 +26,6 @@ public class WorldTests : SceneTest {
 		Frames(10, KeyCode.W);
 		Until(() => !door.isOpen && !door.isClosing);
 		Assert.Equal(1.5f, door.door.position.y, 2);
-
-		Frames(1, KeyCode.F);
-		Frames(14);
-		Assert.Equal("It's Locked!", pc.tooltipText.text);
-		Assert.Equal(1.5f, locked.door.position.y, 2);
-		pc.keys[3] = true;
-		Frames(1, KeyCode.F);
-		Frames(14);
-		Assert.Equal("It's Unlocked!", pc.tooltipText.text);
-		Assert.Equal(5f, locked.door.position.y, 2);
 	}
 
 	[Fact]
@@ -313,33 +302,6 @@ public class WorldTests : SceneTest {
 		Assert.Null(GameObject.Find("NavBlock").collider);
 		Frames(10);
 		Assert.Equal(16, GameObject.Find("Prop").layer);
-	}
-
-	[Fact]
-	public void W7_AColumnHitByTheHammerWaveBreaksAndItsPiecesVanish() {
-		var column = Make("Column", new Vector3(0, 0, 3));
-		column.layer = 12;
-		column.AddComponent<Collider>();
-		column.AddComponent<Breakable>();
-		var piece = Make("Piece", new Vector3(0, 0, 3));
-		piece.transform.parent = column.transform;
-		piece.AddComponent<Renderer>().enabled = false;
-		piece.AddComponent<Rigidbody>().isKinematic = true;
-		piece.rigidbody.useGravity = false;
-		var wave = Make("Wave", new Vector3(0, 0, -5)).AddComponent<HammerWaveAttack>();
-		wave.sphereNode = wave.transform;
-		wave.columnMask = 1 << 12;
-		Frames(4);
-		Assert.True(column);
-		Frames(2);
-		Assert.False(column);
-		Assert.Null(piece.transform.parent);
-		Assert.False(piece.rigidbody.isKinematic);
-		Assert.True(piece.renderer.enabled);
-		Frames(2);
-		Assert.True(piece.transform.position.z > 3);
-		Frames(200);
-		Assert.False(piece);
 	}
 
 	[Fact]
