@@ -40,6 +40,17 @@ public class EnemyTests : SceneTest {
 		Object.Instantiate(prefab, from, Quaternion.LookRotation(direction));
 	}
 
+	// The enemy sees the player, who then steps left behind a wall; a guard near the enemy faces away and sees nothing.
+	static Guard LoseSight(Component enemy) {
+		enemy.transform.rotation = Quaternion.Euler(0, -90, 0);
+		Guard guard = Away(Scenes.Guard(new Vector3(30, 0, -12)));
+		Wall(new Vector3(10, 2, 11), new Vector3(0.5f, 4, 20));
+		Frames(26);
+		Frames(19, KeyCode.A);
+		Frames(5);
+		return guard;
+	}
+
 	[Fact]
 	public void G1_SoundsHitsAndTapsReachTheGuardOrcWardenOrDogOnTheObject() {
 		PC1 pc = Level();
@@ -94,6 +105,27 @@ public class EnemyTests : SceneTest {
 		Frames(12, KeyCode.W);
 		Assert.False(again);
 		Assert.Single(Engine.Components<Guard>());
+	}
+
+	[Fact]
+	public void G1_AGuardCulledOnItsWayToItsOnlyRoutePointStopsThereAndSoDoesTheGuardItComesBackAs() {
+		PC1 pc = Level();
+		CullAI cull = Scenes.CullZone(new Vector3(3, 1, 0), new Vector3(2, 3, 4)), uncull = Scenes.CullZone(new Vector3(6, 1, 0), new Vector3(2, 3, 4));
+		Guard guard = Scenes.Guard(new Vector3(0, 0, 30), new[] { new Vector3(0, 0, 32) });
+		guard.action = 1;
+		Enemy enemy = guard.GetComponent<Enemy>();
+		enemy.CullWhenPossible = enemy.setTriggers = true;
+		enemy.CullTriggers = new[] { cull };
+		enemy.UnCullTriggers = new[] { uncull };
+		Frames(4);
+		Frames(10, KeyCode.W);
+		SimpleAI bot = Engine.Components<SimpleAI>().Single();
+		Frames(50);
+		Assert.InRange(bot.transform.position.z, 31.5f, 32.5f);
+		Frames(12, KeyCode.W);
+		Guard back = Engine.Components<Guard>().Single();
+		Frames(30);
+		Assert.InRange(back.transform.position.z, 31.5f, 32.5f);
 	}
 
 	[Fact]
@@ -153,11 +185,13 @@ public class EnemyTests : SceneTest {
 		Frames(20);
 		Assert.False(guard);
 		Assert.True(knocked.transform.position.y < 0.5f);
+		Wall(knocked.transform.position + new Vector3(1, 1.5f, 0), new Vector3(0.4f, 3, 3));
 		Hit(knocked, knocked.collider, 10);
 		Frames(1);
 		Guard woken = Engine.Components<Guard>().Single(g => g != keeper);
 		Assert.Equal(2, woken.action);
 		Assert.Equal(82.5f, woken.health);
+		Assert.InRange(woken.transform.position.x, 9.5f, 10.5f);
 		Object.Destroy(woken.gameObject);
 
 		Hit(keeper, keeper.HeadCol.collider, 100);
@@ -172,6 +206,35 @@ public class EnemyTests : SceneTest {
 		Assert.Equal(24, pc.ammo[2]);
 		Frames(44, KeyCode.S);
 		Assert.True(pc.keys[3]);
+	}
+
+	[Fact]
+	public void G2_AKnockedOutGuardUnderAVentIsPushedUpOnceWhenAShotgunWakesIt() {
+		PC1 pc = Level();
+		Guard guard = Scenes.Guard(new Vector3(10, 0, 0));
+		Frames(2);
+		Hit(guard, guard.Head.Find("KnockoutCol").collider, 7.5f, 500);
+		OutGuard knocked = guard.PelvisCol.GetComponent<OutGuard>();
+		Frames(20);
+		Vent(knocked.transform.position + new Vector3(0, 2, 0));
+		Hit(knocked, knocked.collider, 8);
+		Frames(10);
+		Assert.True(knocked);
+		Assert.Empty(Engine.Components<Guard>());
+	}
+
+	[Fact]
+	public void G2_AKnockedOutGuardUnderAVentWhenItsTimeRunsOutTriesAgainAfterAnotherWait() {
+		PC1 pc = Level();
+		Guard guard = Scenes.Guard(new Vector3(10, 0, 0));
+		Frames(2);
+		Hit(guard, guard.Head.Find("KnockoutCol").collider, 7.5f, 500);
+		Frames(20);
+		Vent(guard.PelvisCol.position + new Vector3(0, 2, 0));
+		Frames(1800);
+		Assert.Empty(Engine.Components<Guard>());
+		Frames(1800);
+		Assert.Single(Engine.Components<Guard>());
 	}
 
 	[Fact]
@@ -195,6 +258,25 @@ public class EnemyTests : SceneTest {
 		Assert.False(orc);
 		Assert.False(orc.Key);
 		Assert.Equal(22, orc.PelvisCol.gameObject.layer);
+	}
+
+	[Fact]
+	public void G3_AnOrcFightingMidRangeShootsAfterItsFirstBreak() {
+		PC1 pc = Level();
+		Orc orc = Scenes.Orc(new Vector3(30, 0, 0));
+		orc.transform.rotation = Quaternion.Euler(0, -90, 0);
+		orc.combatType = 2;
+		Frames(60);
+		Assert.NotEmpty(Engine.Components<Projectile>());
+	}
+
+	[Fact]
+	public void G3_AnOrcThatLosesThePlayerAlertsAGuardNearIt() {
+		PC1 pc = Level();
+		Orc orc = Scenes.Orc(new Vector3(25, 0, -3));
+		Guard guard = LoseSight(orc);
+		Assert.Equal(5, orc.action);
+		Assert.True(guard.soundHeard);
 	}
 
 	[Fact]
@@ -242,6 +324,24 @@ public class EnemyTests : SceneTest {
 		Assert.Equal(16, warden.Lantern.layer);
 		Frames(40);
 		Assert.False(warden);
+	}
+
+	[Fact]
+	public void G4_AWardenThatLosesThePlayerAlertsAGuardNearIt() {
+		PC1 pc = Level();
+		Warden warden = Scenes.Warden(new Vector3(25, 0, -3));
+		Guard guard = LoseSight(warden);
+		Assert.Equal(5, warden.action);
+		Assert.True(guard.soundHeard);
+	}
+
+	[Fact]
+	public void G5_ADogThatLosesThePlayerAlertsAGuardNearIt() {
+		PC1 pc = Level();
+		Dog dog = Scenes.Dog(new Vector3(25, 0, -3));
+		Guard guard = LoseSight(dog);
+		Assert.Equal(5, dog.action);
+		Assert.True(guard.soundHeard);
 	}
 
 	[Fact]

@@ -659,6 +659,7 @@ public class Guard : MonoBehaviour {
 								MakePathToPlayer ();
 								MakeSound (transform, 20f);
 								if (searchRoute.Length > 0) {
+									Destroy (PlayerSpotPursue);
 									PlayerSpotPursue = Instantiate (PointHolder, searchRoute [searchRoute.Length - 1], transform.rotation) as GameObject;
 									searchPoint = 0;
 									action = 5;
@@ -713,7 +714,7 @@ public class Guard : MonoBehaviour {
 							if (routeDir == 1) {
 								if (currentPoint < route.Length - 1) {
 									currentPoint++;
-								} else if (circularRoute) {
+								} else if (circularRoute || route.Length == 1) {
 									currentPoint = 0;
 								} else {
 									routeDir = 2;
@@ -1416,6 +1417,8 @@ public class Guard : MonoBehaviour {
 					return false;
 				}
 			}else{
+				Destroy (lookPosB);
+				Destroy (lookPosTarg);
 				return false;
 			}
 		}else if (side == "left") {
@@ -1438,6 +1441,8 @@ public class Guard : MonoBehaviour {
 					return false;
 				}
 			}else{
+				Destroy (lookPosB);
+				Destroy (lookPosTarg);
 				return false;
 			}
 		}else{
@@ -2235,9 +2240,9 @@ public class Guard : MonoBehaviour {
 							
 							float yRot = Random.Range(-targetX, targetX);
 							
-							Vector3 rot = barrel.TransformDirection(xRot, yRot, 1f);
-							
 							barrel.LookAt (Player.position);
+							
+							Vector3 rot = barrel.TransformDirection(xRot, yRot, 1f);
 							if (Physics.Raycast (barrel.position, rot, out hit, 100, coverAndPlayerMask)) {	
 
 								SpawnHitEffect (hit.point, hit.normal, 1, false);

@@ -508,7 +508,7 @@ public class Dog : MonoBehaviour {
 						if(routeDir == 1){
 							if(currentPoint < route.Length - 1){
 								currentPoint ++;
-							} else if(circularRoute) {
+							} else if(circularRoute || route.Length == 1) {
 								currentPoint = 0;
 							} else {
 								routeDir = 2;
@@ -648,7 +648,7 @@ public class Dog : MonoBehaviour {
 				
 				
 					if(searchStage == 1){
-						if(targetDistance < 1){
+						if(targetDistance < 1 || searchRoute.Length == 0){
 							if(searchPoint < searchRoute.Length - 1){
 								searchPoint ++;
 							} else {
@@ -888,7 +888,7 @@ public class Dog : MonoBehaviour {
 		if(hasShield){
 			stepTimer = Random.Range(2,5);
 		} else {
-			stepTimer = Random.Range(1, 2);
+			stepTimer = Random.Range(1f, 2f);
 		}
 		if(randStep <= 3){
 			stepTimer = Random.Range(5, 8);
@@ -1129,8 +1129,8 @@ public class Dog : MonoBehaviour {
 		for (int i = 0; i < colliders.Length; i++){
 			if(colliders[i].transform.root.gameObject.GetComponent<Guard>() != null){
 				Guard gd = colliders[i].transform.root.gameObject.GetComponent<Guard>();
-				if(action != 5 || (isLooking && action == 5)){
-					if(action != 2 && action != 3){
+				if(gd.action != 5 || (gd.isLooking && gd.action == 5)){
+					if(gd.action != 2 && gd.action != 3){
 						if(!gd.soundHeard){
 							if(gd.distance < 10){
 								gd.soundReactTimer = Random.Range(0.1f, 0.5f);
@@ -1149,8 +1149,8 @@ public class Dog : MonoBehaviour {
 				}
 			} else if(colliders[i].transform.root.gameObject.GetComponent<Warden>() != null){
 				Warden gd = colliders[i].transform.root.gameObject.GetComponent<Warden>();
-				if(action != 5 || (isLooking && action == 5)){
-					if(action != 2 && action != 3){
+				if(gd.action != 5 || (gd.isLooking && gd.action == 5)){
+					if(gd.action != 2 && gd.action != 3){
 						if(!gd.soundHeard){
 							if(gd.distance < 10){
 								gd.soundReactTimer = Random.Range(0.1f, 0.5f);

@@ -122,7 +122,7 @@ public class Warden : MonoBehaviour
 	private float stepTimer = 1.3f; //footstep timer
 	private float stepSpeed = 4.0f; //time before footstep sound is made
 	private float searchingSoundTimer; //how long before guard will play scanner sound when searching
-	private bool isLooking = true; //is the guard still eagerly looking for Player?
+	public bool isLooking = true; //is the guard still eagerly looking for Player?
 	private float stepSoundDelay = 0;
 	private float stepSoundMin = 1;
 	private float stepSoundMax = 6;
@@ -605,7 +605,7 @@ public class Warden : MonoBehaviour
 								currentPoint += 1;
 							}
 							else{
-								if (circularRoute) {
+								if (circularRoute || route.Length == 1) {
 									currentPoint = 0;
 								}
 								else{
@@ -1014,14 +1014,14 @@ public class Warden : MonoBehaviour
 		int chosenOne = 1;
 		
 		GameObject check2 = (GameObject)Instantiate(PointHolder, sideCheck.position, sideCheck.rotation);
-		check2.transform.Translate(check2.transform.right * -1);
+		check2.transform.Translate(check2.transform.right * -1, Space.World);
 		check2.AddComponent("Destroy");
 		check2.GetComponent<Destroy>().timer = 2;
 		check2.transform.LookAt(Player.position);
 		
 		
 		GameObject check = (GameObject)Instantiate(PointHolder, sideCheck.position, sideCheck.rotation);
-		check.transform.Translate(check.transform.right);
+		check.transform.Translate(check.transform.right, Space.World);
 		check.AddComponent("Destroy");
 		check.GetComponent<Destroy>().timer = 2;
 		check.transform.LookAt(Player.position);
@@ -1120,7 +1120,7 @@ public class Warden : MonoBehaviour
 			stepTimer = Random.Range(2, 5);
 		}
 		else{
-			stepTimer = Random.Range(1, 2);
+			stepTimer = Random.Range(1f, 2f);
 		}
 		
 		if (stepSound <= 3) {
@@ -1277,8 +1277,8 @@ public class Warden : MonoBehaviour
 			if(cols[i].transform.root.gameObject.GetComponent<Guard>() != null)
 			{
 				Guard tempEnemy = cols[i].transform.root.gameObject.GetComponent<Guard>();
-				if (action != 5 || (isLooking && action == 5)) {
-					if (action != 2 && action != 3) {
+				if (tempEnemy.action != 5 || (tempEnemy.isLooking && tempEnemy.action == 5)) {
+					if (tempEnemy.action != 2 && tempEnemy.action != 3) {
 						if (!tempEnemy.soundHeard) {
 							if (tempEnemy.distance < 10) {
 								tempEnemy.soundReactTimer = Random.Range(0.1f, 0.5f);
@@ -1302,8 +1302,8 @@ public class Warden : MonoBehaviour
 			else if (cols[i].transform.root.gameObject.GetComponent<Warden>() != null)
 			{
 				Warden tempEnemy = cols[i].transform.root.gameObject.GetComponent<Warden>();
-				if (action != 5 || (isLooking && action == 5)) {
-					if (action != 2 && action != 3) {
+				if (tempEnemy.action != 5 || (tempEnemy.isLooking && tempEnemy.action == 5)) {
+					if (tempEnemy.action != 2 && tempEnemy.action != 3) {
 						if (!tempEnemy.soundHeard) {
 							if (tempEnemy.distance < 10) {
 								tempEnemy.soundReactTimer = Random.Range(0.1f, 0.5f);
@@ -1619,6 +1619,9 @@ public class Warden : MonoBehaviour
 	}
 	
 	public void GetHit(float Damage, float staminaLoss, bool restartFlinch, Collider col, Vector3 hitPoint, Vector3 direction, float force, int flinchType) { //for use by melee and ranged weapons!
+		if (health <= 0) {
+			return;
+		}
 		if (getHitSoundTimer <= 0) {
 			getHitSoundTimer = 0.2f;
 		}

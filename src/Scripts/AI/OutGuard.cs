@@ -78,6 +78,7 @@ public class OutGuard : MonoBehaviour
 			{
 				ShotgunDelay -= 1 * Time.deltaTime;
 				if(ShotgunDelay <= 0) {
+				ShotgunDelay = 10;
 				Respawn(true);
 				}
 			}
@@ -161,6 +162,7 @@ public class OutGuard : MonoBehaviour
 			isSpawning = true;
 			if(Physics.Raycast(theIcon.transform.position, Vector3.up, 2, VentMask)) {
 				timer = 90;
+				hasSpawned = false;
 				blinkSpeed = 1;
 				blinkTimer = 1;
 				meshRend.material = Yellow;
@@ -238,7 +240,7 @@ public class OutGuard : MonoBehaviour
 	
 	public int CheckSpawnClear() 
 	{
-		Vector3 dir = new Vector3(0, pcscr.transform.right.y, 0);
+		Vector3 dir = pcscr.transform.right;
 		RaycastHit hit;
 		if(Physics.CapsuleCast(transform.position + Vector3.up * 0.25f , transform.position+Vector3.up * 1.25f, 0.4f, dir, out hit, 2, InTheWayMask))
 		{
@@ -255,7 +257,7 @@ public class OutGuard : MonoBehaviour
 	public bool CheckCloseSpawn() 
 	{
 	
-		Vector3 dir = new Vector3(0, pcscr.transform.right.y, 0);
+		Vector3 dir = pcscr.transform.right;
 		RaycastHit hit;
 		if(Physics.CapsuleCast(transform.position + Vector3.up * 0.25f, transform.position+ Vector3.up * 1.25f, 0.4f, dir, out hit, 1, InTheWayMask))
 		{

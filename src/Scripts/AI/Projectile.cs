@@ -24,7 +24,7 @@ public class Projectile : MonoBehaviour {
 		transform.Translate(transform.forward * speed * Time.deltaTime, Space.World);
 		if(useSpherecast == true) {
 		RaycastHit hit;
-			if(Physics.SphereCast(sphereNode.position, radius, transform.forward, out hit, 2, projectileMask)) {
+			if(Physics.SphereCast(sphereNode.position, radius, transform.forward, out hit, CastDistance, projectileMask)) {
 				if(hit.collider.gameObject.GetComponent<PC1>() != null) {
 					hit.collider.gameObject.GetComponent<PC1>().GetHit(damage, 1);
 					Destroy(transform.root.gameObject);

@@ -78,7 +78,7 @@ public class SimpleAI : MonoBehaviour
 					{
 						currentPoint += 1;
 					}
-					else if(circularRoute == true) {
+					else if(circularRoute == true || route.Length == 1) {
 						currentPoint = 0;	
 					}
 					else 
@@ -144,6 +144,9 @@ public class SimpleAI : MonoBehaviour
 			temps2.hasKey = hasKey;
 			temps2.currentPoint = currentPoint;
 			temps2.selfPrefab = Clone;
+			temps2.routeDir = routeDir;
+			temps2.targetDistance = targetDistance;
+			temps2.circularRoute = circularRoute;
 			temps2.willPoint = WillPoint;
 			Enemy temps3 = temps.GetComponent<Enemy>();
 			temps3.CullWhenPossible = true;
@@ -165,6 +168,9 @@ public class SimpleAI : MonoBehaviour
 			temps2.route = route;
 			temps2.currentPoint = currentPoint;
 			temps2.selfPrefab = Clone;
+			temps2.routeDir = routeDir;
+			temps2.targetDistance = targetDistance;
+			temps2.circularRoute = circularRoute;
 			Enemy temps3 = temps.GetComponent<Enemy>();
 			temps3.CullWhenPossible = true;
 			temps3.GetComponent<Enemy>().CanCull = false;
@@ -186,6 +192,9 @@ public class SimpleAI : MonoBehaviour
 			temps2.route = route;
 			temps2.currentPoint = currentPoint;
 			temps2.selfPrefab = Clone;
+			temps2.routeDir = routeDir;
+			temps2.targetDistance = targetDistance;
+			temps2.circularRoute = circularRoute;
 			Enemy temps3 = temps.GetComponent<Enemy>();
 			temps3.CullWhenPossible = true;
 			temps3.GetComponent<Enemy>().CanCull = false;

@@ -676,7 +676,7 @@ public class Orc : MonoBehaviour {
                     if (routeDir == 1) {
                         if (currentPoint < route.Length - 1) {
                             currentPoint += 1;
-                        } else if (circularRoute) {
+                        } else if (circularRoute || route.Length == 1) {
                             currentPoint = 0;
                         } else {
                             routeDir = 2;
@@ -856,7 +856,7 @@ public class Orc : MonoBehaviour {
 					//Finding breaks in shooting sections during no dodging
 					if ( !animation.IsPlaying("DodgeR") && !animation.IsPlaying("DodgeL")&& !animation.IsPlaying("SidestepR") && !animation.IsPlaying("SidestepL")) {
                         shootingBreakTimer -= 1 * Time.deltaTime;
-						if (shootingBreakTimer <=0) {holdFire=true; shootingBreak=Random.Range(1, 2); }
+						if (shootingBreakTimer <=0) {holdFire=true; shootingBreak=Random.Range(1, 2); shootingBreakTimer=5; }
 						if (shootingBreak >0) {
 							shootingBreak-=1*Time.deltaTime;
 							if (shootingBreak <=0) { shootingBreakTimer=Random.Range(3,5); holdFire=false; }} }
@@ -1524,8 +1524,8 @@ public class Orc : MonoBehaviour {
 				if (enemies[i].transform.root.gameObject.GetComponent<Guard>() != null) {
 					Guard theGuard = enemies[i].transform.root.gameObject.GetComponent<Guard>();
 				
-					if (action != 5 || isLooking && action == 5) {
-						if (action != 2 && action != 3) {
+					if (theGuard.action != 5 || theGuard.isLooking && theGuard.action == 5) {
+						if (theGuard.action != 2 && theGuard.action != 3) {
                     if (!theGuard.soundHeard) {
 						 if (theGuard.distance <10) {
                         theGuard.soundReactTimer = Random.Range(0.1f, 0.5f);
@@ -1543,8 +1543,8 @@ public class Orc : MonoBehaviour {
                     }}}  else if (enemies[i].transform.root.gameObject.GetComponent<Warden>() != null) {
 					Warden theGuard = enemies[i].transform.root.gameObject.GetComponent<Warden>();
 				
-					if (action != 5 || isLooking && action == 5) {
-						if (action != 2 && action != 3) {
+					if (theGuard.action != 5 || theGuard.isLooking && theGuard.action == 5) {
+						if (theGuard.action != 2 && theGuard.action != 3) {
                     if (!theGuard.soundHeard) {
 						 if (theGuard.distance <10) {
                         theGuard.soundReactTimer = Random.Range(0.1f, 0.5f);
