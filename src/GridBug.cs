@@ -175,8 +175,6 @@ public class GridBug : MonoBehaviour {
 			if (stepSoundDelay > 0) {
 				stepSoundDelay -= 1 * Time.deltaTime;
 			}
-			
-			shotCooldown -= 1 * Time.deltaTime;
 
 			//cover
 			coverCheckTimer -= 1 * Time.deltaTime;
@@ -330,7 +328,7 @@ public class GridBug : MonoBehaviour {
 							{
 								currentPoint += 1;
 							}
-							else if (circularRoute)
+							else if (circularRoute || route.Length == 1)
 							{
 								currentPoint = 0;
 							}
@@ -345,7 +343,7 @@ public class GridBug : MonoBehaviour {
 							{
 								currentPoint -= 1;
 							}
-							else if (circularRoute)
+							else if (circularRoute || route.Length == 1)
 							{
 								currentPoint = route.Length - 1;
 							}
@@ -358,7 +356,7 @@ public class GridBug : MonoBehaviour {
 						animation.CrossFade("LookAround", 0.5f);
 					}
 
-					if (action == 1 && ! animation.IsPlaying("LookAround"))
+					if (action == 1 && ! animation.IsPlaying("LookAround") && route.Length > 0)
 					{
 						pointPointer.LookAt(route[currentPoint].position);
 						pointPointer.eulerAngles = new Vector3(0, pointPointer.eulerAngles.y, 0);

@@ -347,7 +347,10 @@ public class Symlink : MonoBehaviour
 				if(index == -1 || (distance > 2f && height < 10))
 				{
 					index = i;
-					fDistance = distance;
+					if(distance > 2f && height < 10)
+					{
+						fDistance = distance;
+					}
 				}
 			}
 			i++;

@@ -48,7 +48,9 @@ public class TriggerEnemy : MonoBehaviour {
 	
 	void OnTriggerStay () {
 		if (isScene == false || (pcscr.dialogue == 1 && PlayerPrefs.GetInt("StartWords") == 1)) {
-			enscr.WakeUp();
+			if (isScene == false) {
+				enscr.WakeUp();
+			}
 			if (Checkpoint == true)
 			{
 				pcscr.SaveCheckPoint(checkpointNum);
@@ -57,9 +59,14 @@ public class TriggerEnemy : MonoBehaviour {
 				pcscr.StartSpecialCam(lookTarget);
 			}
 			
-			SwapDoors();
+			if (isScene == false) {
+				SwapDoors();
+			}
 			if (useOnce == true) {
 				Destroy(transform.root.gameObject);
+			}
+			if (isScene == true && AnimatedScene != null) {
+				AnimatedScene.SetActive(true);	
 			}
 		}
 	}
@@ -69,9 +76,9 @@ public class TriggerEnemy : MonoBehaviour {
 			for (int i = 0; i < DisableDoors.Length; i++) {
 				DisableDoors[i].SetActive(false);	
 			}
-			for (int i = 0; i < EnableDoors.Length; i++) {
-				EnableDoors[i].SetActive(true);	
-			}
+		}
+		for (int i = 0; i < EnableDoors.Length; i++) {
+			EnableDoors[i].SetActive(true);	
 		}
 	}
 }

@@ -110,11 +110,12 @@ public class BossTests : SceneTest {
 		Scenes.Box(wall, new Vector3(1, 4, 8));
 		Breakable column = Scenes.Pillar(new Vector3(-12.5f, 2, 0), new Vector3(1, 4, 1), 1);
 		Transform[] nav = Scenes.NavPoints(new Vector3(25, 1.5f, 10), new Vector3(25, 1.5f, -10), new Vector3(40, 1.5f, 0));
-		Frames(60, KeyCode.S);
-		Frames(284);
+		Frames(35, KeyCode.S);
+		Frames(308);
 		Assert.True(boss.animation.IsPlaying("RangeSwing"));
 		Assert.True(boss.distance > 22);
-		Frames(42);
+		Frames(25, KeyCode.S);
+		Frames(17);
 		Assert.False(column);
 		Assert.Equal(80f, pc.health);
 		Frames(44);
@@ -126,6 +127,31 @@ public class BossTests : SceneTest {
 		Assert.Contains(nav[1], boss.route);
 		Frames(120);
 		Assert.True(boss.transform.position.x > 30);
+		Assert.Equal(0, boss.GetComponent<Navigate>().GetAroundCover(boss.gameObject, nav[2], nav[0], nav[1], nav[1], 3));
+	}
+
+	[Fact]
+	public void B3_AHammerBossThatLosesThePlayerChargesToWhereHeVanishedThenPatrolsAOnePointRoute() {
+		PC1 pc = Level("Boss");
+		HammerBoss boss = Scenes.HammerBoss(new Vector3(60, 0, 0), -90);
+		boss.GetComponent<Navigate>().maxAutoRoute = 1;
+		Scenes.WakeTrigger(new Vector3(-2, 1.3f, 0), new Vector3(2, 4, 6), boss.gameObject);
+		GameObject wall = Make("Wall", new Vector3(-10, 2, 0));
+		wall.layer = Scenes.WallLayer;
+		Scenes.Box(wall, new Vector3(1, 4, 8));
+		Transform[] nav = Scenes.NavPoints(new Vector3(-2, 1.5f, 12), new Vector3(10, 1.5f, -10));
+		Frames(35, KeyCode.S);
+		Frames(35);
+		Assert.True(boss.playerSeen);
+		Frames(20, KeyCode.S);
+		Assert.False(boss.checkedSpot);
+		Assert.InRange(GameObject.Find("navTemp(Clone)").transform.position.x, -11, -10);
+		Frames(70);
+		Assert.True(boss.checkedSpot);
+		Assert.Equal(new[] { nav[1] }, boss.route);
+		Frames(150);
+		Assert.True(boss.animation.IsPlaying("LookAround"));
+		Assert.Equal(0, boss.currentPoint);
 	}
 
 	[Fact]
@@ -182,10 +208,19 @@ public class BossTests : SceneTest {
 		Frames(2, KeyCode.W);
 		Assert.Equal(2, bug.action);
 		Assert.Equal(1, pc.Detections);
-		Frames(15);
+		Frames(30);
 		Assert.Equal(90f, pc.health);
 		Frames(50);
 		Assert.False(icon);
+	}
+
+	[Fact]
+	public void B4_ASpiderGuardingASinglePointStaysOnIt() {
+		PC1 pc = Level("Level_4");
+		GridBug bug = Scenes.GridBug(new Vector3(20, 0, 0), new Vector3(20, 0, 0));
+		Frames(40);
+		Assert.Equal(1, bug.action);
+		Assert.Equal(0, bug.currentPoint);
 	}
 
 	[Fact]
@@ -258,6 +293,40 @@ public class BossTests : SceneTest {
 		Assert.False(doorway.activeSelf);
 		Assert.True(shut.activeSelf);
 		Assert.True(shut.GetComponent<Door>().isLocked);
+	}
+
+	[Fact]
+	public void B6_AnEnemyTriggerWithNoDoorsToOpenStillShutsItsDoors() {
+		PC1 pc = Level("Level_8");
+		Wraith wraith = Scenes.Wraith(new Vector3(0, -0.7f, -15));
+		GameObject shut = Scenes.Door(Scenes.Node("ShutDoor", null, new Vector3(0, 0, 2)), 8).gameObject;
+		shut.SetActive(false);
+		Scenes.WakeTrigger(new Vector3(0, 1.3f, -4), new Vector3(6, 4, 2), wraith.gameObject).EnableDoors = new[] { shut };
+		Frames(12, KeyCode.D);
+		Assert.True(wraith.awake);
+		Assert.True(shut.activeSelf);
+	}
+
+	[Fact]
+	public void B6_ASceneTriggerPlaysItsSceneWhenTheOpeningWordsEndWhileThePlayerStandsInIt() {
+		PC1 pc = Level("Level_8");
+		GameObject scene = Make("AnimatedScene", new Vector3(0, 0, 10));
+		scene.SetActive(false);
+		GameObject doorway = Make("OpenDoorway", new Vector3(0, 1.5f, 2));
+		TriggerEnemy trigger = Scenes.WakeTrigger(pc.transform.position, new Vector3(4, 4, 4), scene);
+		trigger.targetEnemy = null;
+		trigger.isScene = true;
+		trigger.AnimatedScene = scene;
+		trigger.DisableDoors = new[] { doorway };
+		pc.dialogue = 1;
+		PlayerPrefs.SetInt("StartWords", 0);
+		Frames(5);
+		Assert.False(scene.activeSelf);
+		PlayerPrefs.SetInt("StartWords", 1);
+		Frames(2);
+		Assert.True(scene.activeSelf);
+		Assert.True(doorway.activeSelf);
+		Assert.False(trigger);
 	}
 
 	[Fact]

@@ -105,7 +105,7 @@ public class Navigate : MonoBehaviour
                 }
             }
         }
-        else
+        else if (points[0] == null)
         {
             planLength = 0;
         }
@@ -217,6 +217,7 @@ public class Navigate : MonoBehaviour
                 if (lof && tDis < closest && pIndex == 0)
                 {
                     pIndex = 0;
+                    closest = tDis;
                 }
 
 
@@ -230,6 +231,7 @@ public class Navigate : MonoBehaviour
                 if (lof && tDis < closest && pIndex < 1)
                 {
                     pIndex = 1;
+                    closest = tDis;
                 }
 
             }
@@ -242,6 +244,7 @@ public class Navigate : MonoBehaviour
                 if (lof && tDis < closest && pIndex < 2)
                 {
                     pIndex = 2;
+                    closest = tDis;
                 }
 
             }
@@ -254,6 +257,7 @@ public class Navigate : MonoBehaviour
                 if (lof && tDis < closest && pIndex < 3)
                 {
                     pIndex = 3;
+                    closest = tDis;
                 }
 
             }

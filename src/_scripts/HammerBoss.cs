@@ -275,7 +275,7 @@ public class HammerBoss : MonoBehaviour
 					
 					coverCheckTimer -= 1f * Time.deltaTime;
 					
-					if(coverCheckTimer <= 0f && !playerSeen)
+					if(coverCheckTimer <= 0f)
 					{
 						CoverCheck.LookAt(lowPlayer);
 						
@@ -412,6 +412,7 @@ public class HammerBoss : MonoBehaviour
 								//Moved out
 								if(playerSeen)
 								{
+									lastPos = Player.position;
 									LastSeen = (Instantiate(navTemp, lastPos, Quaternion.identity) as GameObject).transform;
 									checkedSpot = false;
 									setRoute = true;	
@@ -498,7 +499,7 @@ public class HammerBoss : MonoBehaviour
 												
 												else
 												{
-													if(circularRoute)
+													if(circularRoute || route.Length == 1)
 													{
 														currentPoint = 0;
 													}
@@ -521,7 +522,7 @@ public class HammerBoss : MonoBehaviour
 												
 												else
 												{
-													if(circularRoute)
+													if(circularRoute || route.Length == 1)
 													{
 														currentPoint = route.Length - 1;
 													}
@@ -601,7 +602,7 @@ public class HammerBoss : MonoBehaviour
 								controller.Move(moveDirection * speed * Time.deltaTime);
 							}
 							
-							if(targetDistance <= 4f)
+							if(lastSeenDistance <= 4f)
 							{
 								checkedSpot = true;
 								Destroy(LastSeen.gameObject);
