@@ -14,9 +14,9 @@ public class SetMaterial : MonoBehaviour {
 	void Update () {
 		if (TheRend != null)
 		{
-			if (gameObject.renderer.material != TheRend.material)
+			if (gameObject.renderer.sharedMaterial != TheRend.sharedMaterial)
 			{
-				gameObject.renderer.material = TheRend.material;
+				gameObject.renderer.material = TheRend.sharedMaterial;
 			}
 		}
 	}

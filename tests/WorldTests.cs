@@ -295,9 +295,12 @@ public class WorldTests : SceneTest {
 		Frames(4);
 		Assert.False(wave);
 		Assert.Equal(2, wall.GetComponent<MeshFilter>().mesh.vertices.Length);
+		artist.vertices.Add(Vector3.right);
+		artist.triangles.AddRange(new[] { 0, 1, 2 });
 		Assert.Null(flash.GetComponent<AlphaSwap>());
 		Assert.Equal("b", sign.renderer.material.mainTexture.name);
 		Frames(4);
+		Assert.Equal(new[] { 0, 1, 2 }, wall.GetComponent<MeshFilter>().mesh.triangles);
 		Assert.Null(GameObject.Find("Casing"));
 		Assert.Null(GameObject.Find("NavBlock").collider);
 		Frames(10);

@@ -18,20 +18,20 @@ public class AlphaScroll : MonoBehaviour
     {
         offset = Time.time * scrollSpeed;
         
-        growRate *= Time.deltaTime;
+        actualGrowRate = growRate * Time.deltaTime;
         
         if (grow <= maxGrowth && !doneUp)
         {
-            grow += growRate * Time.deltaTime;
+            grow += actualGrowRate;
         }
         else
         {
             doneUp = true;
-            grow -= growRate * Time.deltaTime;
+            grow -= actualGrowRate;
             
             if (grow <= minGrowth)
             {
-                grow += growRate * Time.deltaTime;
+                grow += actualGrowRate;
                 doneUp = false;
                 print("min");
             }

@@ -150,6 +150,7 @@ namespace UnityEngine {
 
 	public class Mesh : Object {
 		public Vector3[] vertices { get; set; }
+		public int[] triangles { get; set; }
 	}
 
 	public class MeshFilter : Component {

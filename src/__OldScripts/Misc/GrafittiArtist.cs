@@ -25,5 +25,6 @@ public class GrafittiArtist : MonoBehaviour
 	void Update()
 	{
 		mesh.vertices = vertices.ToArray ();
+		mesh.triangles = triangles.ToArray ();
 	}
 }

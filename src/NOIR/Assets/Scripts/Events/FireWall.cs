@@ -81,7 +81,9 @@ public class FireWall : MonoBehaviour {
 		MakeNoise(transform.position, 1, clips[1]);
 		unlocked = true;
 		swap.i = 0;
+		if (wall != null){
 		wall.renderer.enabled = true;
+		}
 		if(transform.GetComponentInParent<MeshCollider>() != null){
 		transform.GetComponentInParent<MeshCollider>().enabled = false;
 		}
