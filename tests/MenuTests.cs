@@ -81,6 +81,15 @@ public class MenuTests : SceneTest {
 		Frames(21);
 		Assert.Equal("Level_1", Play.Scene);
 		Assert.Equal(11, PlayerPrefs.GetInt("ShotgunLevel"));
+
+		menu = Menu();
+		menu.OpenLevelMenu();
+		menu.CloseLevelMenu();
+		menu.LoadTutorial("Shooting");
+		Frames(21);
+		Assert.Equal("Shooting", Play.Scene);
+		Assert.Equal(11, PlayerPrefs.GetInt("ShotgunLevel"));
+		Assert.Equal(1, PlayerPrefs.GetInt("NewRunThrough"));
 	}
 
 	[Fact]
@@ -309,7 +318,7 @@ public class MenuTests : SceneTest {
 		logo.sound = logo.gameObject.AddComponent<AudioSource>();
 		Frames(120);
 		Assert.Null(GameObject.Find("MenuControl"));
-		Frames(16);
+		Frames(36);
 		Assert.Equal("Main Menu", Play.Scene);
 		Assert.NotNull(GameObject.Find("MenuControl"));
 
@@ -319,6 +328,7 @@ public class MenuTests : SceneTest {
 		Frames(2);
 		Assert.Null(GameObject.Find("MenuControl"));
 		Frames(1, KeyCode.Space);
+		Frames(20);
 		Assert.NotNull(GameObject.Find("MenuControl"));
 	}
 
@@ -327,13 +337,19 @@ public class MenuTests : SceneTest {
 		SteamManager.Initialized = true;
 		try {
 			var hud = Make("HUD", Vector3.zero);
-			Make("Steam", Vector3.zero).AddComponent<SteamScript>().DisableThis = hud;
+			var steam = Make("Steam", Vector3.zero).AddComponent<SteamScript>();
+			steam.DisableThis = hud;
 			Frames(2);
 			var overlay = Callback<GameOverlayActivated_t>.created[Callback<GameOverlayActivated_t>.created.Count - 1];
 			overlay.handler(new GameOverlayActivated_t { m_bActive = 1 });
 			Assert.Equal(0f, Time.timeScale);
 			Assert.False(hud.activeSelf);
 			overlay.handler(new GameOverlayActivated_t { m_bActive = 0 });
+			Assert.Equal(1f, Time.timeScale);
+
+			steam.gameObject.SetActive(false);
+			foreach (var registered in Callback<GameOverlayActivated_t>.created.ToArray())
+				registered.handler(new GameOverlayActivated_t { m_bActive = 1 });
 			Assert.Equal(1f, Time.timeScale);
 		}
 		finally {
@@ -441,6 +457,17 @@ public class MenuTests : SceneTest {
 		Vector3 at = pc.transform.position;
 		Frames(10, KeyCode.W);
 		Assert.True(pc.transform.position.x > at.x + 2);
+	}
+
+	[Fact]
+	public void M12_TheOpeningPlaneFadesInThenOutInSeconds() {
+		Play.Load("PreLevel1");
+		Frames(1);
+		FadeOutMaterial plane = PC1.Pc.OpeningPlane;
+		plane.fadingIn = true;
+		plane.enabled = true;
+		Frames(70);
+		Assert.False(plane);
 	}
 
 	[Fact]

@@ -724,8 +724,8 @@ public class MainMenuControl : MonoBehaviour
 		//theme
 		themeBlack.isOn = true;
 		themeClassic.isOn = false;
-		pcscr.blackTheme.SetActive(false);
-		pcscr.classicTheme.SetActive(true);	
+		pcscr.blackTheme.SetActive(true);
+		pcscr.classicTheme.SetActive(false);	
 		//keybinds
 		pcscr.ResetKeybinds();
 	}
@@ -878,6 +878,7 @@ public class MainMenuControl : MonoBehaviour
 		LevelMenu.SetActive(false);
 		MainMenu.SetActive(true);
 		pcscr.menu = 1;
+		InterruptingPlaythrough = false;
 	}
 	
 	public void OpenGameplayTab(){
@@ -1191,9 +1192,10 @@ public class MainMenuControl : MonoBehaviour
 				else if(lev == 8){
 					tempTime = PlayerPrefs.GetFloat("Level9Time");
 				}
+				tempTime = Mathf.RoundToInt(tempTime);
 				float tempMin = 0;
 				float tempSec = tempTime;
-				if(tempTime/60f > 1f){
+				if(tempTime/60f >= 1f){
 					tempMin = Mathf.FloorToInt(tempTime/60f);
 					tempSec = tempTime - (tempMin*60);
 				}

@@ -13,6 +13,7 @@ namespace Steamworks {
 		Callback(DispatchDelegate func) { handler = func; }
 		internal static readonly List<Callback<T>> created = new List<Callback<T>>();
 		public static Callback<T> Create(DispatchDelegate func) { var c = new Callback<T>(func); created.Add(c); return c; }
+		public void Unregister() { created.Remove(this); }
 	}
 
 	public static class SteamAPI {

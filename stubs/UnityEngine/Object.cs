@@ -64,6 +64,7 @@ namespace UnityEngine {
 
 		public void SetActive(bool value) {
 			if (active == value) return;
+			if (!value && activeInHierarchy) Engine.Disable(this);
 			active = value;
 			if (value && activeInHierarchy && Engine.inFrame) Engine.Wake(this);
 		}
@@ -124,6 +125,7 @@ namespace UnityEngine {
 			get { return isEnabled; }
 			set {
 				if (isEnabled == value) return;
+				if (!value && this is MonoBehaviour && ((MonoBehaviour)(object)this).awoken && go.activeInHierarchy) Engine.Call(this, "OnDisable");
 				isEnabled = value;
 				if (value && this is MonoBehaviour && go.activeInHierarchy && Engine.inFrame) Engine.Wake((MonoBehaviour)(object)this);
 			}
@@ -250,6 +252,12 @@ namespace UnityEngine {
 			if (!b.awoken) Awaken(b);
 			else if (b.enabled) Call(b, "OnEnable");
 		}
+		// OnDisable for the awake scripts that go out under this object (made inactive or destroyed).
+		internal static void Disable(GameObject go) {
+			foreach (Transform t in go.transform.Tree().ToArray())
+				if (t.gameObject.activeInHierarchy)
+					foreach (MonoBehaviour b in t.gameObject.components.OfType<MonoBehaviour>().ToArray()) if (b.awoken && Live(b)) Call(b, "OnDisable");
+		}
 		internal static void Awaken(MonoBehaviour b) {
 			if (b.awoken) return;
 			b.awoken = true;
@@ -294,6 +302,7 @@ namespace UnityEngine {
 				foreach (Object o in batch) {
 					if (o is GameObject) {
 						var go = (GameObject)o;
+						if (go.activeInHierarchy) Disable(go);
 						foreach (Transform t in go.transform.Tree().ToArray()) {
 							t.gameObject.destroyed = true;
 							foreach (Component c in t.gameObject.components) c.destroyed = true;

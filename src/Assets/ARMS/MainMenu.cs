@@ -171,11 +171,12 @@ public class MainMenu : MonoBehaviour {
         }
         loadDelay -= 1f * Time.deltaTime;
         if (Input.GetKeyDown(Pause)) {
-            if (menu == 2 || menu == 3 || menu == 8 || menu == 9 || menu == 11) {
+            if (menu == 2 || menu == 3 || menu == 8 || menu == 9 || menu == 10 || menu == 11) {
                 menu = 1;
             }
             else if (menu != 1 && menu != 2 && menu != 3) {
                 menu = 3;
+                isBindingKeys = false;
             }
         }
         if (Input.GetKeyDown(Shoot) && menu == 11) {

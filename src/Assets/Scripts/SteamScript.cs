@@ -22,6 +22,12 @@ public class SteamScript : MonoBehaviour {
 		}
 	}
 
+	void OnDisable() {
+		if (m_GameOverlayActivated != null) {
+			m_GameOverlayActivated.Unregister();
+		}
+	}
+
 	private void OnGameOverlayActivated(GameOverlayActivated_t pCallback) {
 		
 		if (SteamManager.Initialized) {

@@ -50,7 +50,7 @@ public class EndScene : MonoBehaviour {
    		if (ring){
     	GameObject Ring = Instantiate (HitRing, hitPoint, Quaternion.identity) as GameObject;
     	Ring.transform.LookAt(Barrel);
-    	Ring.transform.Translate(Ring.transform.forward * 0.1f);
+    	Ring.transform.Translate(Ring.transform.forward * 0.1f, Space.World);
    		}
     	for (int i = 0; i < offShoots; i++){
     	GameObject effect = Instantiate (HitEffect, hitPoint, Quaternion.identity) as GameObject;

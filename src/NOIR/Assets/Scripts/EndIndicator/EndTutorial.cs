@@ -22,8 +22,8 @@ public class EndTutorial : MonoBehaviour {
         }
         else
         {
-            pcscr.blackTheme.SetActive(true);
-            pcscr.classicTheme.SetActive(false);
+            pcscr.blackTheme.SetActive(false);
+            pcscr.classicTheme.SetActive(true);
         }
         pcscr.GUIscr.OpenTutorialCompleteMenu();
 		Destroy (gameObject);
@@ -44,8 +44,8 @@ public class EndTutorial : MonoBehaviour {
         }
         else
         {
-            pcscr.blackTheme.SetActive(true);
-            pcscr.classicTheme.SetActive(false);
+            pcscr.blackTheme.SetActive(false);
+            pcscr.classicTheme.SetActive(true);
         }
         pcscr.GUIscr.OpenTutorialCompleteMenu();
 		Destroy (gameObject);

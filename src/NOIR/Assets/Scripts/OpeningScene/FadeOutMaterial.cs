@@ -18,10 +18,10 @@ public class FadeOutMaterial : MonoBehaviour {
 	
 	void Update () {
 		
-	if(fadingIn && alpha < 255){
+	if(fadingIn && alpha < 1){
 		alpha += 400 * Time.deltaTime;
-		if (alpha > 255) {
-			alpha = 255;
+		if (alpha > 1) {
+			alpha = 1;
 			fadingIn = false;
 		}
 		partSyst.color = new Color(partSyst.color.r, partSyst.color.g, partSyst.color.b, alpha);

@@ -23,7 +23,7 @@ public class FadeOutParticle : MonoBehaviour {
 			fadingIn = false;
 		}
 		for(int i = 0; i < partSyst.Length; i++){
-		partSyst[i].startColor = new Color(partSyst[i].startColor.r, partSyst[i].startColor.g, partSyst[i].startColor.b, alpha);
+		partSyst[i].startColor = new Color(partSyst[i].startColor.r, partSyst[i].startColor.g, partSyst[i].startColor.b, alpha / 255);
 		}
 		}
 		
@@ -33,11 +33,11 @@ public class FadeOutParticle : MonoBehaviour {
 				if (alpha < 0) {
 					alpha = 0;
 					for(int j = 0; j < partSyst.Length; j++){
-						partSyst[j].startColor = new Color(partSyst[j].startColor.r, partSyst[j].startColor.g, partSyst[j].startColor.b, alpha);
+						partSyst[j].startColor = new Color(partSyst[j].startColor.r, partSyst[j].startColor.g, partSyst[j].startColor.b, alpha / 255);
 				}
 				}
 				for(int j = 0; j < partSyst.Length; j++){
-						partSyst[j].startColor = new Color(partSyst[j].startColor.r, partSyst[j].startColor.g, partSyst[j].startColor.b, alpha);
+						partSyst[j].startColor = new Color(partSyst[j].startColor.r, partSyst[j].startColor.g, partSyst[j].startColor.b, alpha / 255);
 				}
 			} else {
 				delay -= 1 * Time.deltaTime;

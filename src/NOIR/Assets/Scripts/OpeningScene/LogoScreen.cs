@@ -29,8 +29,8 @@ public class LogoScreen : MonoBehaviour {
 		else {
 		vol = 0;
 		sound.volume = 0;
-		}
 		Application.LoadLevel("Main Menu");
+		}
 	}
 	}
 }
