@@ -118,6 +118,9 @@ public class Pickup : MonoBehaviour {
 					
 				}
 			}
+			else {
+				return;
+			}
 		}
 		else if (PickupType == 3) {
 			pcscr.MakeNoise(transform.position, false, 0.5f, pcscr.sounds[20], false);

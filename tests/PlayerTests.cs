@@ -91,6 +91,9 @@ public class PlayerTests : SceneTest {
 		Assert.Equal(80f, guard.health);
 		Assert.Equal(1, PlayerPrefs.GetInt("Headshots"));
 		Assert.Equal(2, guard.action);
+		Transform ring = GameObject.Find("HitRing(Clone)").transform;
+		Vector3 hit = Engine.Components<LineRenderer>()[0].positions[1];
+		Assert.Equal(0f, Vector3.Distance(hit + ring.forward * 0.2f, ring.position), 3);
 		Aim(pc, guard.Spine2);
 		Frames(1, KeyCode.Mouse0);
 		Assert.Equal(70f, guard.health);

@@ -783,7 +783,7 @@ public partial class PC1 : MonoBehaviour
         {
             GameObject hitRing = UnityEngine.Object.Instantiate(this.HitRing, hitPoint, Quaternion.identity) as GameObject;
             hitRing.transform.LookAt(this.aimNode);
-            hitRing.transform.Translate(hitRing.transform.forward * 0.2f);
+            hitRing.transform.Translate(hitRing.transform.forward * 0.2f, Space.World);
         }
         for (int i = 0; i < offShoots; i++)
         {

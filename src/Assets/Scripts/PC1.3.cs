@@ -110,8 +110,10 @@ public partial class PC1 : MonoBehaviour
 		
 		if(PlayerPrefs.GetInt("SetSound") == 1)	// Player preferences already set
 		{
+			mastervol = PlayerPrefs.GetFloat("MasterVol");
 			musicvol = PlayerPrefs.GetFloat("MusicVol");
 			soundvol = PlayerPrefs.GetFloat("SoundVol");
+			ambientvol = PlayerPrefs.GetFloat("AmbientVol");
 			mute = PlayerPrefs.GetInt("Mute");
 		}
 		else	// Reset sound settings to default
@@ -506,8 +508,8 @@ public partial class PC1 : MonoBehaviour
 		}
 		else
 		{
-			blackTheme.SetActive(true);
-			classicTheme.SetActive(false);
+			blackTheme.SetActive(false);
+			classicTheme.SetActive(true);
 		}
 		
 		GUIscr.LoadDelay();

@@ -791,7 +791,7 @@ public partial class PC1 : MonoBehaviour
 				{
 					weaponDown = false;
 				}
-				if (clip[weapon] <= 0 && ammo[weapon] > 0 && isDodging == false && isCarrying == false && weaponDown == false && pcanim.animation.IsPlaying("EquipShotgun") == false && pcanim.animation.IsPlaying("EquipPistol") == false && pcanim.animation.IsPlaying("UnEquipShotgun") == false && pcanim.animation.IsPlaying("UnEquipPistol") == false && pcanim.animation.IsPlaying("FirePistol") == false && pcanim.animation.IsPlaying("FirePistol2") == false && pcanim.animation.IsPlaying("FirePistol3") == false && pcanim.animation.IsPlaying("FireShotgun2") == false)
+				if (clip[weapon] <= 0 && ammo[weapon] > 0 && isDodging == false && isCarrying == false && weaponDown == false && pcanim.animation.IsPlaying("EquipShotgun") == false && pcanim.animation.IsPlaying("EquipPistol") == false && pcanim.animation.IsPlaying("UnEquipShotgun") == false && pcanim.animation.IsPlaying("UnEquipPistol") == false && pcanim.animation.IsPlaying("FirePistol1") == false && pcanim.animation.IsPlaying("FirePistol2") == false && pcanim.animation.IsPlaying("FirePistol3") == false && pcanim.animation.IsPlaying("FireShotgun2") == false)
 				{
 					if (weapon == 2)
 					{
@@ -1205,8 +1205,8 @@ public partial class PC1 : MonoBehaviour
 					}
 					else
 					{
-						blackTheme.SetActive(true);
-						classicTheme.SetActive(false);
+						blackTheme.SetActive(false);
+						classicTheme.SetActive(true);
 					}
 				}
 				if (Input.GetKeyDown((KeyCode)Dodge) && dodgeDelay <= 0 && isDodging == false && cc.height == normalHeight && jumping == false && staggering == false)
@@ -1346,7 +1346,7 @@ public partial class PC1 : MonoBehaviour
 					if (isRolling == false || canJump)
 					{
 						bool tooSteep = false;
-						if (Physics.Raycast(contactPoint + Vector3.up, -Vector3.up, out hit, fallMask))
+						if (Physics.Raycast(contactPoint + Vector3.up, -Vector3.up, out hit, float.PositiveInfinity, fallMask))
 						{
 							if (Vector3.Angle(hit.normal, Vector3.up) > cc.slopeLimit)
 							{
