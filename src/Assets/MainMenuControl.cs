@@ -1199,7 +1199,6 @@ public class MainMenuControl : MonoBehaviour
 					tempMin = Mathf.FloorToInt(tempTime/60f);
 					tempSec = tempTime - (tempMin*60);
 				}
-				tempSec = Mathf.RoundToInt(tempSec);
 				if(tempSec < 10){
 					BestLevelTime.text = "" + tempMin + ":0" + tempSec;
 				}
