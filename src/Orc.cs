@@ -1908,8 +1908,8 @@ public class Orc : MonoBehaviour {
 	public void SpawnTeleportEffect() {
         if (TeleportEffect != null && route.Length>0) {
 			GameObject teleGo;
-			Vector3 ralpha = CastDown(route[0]);
-			Vector3 realPos = new Vector3(ralpha.x, ralpha.y + 0.2f, ralpha.z);
+			Vector3 goTo = CastDown(route[0]);
+			Vector3 realPos = new Vector3(goTo.x, goTo.y + 0.2f, goTo.z);
 			teleGo = (GameObject)Instantiate(TeleportEffect, realPos, transform.rotation);
 			SpawnedTeleportEffect2 = teleGo;
 			if (SpawnedTeleportEffect2.GetComponent<FadeOutParticle>() != null) {
@@ -1950,8 +1950,8 @@ public class Orc : MonoBehaviour {
             }
             //Moves the orc to the first location on route
             
-			Vector3 gamma = CastDown(route[0]);
-			transform.position = new Vector3(gamma.x, gamma.y+0.2f, gamma.z);
+			Vector3 goTo = CastDown(route[0]);
+			transform.position = new Vector3(goTo.x, goTo.y+0.2f, goTo.z);
             if (route.Length > 1) {
                 transform.LookAt(route[1].position, transform.up);
                 transform.eulerAngles = new Vector3(0, transform.eulerAngles.y, 0);
