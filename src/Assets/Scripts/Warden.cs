@@ -1355,19 +1355,19 @@ public class Warden : MonoBehaviour
 		if (route.Length > 0) {
 			if (TeleportEffect != null) {
 				if (SpawnedTeleportEffect1 != null) {
-					FadeOutParticle[] rootomfxs = SpawnedTeleportEffect1.GetComponentsInChildren<FadeOutParticle>();
-					foreach(FadeOutParticle rootomfx in rootomfxs)
+					FadeOutParticle[] partScripts = SpawnedTeleportEffect1.GetComponentsInChildren<FadeOutParticle>();
+					foreach(FadeOutParticle partScript in partScripts)
 					{
-						rootomfx.fadingIn = false;
-						rootomfx.fadingOut = true;
+						partScript.fadingIn = false;
+						partScript.fadingOut = true;
 					}
 				}
 				if (SpawnedTeleportEffect2 != null) {
-					FadeOutParticle[] rootomfxs = SpawnedTeleportEffect2.GetComponentsInChildren<FadeOutParticle>();
-					foreach(FadeOutParticle rootomfx in rootomfxs)
+					FadeOutParticle[] partScripts = SpawnedTeleportEffect2.GetComponentsInChildren<FadeOutParticle>();
+					foreach(FadeOutParticle partScript in partScripts)
 					{
-						rootomfx.fadingIn = false;
-						rootomfx.fadingOut = true;
+						partScript.fadingIn = false;
+						partScript.fadingOut = true;
 					}
 				}
 			}
@@ -1478,28 +1478,28 @@ public class Warden : MonoBehaviour
 		}
 		else{
 			GameObject Sound = (GameObject)Instantiate(Sound3D, spot, transform.rotation);
-			AudioSource alias = Sound.GetComponent<AudioSource>();
-			alias.clip = theSound;
+			AudioSource soundSrc = Sound.GetComponent<AudioSource>();
+			soundSrc.clip = theSound;
 			if (Sound.GetComponent<Destroy>() != null) {
 				Sound.GetComponent<Destroy>().timer = duration;
 			}
 			
 			if (isStep) {
-				alias.minDistance = stepSoundMin;
-				alias.maxDistance = stepSoundMax;
+				soundSrc.minDistance = stepSoundMin;
+				soundSrc.maxDistance = stepSoundMax;
 			}
 			if (minDist != 0) {
-				alias.minDistance = minDist;
-				alias.maxDistance = maxDist;
+				soundSrc.minDistance = minDist;
+				soundSrc.maxDistance = maxDist;
 			}
-			alias.volume = vol * pcscript.soundvol * pcscript.mastervol;
-			alias.Play();
+			soundSrc.volume = vol * pcscript.soundvol * pcscript.mastervol;
+			soundSrc.Play();
 			if (soundFollow) {
 				Sound.transform.parent = gameObject.transform;
 				Sound.GetComponent<Destroy>().timer = 22;
 			}
 			if (theSound == clips[5]) {
-				laughing = alias;
+				laughing = soundSrc;
 			}
 		}
 	}
