@@ -928,11 +928,11 @@ public class Warden : MonoBehaviour
 						
 						if (pointAngle < 10) {
 							
-							float isChasing = 0;
+							float speedIncr = 0;
 							if (isChasingAroundTable) {
-								isChasing =  2;
+								speedIncr =  2;
 							}
-							controller.Move(moveDirection * (speed + isChasing) * Time.deltaTime);
+							controller.Move(moveDirection * (speed + speedIncr) * Time.deltaTime);
 							animation["Run"].AddMixingTransform(Pelvis, true);
 							animation.CrossFade("Run", 0.3f);
 							
@@ -1113,7 +1113,7 @@ public class Warden : MonoBehaviour
 		
 		//end of space checker
 		
-		int stepSound = Random.Range(1, 13);
+		int randStep = Random.Range(1, 13);
 		
 		//If Warden has a shield, then lengthen the timer between steps a lot.
 		if (hasShield) {
@@ -1123,7 +1123,7 @@ public class Warden : MonoBehaviour
 			stepTimer = Random.Range(1f, 2f);
 		}
 		
-		if (stepSound <= 3) {
+		if (randStep <= 3) {
 			stepTimer = Random.Range(5, 8);
 		}
 		stepSpeed = 1.8f;
