@@ -297,15 +297,13 @@ public class Dog : MonoBehaviour {
 		moveDirection2 = transform.TransformDirection(moveDirection2);
 		moveDirection3 = new Vector3(0, -10, 0);
 		moveDirection3 = transform.TransformDirection(moveDirection3);
-		Vector3 pcv = Player.position;
-		Vector3 targetDir = new Vector3(pcv.x, transform.position.y, Player.position.z);
+		Vector3 targetDir = new Vector3(Player.position.x, transform.position.y, Player.position.z);
 		distance = Vector3.Distance(targetDir, transform.position);
 		if(route.Length > 0){
 			if(action != 3){
 				Vector3 SRV;
 				if(action != 5){
-					Vector3 rv = route[currentPoint].position;
-					SRV = new Vector3(rv.x, transform.position.y, route[currentPoint].position.z);
+					SRV = new Vector3(route[currentPoint].position.x, transform.position.y, route[currentPoint].position.z);
 				} else {
 					if(searchPoint < searchRoute.Length){
 						SRV = new Vector3(searchRoute[searchPoint].x, transform.position.y, searchRoute[searchPoint].z);
@@ -317,8 +315,7 @@ public class Dog : MonoBehaviour {
 					targetDistance = Vector3.Distance(SRV, transform.position);
 				}
 			} else {
-				Vector3 NPV = NPTarget.position;
-				Vector3 NPTD = new Vector3(NPV.x, transform.position.y, NPTarget.position.z);
+				Vector3 NPTD = new Vector3(NPTarget.position.x, transform.position.y, NPTarget.position.z);
 				targetDistance = Vector3.Distance(NPTD, transform.position);
 			}
 		}
@@ -604,8 +601,7 @@ public class Dog : MonoBehaviour {
 								checkIfMovingTimer = 5;
 							} else {
 								if(timesDistChecked == 0){
-									Vector3 tv = transform.position;
-									Vector3 dv2 = new Vector3(tv.x, lastSpot.y, transform.position.z);
+									Vector3 dv2 = new Vector3(transform.position.x, lastSpot.y, transform.position.z);
 									float dist3 = Vector3.Distance(lastSpot, dv2); 
 									if(dist3 < 1){
 										checkIfMovingTimer = 2;
@@ -616,8 +612,7 @@ public class Dog : MonoBehaviour {
 										lastSpot = transform.position;
 									}
 								} else {
-									Vector3 tv = transform.position;
-									Vector3 dv2 = new Vector3(tv.x, lastSpot.y, transform.position.z);
+									Vector3 dv2 = new Vector3(transform.position.x, lastSpot.y, transform.position.z);
 									float dist3 = Vector3.Distance(lastSpot, dv2); 
 									if(dist3 < 1){
 										checkIfMovingTimer = 5;
