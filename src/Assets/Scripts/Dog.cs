@@ -297,8 +297,8 @@ public class Dog : MonoBehaviour {
 		moveDirection2 = transform.TransformDirection(moveDirection2);
 		moveDirection3 = new Vector3(0, -10, 0);
 		moveDirection3 = transform.TransformDirection(moveDirection3);
-		Vector3 targetDir = new Vector3(Player.position.x, transform.position.y, Player.position.z);
-		distance = Vector3.Distance(targetDir, transform.position);
+		Vector3 flatPlayerPos = new Vector3(Player.position.x, transform.position.y, Player.position.z);
+		distance = Vector3.Distance(flatPlayerPos, transform.position);
 		if(route.Length > 0){
 			if(action != 3){
 				Vector3 SRV;
@@ -391,60 +391,60 @@ public class Dog : MonoBehaviour {
 					RaycastHit hit3;
 					if (Physics.CapsuleCast(CoverCheck.position + (Vector3.up * 0.1f), CoverCheck.position - (Vector3.up * 0.1f), 0.1f, CoverCheck.forward, out hit3, limit, coverAndPlayerMask)) {
 						if(hit3.transform.root.gameObject.name == "Player"){
-							bool useCover = true;
-							bool crouchCheat = false;
+							bool canSee = true;
+							bool seenFromSide = false;
 							if(PCAngle < 100 && PCAngle >= 80){
-								float crouchPower = 1;
+								float closeness = 1;
 								if(distance < 20){
-									crouchPower = 1 - (distance / 20);
+									closeness = 1 - (distance / 20);
 								} else {
-									crouchPower = 0;
+									closeness = 0;
 								}
-								float ammountCrouched = 1;
+								float edgeFactor = 1;
 								if(PCAngle < 100){
-									ammountCrouched = 1 - ((PCAngle - 80) / 20);
+									edgeFactor = 1 - ((PCAngle - 80) / 20);
 								} else {
-									crouchPower = 0;
+									closeness = 0;
 								}
 								if(pcscript.speed == 5){
 									if(pcscript.moving || pcscript.jumping){
-										ammountCrouched *= 1.5f;
+										edgeFactor *= 1.5f;
 									}
 								}
-								if(crouchPower + ammountCrouched >= 1){
-									crouchCheat = true;
+								if(closeness + edgeFactor >= 1){
+									seenFromSide = true;
 								} else {
-									crouchCheat = false;
+									seenFromSide = false;
 								}
 								
 								if(pcscript.transform.position.y - transform.position.y > 4){
-									crouchCheat = false;
+									seenFromSide = false;
 								}
 							}
-							if(PCAngle < 80 || crouchCheat){
-								useCover = true;
+							if(PCAngle < 80 || seenFromSide){
+								canSee = true;
 								if(distance >= 8 || pcscript.speed != 5 || (!pcscript.moving && !pcscript.jumping)){
 									float heightDiff = pcscript.transform.position.y - transform.position.y;
 									if(distance <= 5 && heightDiff > 3.5){
-										useCover = false;
+										canSee = false;
 									} else if(distance > 5 && distance <= 8 && heightDiff > 4.5){
-										useCover = false;
+										canSee = false;
 									} else if(distance > 8 && heightDiff > 5.5){
-										useCover = false;
+										canSee = false;
 									}
 								}
 							} else {
 								if(distance < 8 && pcscript.speed == 5){
 									if(pcscript.moving || pcscript.jumping){
-										useCover = true;
+										canSee = true;
 									} else {
-										useCover = false;
+										canSee = false;
 									}
 								} else {
-									useCover = false;
+									canSee = false;
 								}
 							}
-							if(useCover){
+							if(canSee){
 								
 								if(action != 2 && action != 3){
 									if(isSpecial){
