@@ -1032,26 +1032,26 @@ public class Dog : MonoBehaviour {
 	}
 	
 	void checkForGuards(){
-		RaycastHit hit99;
-		if(Physics.Raycast(sideCheck.position, sideCheck.forward, out hit99, 5, controllerMask)){
-			float ev = Quaternion.Angle(transform.rotation, hit99.collider.gameObject.transform.rotation);
-			bool isHeiling = false;
-			if(hit99.collider.gameObject.GetComponent<Guard>() != null && hit99.collider.gameObject.GetComponent<Guard>().action == 6){
-				isHeiling = true;
+		RaycastHit hit;
+		if(Physics.Raycast(sideCheck.position, sideCheck.forward, out hit, 5, controllerMask)){
+			float guardAngle = Quaternion.Angle(transform.rotation, hit.collider.gameObject.transform.rotation);
+			bool guardIsIdle = false;
+			if(hit.collider.gameObject.GetComponent<Guard>() != null && hit.collider.gameObject.GetComponent<Guard>().action == 6){
+				guardIsIdle = true;
 			}
-			if(hit99.collider.gameObject.GetComponent<Warden>() != null && hit99.collider.gameObject.GetComponent<Warden>().action == 6){
-				isHeiling = true;
+			if(hit.collider.gameObject.GetComponent<Warden>() != null && hit.collider.gameObject.GetComponent<Warden>().action == 6){
+				guardIsIdle = true;
 			}
-			if(ev > 45 || isHeiling){
+			if(guardAngle > 45 || guardIsIdle){
 				bool findClearSpot = true;
 				GameObject tempTurn = Instantiate(PointHolder, sideCheck.position, sideCheck.rotation) as GameObject;
 				tempTurn.transform.Translate(tempTurn.transform.right);
 				tempTurn.AddComponent<Destroy>();
 				tempTurn.GetComponent<Destroy>().timer = 2;
-				if(Physics.Raycast(sideCheck.position, transform.right, out hit99, 2, StepMask)){
+				if(Physics.Raycast(sideCheck.position, transform.right, out hit, 2, StepMask)){
 					findClearSpot = false;
 				} else {
-					if(Physics.Raycast(tempTurn.transform.position, tempTurn.transform.forward, out hit99, 3, StepMask)){
+					if(Physics.Raycast(tempTurn.transform.position, tempTurn.transform.forward, out hit, 3, StepMask)){
 						findClearSpot = false;
 					}
 				}
@@ -1094,15 +1094,15 @@ public class Dog : MonoBehaviour {
 	public void HearSound(Vector3 spot, GameObject nav){
 		if(!isSpecial){
 			if((action != 5 && action != 2 && action != 4) || isLooking){
-				float distance = 0;
+				float height = 0;
 				if(transform.position.y > spot.y){
-					distance = transform.position.y - spot.y;
+					height = transform.position.y - spot.y;
 				} else if(transform.position.y < spot.y){
 					if(transform.position.y < spot.y - 5){
-						distance = 6;
+						height = 6;
 					}
 				}
-				if(distance < 5){
+				if(height < 5){
 					MakePath(spot);
 					searchPoint = 0;
 					action = 5;
