@@ -102,15 +102,15 @@ public class EnemyMelee : MonoBehaviour {
                 parts[i].gameObject.GetComponent<Destroy>().timer = 10;
                 parts[i].gameObject.GetComponent<Rigidbody>().isKinematic = false;
                 parts[i].renderer.enabled = true;
-                float mass = Random.Range(0.8f, 1.2f);
+                float randomSpeed = Random.Range(0.8f, 1.2f);
                 float upForce = Random.Range(-0.4f, 0.4f);
                 float rotForceX = Random.Range(-0.8f, 0.8f);
                 float rotForceY = Random.Range(-0.8f, 0.8f);
                 float rotForceZ = Random.Range(-0.8f, 0.8f);
                 Vector3 rotForce = new Vector3(rotForceX, rotForceY, rotForceZ);
-                Vector3 forc = dir + Vector3.up * upForce;
-                float force = 100f * mass;
-                parts[i].AddForce(forc * force);
+                Vector3 forceDir = dir + Vector3.up * upForce;
+                float force = 100f * randomSpeed;
+                parts[i].AddForce(forceDir * force);
                 parts[i].AddTorque(rotForce * 200);
             }
         }
