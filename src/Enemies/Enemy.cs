@@ -215,7 +215,7 @@ public class Enemy : MonoBehaviour {
 
     public bool isAggro()
     {
-        bool Cull = false;
+        bool aggro = false;
         if (gameObject.GetComponent<Guard>() != null)
         {
             Guard gScr = gameObject.GetComponent<Guard>();
@@ -224,7 +224,7 @@ public class Enemy : MonoBehaviour {
             && gScr.action != 5
             && gScr.action != 6)
             {
-                Cull = true;
+                aggro = true;
             }
         }
         else if (gameObject.GetComponent<GridBug>() != null)
@@ -232,7 +232,7 @@ public class Enemy : MonoBehaviour {
             GridBug bugScr = gameObject.GetComponent<GridBug>();
             if (bugScr.action == 2)
             {
-                Cull = true;
+                aggro = true;
             }
         }
         else if (gameObject.GetComponent<ExtinguisherMimic>() != null)
@@ -240,7 +240,7 @@ public class Enemy : MonoBehaviour {
             ExtinguisherMimic gScr = gameObject.GetComponent<ExtinguisherMimic>();
             if (gScr.isRevealed)
             {
-                Cull = true;
+                aggro = true;
             }
         }
         else if (gameObject.GetComponent<Warden>() != null)
@@ -251,10 +251,10 @@ public class Enemy : MonoBehaviour {
             && gScr.action != 5
             && gScr.action != 6)
             {
-                Cull = true;
+                aggro = true;
             }
         }
-        return Cull;
+        return aggro;
     }
 
     public void WakeUp()
