@@ -92,14 +92,14 @@ public class Projectile : MonoBehaviour {
 			rigids[i].renderer.enabled = true;
 			float Rand = Random.Range(0.8f, 1.2f);
 			
-			float randY = Random.Range(-0.4f, 0.4f);
+			float randUp = Random.Range(-0.4f, 0.4f);
 			float randX = Random.Range(-0.8f, 0.8f);
+			float randY = Random.Range(-0.8f, 0.8f);
 			float randZ = Random.Range(-0.8f, 0.8f);
-			float randW = Random.Range(-0.8f, 0.8f);
 			
-			Vector3 randRot = new Vector3(randX, randZ, randW);
+			Vector3 randRot = new Vector3(randX, randY, randZ);
 			
-			Vector3 dirs = dir + Vector3.up * randY;
+			Vector3 dirs = dir + Vector3.up * randUp;
 			
 			float thisForce = 100 * Rand;
 			rigids[i].AddForce(dirs * thisForce);
