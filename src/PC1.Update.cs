@@ -149,7 +149,7 @@ public partial class PC1 : MonoBehaviour
 			Screen.lockCursor = false;
 			menu = 9;
 		}
-		if (Input.GetKeyDown((KeyCode)Pause) && isShellTalking == false && isPaused == true && dead == false && isPreLoad == false)
+		if (Input.GetKeyDown(Pause) && isShellTalking == false && isPaused == true && dead == false && isPreLoad == false)
 		{
 			if (menu == 0)
 			{
@@ -280,7 +280,7 @@ public partial class PC1 : MonoBehaviour
 		if (DFELogo.activeSelf || DTGLogo.activeSelf || ROOTLogo.activeSelf)
 		{
 			logoTimer -= (1 * Time.deltaTime);
-			if (logoTimer <= 0 || Input.GetKeyDown((KeyCode)Shoot))
+			if (logoTimer <= 0 || Input.GetKeyDown(Shoot))
 			{
 				if (DFELogo.activeSelf)
 				{
@@ -501,7 +501,7 @@ public partial class PC1 : MonoBehaviour
 				talkAtStart = false;
 			}
 		}
-		if (Input.GetKeyDown((KeyCode)Shoot) || Input.GetKeyDown((KeyCode)jump) || CurrentLevel == -20 && isEOF && Input.anyKeyDown)
+		if (Input.GetKeyDown(Shoot) || Input.GetKeyDown(jump) || CurrentLevel == -20 && isEOF && Input.anyKeyDown)
 		{
 			if (isNewTalk <= 0 && isShellTalking)
 			{
@@ -654,7 +654,7 @@ public partial class PC1 : MonoBehaviour
 			{
 				ActivateFreeCam();
 			}
-			if (Input.GetKeyDown((KeyCode)Holler))
+			if (Input.GetKeyDown(Holler))
 			{
 				MakeSound(transform, 30);
 				MakeNoise(transform.position, false, 0.5f, sounds[17], false);
@@ -933,7 +933,7 @@ public partial class PC1 : MonoBehaviour
 						shellRend.enabled = false;
 					}
 				}
-				if (Input.GetKeyDown((KeyCode)use) && isDodging == false)
+				if (Input.GetKeyDown(use) && isDodging == false)
 				{
 					UseObject();
 					if (!isCarrying)
@@ -961,7 +961,7 @@ public partial class PC1 : MonoBehaviour
 				{
 					checkForWall();
 				}
-				if (Input.GetKey((KeyCode)tap) && isDodging == false && weaponDown == false)
+				if (Input.GetKey(tap) && isDodging == false && weaponDown == false)
 				{
 					if (weapon == 2)
 					{
@@ -980,11 +980,11 @@ public partial class PC1 : MonoBehaviour
 						HardStopReload();
 					}
 				}
-				if (Input.GetKey((KeyCode)LeanLeft) && lean != 2 && isDodging == false)
+				if (Input.GetKey(LeanLeft) && lean != 2 && isDodging == false)
 				{
 					LeanL();
 				}
-				else if (Input.GetKey((KeyCode)LeanRight) && lean != 1 && isDodging == false)
+				else if (Input.GetKey(LeanRight) && lean != 1 && isDodging == false)
 				{
 					LeanR();
 				}
@@ -1037,7 +1037,7 @@ public partial class PC1 : MonoBehaviour
 				{
 					RunByDefault = false;
 				}
-				if (Input.GetKeyDown((KeyCode)toggleSpeed) && isSneakToggle == true)
+				if (Input.GetKeyDown(toggleSpeed) && isSneakToggle == true)
 				{
 					if (isRunning == true)
 					{
@@ -1065,7 +1065,7 @@ public partial class PC1 : MonoBehaviour
 				}
 				if (isSneakToggle == false)
 				{
-					if (Input.GetKey((KeyCode)toggleSpeed) == true)
+					if (Input.GetKey(toggleSpeed) == true)
 					{
 						if (RunByDefault == true)
 						{
@@ -1125,11 +1125,11 @@ public partial class PC1 : MonoBehaviour
 						{
 							Carry();
 						}
-						if (Input.GetKeyDown((KeyCode)Shoot))
+						if (Input.GetKeyDown(Shoot))
 						{
 							Throw();
 						}
-						if (Input.GetKeyDown((KeyCode)Drop))
+						if (Input.GetKeyDown(Drop))
 						{
 							DropItem();
 						}
@@ -1137,7 +1137,7 @@ public partial class PC1 : MonoBehaviour
 				}
 				if (isCrouchToggle == true)
 				{
-					if (Input.GetKeyDown((KeyCode)crouch) && isDodging == false)
+					if (Input.GetKeyDown(crouch) && isDodging == false)
 					{
 						if (crouching)
 						{
@@ -1149,7 +1149,7 @@ public partial class PC1 : MonoBehaviour
 						}
 					}
 				}
-				else if (Input.GetKey((KeyCode)crouch))
+				else if (Input.GetKey(crouch))
 				{
 					crouching = true;
 				}
@@ -1157,7 +1157,7 @@ public partial class PC1 : MonoBehaviour
 				{
 					crouching = false;
 				}
-				if (Input.GetKeyDown((KeyCode)Pause) && isPaused == false && justUnpaused == false && FadeFromBlack.activeSelf == false && OpeningSequence == false)
+				if (Input.GetKeyDown(Pause) && isPaused == false && justUnpaused == false && FadeFromBlack.activeSelf == false && OpeningSequence == false)
 				{
 					if (LevelHeader.activeSelf)
 					{
@@ -1209,9 +1209,9 @@ public partial class PC1 : MonoBehaviour
 						classicTheme.SetActive(true);
 					}
 				}
-				if (Input.GetKeyDown((KeyCode)Dodge) && dodgeDelay <= 0 && isDodging == false && cc.height == normalHeight && jumping == false && staggering == false)
+				if (Input.GetKeyDown(Dodge) && dodgeDelay <= 0 && isDodging == false && cc.height == normalHeight && jumping == false && staggering == false)
 				{
-					if (Input.GetKey((KeyCode)right) || Input.GetKey((KeyCode)left))
+					if (Input.GetKey(right) || Input.GetKey(left))
 					{
 						dodgeDelay = .5f;
 						MakeNoise(transform.position, false, 0.3f, sounds[14], false);
@@ -1235,11 +1235,11 @@ public partial class PC1 : MonoBehaviour
 						DodgeHolder = (GameObject)Instantiate(MoveHolder, transform.position, transform.rotation);
 						DodgeHolder.transform.Rotate(Vector3.up * 90);
 						DodgeHolder.name = "DodgeHolder";
-						if (Input.GetKey((KeyCode)right))
+						if (Input.GetKey(right))
 						{
 							DodgeHolder.transform.Rotate(Vector3.up * 90);
 						}
-						else if (Input.GetKey((KeyCode)left))
+						else if (Input.GetKey(left))
 						{
 							DodgeHolder.transform.Rotate(Vector3.up * -90);
 						}
@@ -1341,7 +1341,7 @@ public partial class PC1 : MonoBehaviour
 					GameObject HoldObj = (GameObject)Instantiate(MoveHolder, transform.position, transform.rotation);
 					moveHold = HoldObj.transform;
 				}
-				if (Input.GetKeyDown((KeyCode)jump) && jumping == false && isDodging == false && sliding == false)
+				if (Input.GetKeyDown(jump) && jumping == false && isDodging == false && sliding == false)
 				{
 					if (isRolling == false || canJump)
 					{
@@ -1372,7 +1372,7 @@ public partial class PC1 : MonoBehaviour
 							MakeNoise(transform.position, false, 0.5f, jumpSound, false);
 							if (justRolled > 0)
 							{
-								if ((rollDir == 1 && Input.GetKey((KeyCode)forward) || rollDir == 3 && Input.GetKey((KeyCode)back) || rollDir == 2 && Input.GetKey((KeyCode)right) || rollDir == 4 && Input.GetKey((KeyCode)left)))
+								if ((rollDir == 1 && Input.GetKey(forward) || rollDir == 3 && Input.GetKey(back) || rollDir == 2 && Input.GetKey(right) || rollDir == 4 && Input.GetKey(left)))
 								{
 									rollJump = true;
 									Jump = 1.4f;
@@ -1444,17 +1444,17 @@ public partial class PC1 : MonoBehaviour
 					xMove = 0;
 					zMove = 0;
 				}
-				if (Input.GetKey((KeyCode)forward) || Input.GetKey((KeyCode)back))
+				if (Input.GetKey(forward) || Input.GetKey(back))
 				{
 					if (isDodging == false && specialLook == false && isRolling == false && sliding == false)
 					{
 						if (jumping == false)
 						{
-							if (Input.GetKey((KeyCode)forward))
+							if (Input.GetKey(forward))
 							{
 								xMove = 1;
 							}
-							if (Input.GetKey((KeyCode)back))
+							if (Input.GetKey(back))
 							{
 								xMove = -1;
 							}
@@ -1486,7 +1486,7 @@ public partial class PC1 : MonoBehaviour
 							}
 							if (moveAngle <= 90)
 							{
-								if (Input.GetKey((KeyCode)forward))
+								if (Input.GetKey(forward))
 								{
 									if (xMove < 1)
 									{
@@ -1497,7 +1497,7 @@ public partial class PC1 : MonoBehaviour
 										zMove += 1.2f * dif * Time.deltaTime;
 									}
 								}
-								if (Input.GetKey((KeyCode)back))
+								if (Input.GetKey(back))
 								{
 									if (xMove > -1)
 									{
@@ -1511,7 +1511,7 @@ public partial class PC1 : MonoBehaviour
 							}
 							else if (moveAngle > 90)
 							{
-								if (Input.GetKey((KeyCode)forward))
+								if (Input.GetKey(forward))
 								{
 									if (xMove < 1)
 									{
@@ -1522,7 +1522,7 @@ public partial class PC1 : MonoBehaviour
 										zMove += 1.2f * dif * Time.deltaTime;
 									}
 								}
-								if (Input.GetKey((KeyCode)back))
+								if (Input.GetKey(back))
 								{
 									if (xMove > -1)
 									{
@@ -1537,17 +1537,17 @@ public partial class PC1 : MonoBehaviour
 						}
 					}
 				}
-				if (Input.GetKey((KeyCode)left) || Input.GetKey((KeyCode)right))
+				if (Input.GetKey(left) || Input.GetKey(right))
 				{
 					if (isDodging == false && specialLook == false && isRolling == false && sliding == false)
 					{
 						if (jumping == false)
 						{
-							if (Input.GetKey((KeyCode)left))
+							if (Input.GetKey(left))
 							{
 								zMove = 1;
 							}
-							if (Input.GetKey((KeyCode)right))
+							if (Input.GetKey(right))
 							{
 								zMove = -1;
 							}
@@ -1579,7 +1579,7 @@ public partial class PC1 : MonoBehaviour
 							}
 							if (moveAngle <= 90)
 							{
-								if (Input.GetKey((KeyCode)left))
+								if (Input.GetKey(left))
 								{
 									if (xMove < 1)
 									{
@@ -1590,7 +1590,7 @@ public partial class PC1 : MonoBehaviour
 										zMove += 1.2f * dif2 * Time.deltaTime;
 									}
 								}
-								if (Input.GetKey((KeyCode)right))
+								if (Input.GetKey(right))
 								{
 									if (xMove > -1)
 									{
@@ -1604,7 +1604,7 @@ public partial class PC1 : MonoBehaviour
 							}
 							else if (moveAngle > 90)
 							{
-								if (Input.GetKey((KeyCode)left))
+								if (Input.GetKey(left))
 								{
 									if (xMove < 1)
 									{
@@ -1615,7 +1615,7 @@ public partial class PC1 : MonoBehaviour
 										zMove += 1.2f * dif2 * Time.deltaTime;
 									}
 								}
-								if (Input.GetKey((KeyCode)right))
+								if (Input.GetKey(right))
 								{
 									if (xMove > -1)
 									{
@@ -1716,7 +1716,7 @@ public partial class PC1 : MonoBehaviour
 						delay = 0;
 					}
 				}
-				if (Input.GetKeyDown((KeyCode)Shoot) && isDisarmed == false && isDodging == false && delay <= 0)
+				if (Input.GetKeyDown(Shoot) && isDisarmed == false && isDodging == false && delay <= 0)
 				{
 					if (clip[weapon] > 0 || weapon == 1)
 					{
@@ -1742,7 +1742,7 @@ public partial class PC1 : MonoBehaviour
 						}
 					}
 				}
-				if (Input.GetKeyDown((KeyCode)Melee) && isDisarmed == false && delay <= 0 && lean == 0 && isDodging == false && isCarrying == false && leganim.animation.IsPlaying("Stomp") == false && leganim.animation.IsPlaying("Kick") == false)
+				if (Input.GetKeyDown(Melee) && isDisarmed == false && delay <= 0 && lean == 0 && isDodging == false && isCarrying == false && leganim.animation.IsPlaying("Stomp") == false && leganim.animation.IsPlaying("Kick") == false)
 				{
 					if (weapon == 2)
 					{
@@ -1781,7 +1781,7 @@ public partial class PC1 : MonoBehaviour
 						HardStopReload();
 					}
 				}
-				if (Input.GetAxis("WeaponScroll") > 0 || Input.GetKeyDown((KeyCode)NextWheel))
+				if (Input.GetAxis("WeaponScroll") > 0 || Input.GetKeyDown(NextWheel))
 				{
 					if (!weaponDown && isDodging == false)
 					{
@@ -1819,7 +1819,7 @@ public partial class PC1 : MonoBehaviour
 						}
 					}
 				}
-				else if (Input.GetAxis("WeaponScroll") < 0 || Input.GetKeyDown((KeyCode)PreviousWheel))
+				else if (Input.GetAxis("WeaponScroll") < 0 || Input.GetKeyDown(PreviousWheel))
 				{
 					if (!weaponDown && isDodging == false)
 					{
@@ -1860,7 +1860,7 @@ public partial class PC1 : MonoBehaviour
 				if (delay <= 0 && !weaponDown && isDodging == false)
 				{
 					int oldWeapon = weaponSwitch;
-					if (Input.GetKeyDown((KeyCode)weapon1))
+					if (Input.GetKeyDown(weapon1))
 					{
 						weaponSwitch = 1;
 						if (weapon == 2)
@@ -1874,7 +1874,7 @@ public partial class PC1 : MonoBehaviour
 					}
 					else
 					{
-						if (Input.GetKeyDown((KeyCode)weapon2) && hasPistol && availableWeapons > 1)
+						if (Input.GetKeyDown(weapon2) && hasPistol && availableWeapons > 1)
 						{
 							weaponSwitch = 2;
 							if (weapon == 1)
@@ -1888,7 +1888,7 @@ public partial class PC1 : MonoBehaviour
 						}
 						else
 						{
-							if (Input.GetKeyDown((KeyCode)weapon3) && hasShotgun && availableWeapons > 2)
+							if (Input.GetKeyDown(weapon3) && hasShotgun && availableWeapons > 2)
 							{
 								weaponSwitch = 3;
 								if (weapon == 1)
@@ -1907,7 +1907,7 @@ public partial class PC1 : MonoBehaviour
 						HardStopReload();
 					}
 				}
-				if (Input.GetKeyDown((KeyCode)reload) && ammo[weapon] > clip[weapon] && ammo[weapon] > 0 && clip[weapon] < clipSize[weapon] && reloading == false && !weaponDown)
+				if (Input.GetKeyDown(reload) && ammo[weapon] > clip[weapon] && ammo[weapon] > 0 && clip[weapon] < clipSize[weapon] && reloading == false && !weaponDown)
 				{
 					if (weapon == 2)
 					{
@@ -1923,7 +1923,7 @@ public partial class PC1 : MonoBehaviour
 						isLoadingShotgun = true;
 					}
 				}
-				if (Input.GetKeyDown((KeyCode)crouch))
+				if (Input.GetKeyDown(crouch))
 				{
 					lookHeight1 = look.position.y;
 					Vector3 fwd = transform.TransformDirection(0, -1, 0);
@@ -2088,7 +2088,7 @@ public partial class PC1 : MonoBehaviour
 							cc.height = normalHeight;
 						}
 					}
-					if (Input.GetKeyUp((KeyCode)crouch))
+					if (Input.GetKeyUp(crouch))
 					{
 						Vector3 fwd = transform.TransformDirection(0, -1, 0);
 						if (Physics.Raycast(transform.position, fwd, out hit, 5, GunMask) && hit.collider.rigidbody != null)
