@@ -60,7 +60,7 @@ public partial class PC1 : MonoBehaviour
     private void CheckForEnemyAndSetMeter()
     {
         RaycastHit raycastHit;
-        if (healthWindow.activeSelf && Physics.Raycast(aimNode.position, aimNode.forward, out raycastHit, 500f, (int)GunMask) && raycastHit.collider.transform.root.gameObject.GetComponent<Enemy>() != null)
+        if (healthWindow.activeSelf && Physics.Raycast(aimNode.position, aimNode.forward, out raycastHit, 500f, GunMask) && raycastHit.collider.transform.root.gameObject.GetComponent<Enemy>() != null)
         {
             GameObject target = raycastHit.collider.transform.root.gameObject;
             if (target.GetComponent<Guard>() != null)
@@ -360,7 +360,7 @@ public partial class PC1 : MonoBehaviour
     {
         if (this.CurrentLevel != 9)
         {
-            Collider[] nearby = Physics.OverlapSphere(base.transform.position, 100f, (int)this.controllerMask);
+            Collider[] nearby = Physics.OverlapSphere(base.transform.position, 100f, this.controllerMask);
             bool enemyAggro = false;
             for (int i = 0; i < nearby.Length; i++)
             {
@@ -623,7 +623,7 @@ public partial class PC1 : MonoBehaviour
         float stun = 5f;
 
         RaycastHit raycastHit;
-        if (Physics.Raycast(aimNode.position, aimNode.forward, out raycastHit, 1000f, (int)GunMask))
+        if (Physics.Raycast(aimNode.position, aimNode.forward, out raycastHit, 1000f, GunMask))
         {
             GameObject tracer = UnityEngine.Object.Instantiate(Line, aimNode.position, aimNode.rotation) as GameObject;
             tracer.GetComponent<LineRenderer>().SetPosition(0, muzzle[weapon].position);
@@ -715,7 +715,7 @@ public partial class PC1 : MonoBehaviour
             }
             Vector3 direction = this.aimNode.TransformDirection(x, y, 1f);
             RaycastHit raycastHit;
-            if (Physics.Raycast(aimNode.position, direction, out raycastHit, 1000f, (int)this.GunMask))
+            if (Physics.Raycast(aimNode.position, direction, out raycastHit, 1000f, this.GunMask))
             {
                 SpawnHitEffect(raycastHit.point, raycastHit.normal, 1, false);
                 GameObject tracer = UnityEngine.Object.Instantiate(Line, aimNode.position, aimNode.rotation) as GameObject;
@@ -789,8 +789,8 @@ public partial class PC1 : MonoBehaviour
         {
             GameObject spark = UnityEngine.Object.Instantiate(this.HitEffect, hitPoint, Quaternion.identity) as GameObject;
             spark.transform.LookAt(this.aimNode);
-            float x = (float)UnityEngine.Random.Range(-30, 30);
-            float y = (float)UnityEngine.Random.Range(-30, 30);
+            float x = UnityEngine.Random.Range(-30, 30);
+            float y = UnityEngine.Random.Range(-30, 30);
             spark.transform.Rotate(new Vector3(x, y, 0f));
         }
     }
