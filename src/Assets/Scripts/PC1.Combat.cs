@@ -854,15 +854,13 @@ public partial class PC1 : MonoBehaviour
     {
         if (!this.isLoadingShotgun)
         {
-            Vector3 localPosition = this.aimNode.localPosition;
-            if (localPosition.y > this.camL.localPosition.y)
+            if (this.aimNode.localPosition.y > this.camL.localPosition.y)
             {
                 this.aimNode.Translate(this.aimNode.right * -2.6f * Time.deltaTime, Space.World);
             }
             else
             {
-                Vector3 localPosition2 = this.aimNode.localPosition;
-                if (localPosition2.y < this.camL.localPosition.y)
+                if (this.aimNode.localPosition.y < this.camL.localPosition.y)
                 {
                     this.aimNode.localPosition = new Vector3(this.aimNode.localPosition.x, this.camL.localPosition.y, this.aimNode.localPosition.z);
                 }
