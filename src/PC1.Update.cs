@@ -2013,8 +2013,7 @@ public partial class PC1 : MonoBehaviour
 									}
 									else
 									{
-										Vector3 lookPos = lookNode1.position;
-										float height = lookPos.y - look.position.y;
+										float height = lookNode1.position.y - look.position.y;
 										if (jumping == true)
 										{
 											cc.Move(new Vector3(0, height * -1, 0));
