@@ -2030,32 +2030,32 @@ public partial class PC1 : MonoBehaviour
 												cc.Move(new Vector3(0, diff, 0));
 											}
 										}
-										float zeh = CastToGround();
-										if (zeh < 1.8f)
+										float groundDist = CastToGround();
+										if (groundDist < 1.8f)
 										{
-											cc.Move(new Vector3(0, 1.8f - zeh + .01f, 0));
-											float zeh2 = CastToGround();
-											if (zeh2 < 1.8f)
+											cc.Move(new Vector3(0, 1.8f - groundDist + .01f, 0));
+											float groundDist2 = CastToGround();
+											if (groundDist2 < 1.8f)
 											{
-												if (1.8f - zeh2 < .05f)
+												if (1.8f - groundDist2 < .05f)
 												{
 													cc.Move(new Vector3(0, .052f, 0));
 												}
-												else if (1.8f - zeh2 < .1f)
+												else if (1.8f - groundDist2 < .1f)
 												{
 													cc.Move(new Vector3(0, .12f, 0));
 												}
-												else if (1.8f - zeh2 < .2f)
+												else if (1.8f - groundDist2 < .2f)
 												{
 													cc.Move(new Vector3(0, .22f, 0));
 												}
-												else if (1.8f - zeh2 < .5f)
+												else if (1.8f - groundDist2 < .5f)
 												{
 													cc.Move(new Vector3(0, .52f, 0));
 												}
 												else
 												{
-													cc.Move(new Vector3(0, 1.8f - zeh2 + .02f, 0));
+													cc.Move(new Vector3(0, 1.8f - groundDist2 + .02f, 0));
 												}
 											}
 										}

@@ -696,12 +696,12 @@ public partial class PC1 : MonoBehaviour
         }
         PlayerPrefs.SetInt("Detections", Detections);
         PlayerPrefs.SetFloat("LevelRunTime", LevelRunTime);
-        KillPlane KilN = GameObject.Find("KillPlane").GetComponent<KillPlane>();
-        if (KilN != null)
+        KillPlane killPlane = GameObject.Find("KillPlane").GetComponent<KillPlane>();
+        if (killPlane != null)
         {
-            if (KilN.Destination != null && KilN.Destination2 != null)
+            if (killPlane.Destination != null && killPlane.Destination2 != null)
             {
-                KilN.Destination = KilN.Destination2;
+                killPlane.Destination = killPlane.Destination2;
             }
         }
     }

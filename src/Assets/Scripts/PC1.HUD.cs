@@ -61,9 +61,9 @@ public partial class PC1 : MonoBehaviour {
 
 								ammoText.text = "" + ammoAmount;
 
-								float roundTo2 = clip[weapon];
-								float roundTo3 = clipSize[weapon];
-								ammoMeter.localScale = new Vector3(roundTo2 / roundTo3, ammoMeter.localScale.y, ammoMeter.localScale.z);
+								float clipAmount = clip[weapon];
+								float clipMax = clipSize[weapon];
+								ammoMeter.localScale = new Vector3(clipAmount / clipMax, ammoMeter.localScale.y, ammoMeter.localScale.z);
 
 							} else if (weapon == 1) {
 								ammoMeter.localScale = new Vector3(1f, 1f, 1f);
