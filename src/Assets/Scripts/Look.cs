@@ -32,8 +32,8 @@ using System.Collections;public class Look : MonoBehaviour {
             if (RotXY == RotationAxis.MouseX)
             {
                 RotationX += Input.GetAxis("Mouse X") * SensX;
-                Quaternion Roatat = Quaternion.AngleAxis(RotationX, Vector3.up);
-                transform.localRotation = OriginalRotation * Roatat;
+                Quaternion rotation = Quaternion.AngleAxis(RotationX, Vector3.up);
+                transform.localRotation = OriginalRotation * rotation;
             }
 
             if (RotXY == RotationAxis.MouseY)
@@ -50,18 +50,18 @@ using System.Collections;public class Look : MonoBehaviour {
 
 
                 RotationY = ClampAngle(RotationY, MinY, MaxY);
-                Quaternion Roatat;
+                Quaternion rotation;
 
                 if (GameObject.Find("Player") != null)
                 {
-                    Roatat = Quaternion.AngleAxis(RotationY, Vector3.forward);
+                    rotation = Quaternion.AngleAxis(RotationY, Vector3.forward);
                 }
                 else
                 {
-                    Roatat = Quaternion.AngleAxis(RotationY, Vector3.right);
+                    rotation = Quaternion.AngleAxis(RotationY, Vector3.right);
                 }
                 
-                transform.localRotation = OriginalRotation * Roatat;
+                transform.localRotation = OriginalRotation * rotation;
                 
             }
         }
