@@ -90,72 +90,72 @@ public partial class PC1 : MonoBehaviour
             else if (target.GetComponent<Warden>() != null)
             {
                 Warden warden = target.GetComponent<Warden>();
-                string newAlert2 = "ALERT LEVEL : PATROLING";
+                string newAlert = "ALERT LEVEL : PATROLING";
                 if (warden.action == 1)
                 {
-                    newAlert2 = "ALERT LEVEL : PATROLING";
+                    newAlert = "ALERT LEVEL : PATROLING";
                 }
                 else if (warden.action == 6)
                 {
-                    newAlert2 = "ALERT LEVEL : IDLE";
+                    newAlert = "ALERT LEVEL : IDLE";
                 }
                 else if (warden.action == 2)
                 {
-                    newAlert2 = "ALERT LEVEL : HOSTILE";
+                    newAlert = "ALERT LEVEL : HOSTILE";
                 }
                 else if (warden.action == 5)
                 {
-                    newAlert2 = "ALERT LEVEL : SEARCHING";
+                    newAlert = "ALERT LEVEL : SEARCHING";
                 }
-                this.SetEnemyMeter(warden.EnemyName, warden.health, newAlert2, warden.maxHealth);
+                this.SetEnemyMeter(warden.EnemyName, warden.health, newAlert, warden.maxHealth);
                 this.CurrentEnemy = target.GetComponent<Enemy>();
                 this.EnemyMeterTimer = 5f;
             }
             else if (target.GetComponent<Orc>() != null)
             {
                 Orc orc = target.GetComponent<Orc>();
-                string newAlert3 = "ALERT LEVEL : PATROLING";
+                string newAlert = "ALERT LEVEL : PATROLING";
                 if (!orc.isConscious)
                 {
-                    newAlert3 = "ALERT LEVEL : NOT RESPONDING";
+                    newAlert = "ALERT LEVEL : NOT RESPONDING";
                 }
                 else if (orc.action == 1)
                 {
-                    newAlert3 = "ALERT LEVEL : PATROLING";
+                    newAlert = "ALERT LEVEL : PATROLING";
                 }
                 else if (orc.action == 6)
                 {
-                    newAlert3 = "ALERT LEVEL : IDLE";
+                    newAlert = "ALERT LEVEL : IDLE";
                 }
                 else if (orc.action == 2)
                 {
-                    newAlert3 = "ALERT LEVEL : HOSTILE";
+                    newAlert = "ALERT LEVEL : HOSTILE";
                 }
                 else if (orc.action == 5)
                 {
-                    newAlert3 = "ALERT LEVEL : SEARCHING";
+                    newAlert = "ALERT LEVEL : SEARCHING";
                 }
-                this.SetEnemyMeter(orc.EnemyName, orc.health, newAlert3, orc.maxHealth);
+                this.SetEnemyMeter(orc.EnemyName, orc.health, newAlert, orc.maxHealth);
                 this.CurrentEnemy = target.GetComponent<Enemy>();
                 this.EnemyMeterTimer = 5f;
             }
             else if (target.GetComponent<GridBug>() != null)
             {
                 GridBug gridBug = target.GetComponent<GridBug>();
-                string newAlert4 = "ALERT LEVEL : PATROLING";
+                string newAlert = "ALERT LEVEL : PATROLING";
                 if (gridBug.action == 3)
                 {
-                    newAlert4 = "ALERT LEVEL : NOT RESPONDING";
+                    newAlert = "ALERT LEVEL : NOT RESPONDING";
                 }
                 else if (gridBug.action == 1)
                 {
-                    newAlert4 = "ALERT LEVEL : PATROLING";
+                    newAlert = "ALERT LEVEL : PATROLING";
                 }
                 else if (gridBug.action == 2)
                 {
-                    newAlert4 = "ALERT LEVEL : HOSTILE";
+                    newAlert = "ALERT LEVEL : HOSTILE";
                 }
-                this.SetEnemyMeter(gridBug.EnemyName, gridBug.health, newAlert4, gridBug.maxHealth);
+                this.SetEnemyMeter(gridBug.EnemyName, gridBug.health, newAlert, gridBug.maxHealth);
                 this.CurrentEnemy = target.GetComponent<Enemy>();
                 this.EnemyMeterTimer = 5f;
             }
@@ -164,8 +164,8 @@ public partial class PC1 : MonoBehaviour
                 ExtinguisherMimic mimic = target.GetComponent<ExtinguisherMimic>();
                 if (mimic.isRevealed)
                 {
-                    string newAlert5 = "ALERT LEVEL : HOSTILE";
-                    this.SetEnemyMeter(mimic.EnemyName, mimic.health, newAlert5, mimic.maxHealth);
+                    string newAlert = "ALERT LEVEL : HOSTILE";
+                    this.SetEnemyMeter(mimic.EnemyName, mimic.health, newAlert, mimic.maxHealth);
                     this.CurrentEnemy = target.GetComponent<Enemy>();
                     this.EnemyMeterTimer = 5f;
                 }
@@ -173,24 +173,24 @@ public partial class PC1 : MonoBehaviour
             else if (target.GetComponent<Symlink>() != null)
             {
                 Symlink symlink = target.GetComponent<Symlink>();
-                string newAlert6 = "ALERT LEVEL : WANDERING";
+                string newAlert = "ALERT LEVEL : WANDERING";
                 if (!symlink.playerSeen)
                 {
-                    newAlert6 = "ALERT LEVEL : WANDERING";
+                    newAlert = "ALERT LEVEL : WANDERING";
                 }
                 else if (symlink.playerSeen)
                 {
-                    newAlert6 = "ALERT LEVEL : PANIC";
+                    newAlert = "ALERT LEVEL : PANIC";
                 }
-                this.SetEnemyMeter(symlink.EnemyName, symlink.health, newAlert6, symlink.maxHealth);
+                this.SetEnemyMeter(symlink.EnemyName, symlink.health, newAlert, symlink.maxHealth);
                 this.CurrentEnemy = target.GetComponent<Enemy>();
                 this.EnemyMeterTimer = 5f;
             }
             else if (target.GetComponent<OutGuard>() != null)
             {
                 OutGuard outGuard = target.GetComponent<OutGuard>();
-                string newAlert7 = "ALERT LEVEL : NOT RESPONDING";
-                this.SetEnemyMeter(outGuard.EnemyName, outGuard.health, newAlert7, outGuard.maxHealth);
+                string newAlert = "ALERT LEVEL : NOT RESPONDING";
+                this.SetEnemyMeter(outGuard.EnemyName, outGuard.health, newAlert, outGuard.maxHealth);
                 this.CurrentEnemy = target.GetComponent<Enemy>();
                 this.EnemyMeterTimer = 5f;
             }
@@ -241,117 +241,117 @@ public partial class PC1 : MonoBehaviour
             else if (target.GetComponent<Warden>() != null)
             {
                 Warden warden = target.GetComponent<Warden>();
-                string newAlert2 = "ALERT LEVEL : PATROLING";
+                string newAlert = "ALERT LEVEL : PATROLING";
                 if (warden.action == 1)
                 {
-                    newAlert2 = "ALERT LEVEL : PATROLING";
+                    newAlert = "ALERT LEVEL : PATROLING";
                 }
                 else if (warden.action == 6)
                 {
-                    newAlert2 = "ALERT LEVEL : IDLE";
+                    newAlert = "ALERT LEVEL : IDLE";
                 }
                 else if (warden.action == 2)
                 {
-                    newAlert2 = "ALERT LEVEL : HOSTILE";
+                    newAlert = "ALERT LEVEL : HOSTILE";
                 }
                 else if (warden.action == 5)
                 {
-                    newAlert2 = "ALERT LEVEL : SEARCHING";
+                    newAlert = "ALERT LEVEL : SEARCHING";
                 }
                 if (warden.health <= 0f)
                 {
-                    newAlert2 = "ALERT LEVEL : NOT RESPONDING";
+                    newAlert = "ALERT LEVEL : NOT RESPONDING";
                 }
-                this.SetEnemyMeter(warden.EnemyName, warden.health, newAlert2, warden.maxHealth);
+                this.SetEnemyMeter(warden.EnemyName, warden.health, newAlert, warden.maxHealth);
             }
             else if (target.GetComponent<Orc>() != null)
             {
                 Orc orc = target.GetComponent<Orc>();
-                string newAlert3 = "ALERT LEVEL : PATROLING";
+                string newAlert = "ALERT LEVEL : PATROLING";
                 if (!orc.isConscious)
                 {
-                    newAlert3 = "ALERT LEVEL : NOT RESPONDING";
+                    newAlert = "ALERT LEVEL : NOT RESPONDING";
                 }
                 else if (orc.action == 1)
                 {
-                    newAlert3 = "ALERT LEVEL : PATROLING";
+                    newAlert = "ALERT LEVEL : PATROLING";
                 }
                 else if (orc.action == 6)
                 {
-                    newAlert3 = "ALERT LEVEL : IDLE";
+                    newAlert = "ALERT LEVEL : IDLE";
                 }
                 else if (orc.action == 2)
                 {
-                    newAlert3 = "ALERT LEVEL : HOSTILE";
+                    newAlert = "ALERT LEVEL : HOSTILE";
                 }
                 else if (orc.action == 5)
                 {
-                    newAlert3 = "ALERT LEVEL : SEARCHING";
+                    newAlert = "ALERT LEVEL : SEARCHING";
                 }
                 if (orc.health <= 0f)
                 {
-                    newAlert3 = "ALERT LEVEL : NOT RESPONDING";
+                    newAlert = "ALERT LEVEL : NOT RESPONDING";
                 }
-                this.SetEnemyMeter(orc.EnemyName, orc.health, newAlert3, orc.maxHealth);
+                this.SetEnemyMeter(orc.EnemyName, orc.health, newAlert, orc.maxHealth);
             }
             else if (target.GetComponent<GridBug>() != null)
             {
                 GridBug gridBug = target.GetComponent<GridBug>();
-                string newAlert4 = "ALERT LEVEL : PATROLING";
+                string newAlert = "ALERT LEVEL : PATROLING";
                 if (gridBug.action == 3)
                 {
-                    newAlert4 = "ALERT LEVEL : NOT RESPONDING";
+                    newAlert = "ALERT LEVEL : NOT RESPONDING";
                 }
                 else if (gridBug.action == 1)
                 {
-                    newAlert4 = "ALERT LEVEL : PATROLING";
+                    newAlert = "ALERT LEVEL : PATROLING";
                 }
                 else if (gridBug.action == 2)
                 {
-                    newAlert4 = "ALERT LEVEL : HOSTILE";
+                    newAlert = "ALERT LEVEL : HOSTILE";
                 }
                 if (gridBug.health <= 0f)
                 {
-                    newAlert4 = "ALERT LEVEL : NOT RESPONDING";
+                    newAlert = "ALERT LEVEL : NOT RESPONDING";
                 }
-                this.SetEnemyMeter(gridBug.EnemyName, gridBug.health, newAlert4, gridBug.maxHealth);
+                this.SetEnemyMeter(gridBug.EnemyName, gridBug.health, newAlert, gridBug.maxHealth);
             }
             else if (target.GetComponent<ExtinguisherMimic>() != null)
             {
                 ExtinguisherMimic mimic = target.GetComponent<ExtinguisherMimic>();
                 if (mimic.isRevealed)
                 {
-                    string newAlert5 = "ALERT LEVEL : HOSTILE";
+                    string newAlert = "ALERT LEVEL : HOSTILE";
                     if (mimic.health <= 0f)
                     {
-                        newAlert5 = "ALERT LEVEL : NOT RESPONDING";
+                        newAlert = "ALERT LEVEL : NOT RESPONDING";
                     }
-                    this.SetEnemyMeter(mimic.EnemyName, mimic.health, newAlert5, mimic.maxHealth);
+                    this.SetEnemyMeter(mimic.EnemyName, mimic.health, newAlert, mimic.maxHealth);
                 }
             }
             else if (target.GetComponent<Symlink>() != null)
             {
                 Symlink symlink = target.GetComponent<Symlink>();
-                string newAlert6 = "ALERT LEVEL : WANDERING";
+                string newAlert = "ALERT LEVEL : WANDERING";
                 if (!symlink.playerSeen)
                 {
-                    newAlert6 = "ALERT LEVEL : WANDERING";
+                    newAlert = "ALERT LEVEL : WANDERING";
                 }
                 else if (symlink.playerSeen)
                 {
-                    newAlert6 = "ALERT LEVEL : PANIC";
+                    newAlert = "ALERT LEVEL : PANIC";
                 }
                 if (symlink.health <= 0f)
                 {
-                    newAlert6 = "ALERT LEVEL : NOT RESPONDING";
+                    newAlert = "ALERT LEVEL : NOT RESPONDING";
                 }
-                this.SetEnemyMeter(symlink.EnemyName, symlink.health, newAlert6, symlink.maxHealth);
+                this.SetEnemyMeter(symlink.EnemyName, symlink.health, newAlert, symlink.maxHealth);
             }
             else if (target.GetComponent<OutGuard>() != null)
             {
                 OutGuard outGuard = target.GetComponent<OutGuard>();
-                string newAlert7 = "ALERT LEVEL : NOT RESPONDING";
-                this.SetEnemyMeter(outGuard.EnemyName, outGuard.health, newAlert7, outGuard.maxHealth);
+                string newAlert = "ALERT LEVEL : NOT RESPONDING";
+                this.SetEnemyMeter(outGuard.EnemyName, outGuard.health, newAlert, outGuard.maxHealth);
             }
         }
     }
