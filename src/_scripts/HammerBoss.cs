@@ -1015,7 +1015,7 @@ public class HammerBoss : MonoBehaviour
 		{
 			if(objHits[k].collider.gameObject.GetComponent<Breakable>() != null)
 			{
-				Breakable breaks = (Breakable)objHits[k].collider.gameObject.GetComponent<Breakable>();
+				Breakable breaks = objHits[k].collider.gameObject.GetComponent<Breakable>();
 				if(breaks.BreakType == 2 && breakAmount < 2)
 				{
 					breaks.GetHit(50f, 50f, transform.forward);
