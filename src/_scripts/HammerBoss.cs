@@ -162,15 +162,13 @@ public class HammerBoss : MonoBehaviour
 			moveDirection3 = new Vector3(0, -10f, 0);
 			moveDirection3 = transform.TransformDirection(moveDirection3);
 			
-			Vector3 vec = Player.position;
-			Vector3 newPos = new Vector3(vec.x, transform.position.y, Player.position.z);
+			Vector3 newPos = new Vector3(Player.position.x, transform.position.y, Player.position.z);
 			distance = Vector3.Distance(newPos, transform.position);
 			
 			if(route.Length > 0)
 			{
 				Vector3 vec2 = new Vector3(0, 0, 0);
-				Vector3 vec3 = route[currentPoint].position;
-				vec2 = new Vector3(vec3.x, transform.position.y, route[currentPoint].position.z);
+				vec2 = new Vector3(route[currentPoint].position.x, transform.position.y, route[currentPoint].position.z);
 				targetDistance = Vector3.Distance(vec2, transform.position);
 			}
 			
