@@ -311,7 +311,7 @@ public class HammerBoss : MonoBehaviour
 						{		
 							if(hit.transform.root.gameObject.name == "Player")
 							{
-								bool newstuff = false;
+								bool canSee = false;
 								bool combined = false;
 								//combined peripheral vision snooping checker
 								if(PCAngle < 100f && PCAngle >= 80f)//pc is within normal peripheral visibility
@@ -364,12 +364,12 @@ public class HammerBoss : MonoBehaviour
 								
 								if(PCAngle < 80f || combined)
 								{
-									newstuff = true;
+									canSee = true;
 								}
 								
 								else if(animation.IsPlaying("LookAround") && PCAngle < 100f)
 								{
-									newstuff = true;
+									canSee = true;
 								}
 								
 								else
@@ -378,17 +378,17 @@ public class HammerBoss : MonoBehaviour
 									{
 										if(pcscript.moving || pcscript.jumping)
 										{
-											newstuff = true;
+											canSee = true;
 										}
 									}
 									
 									else
 									{
-										newstuff = false;
+										canSee = false;
 									}
 								}
 								
-								if(newstuff)
+								if(canSee)
 								{
 										if(LastSeen != null)
 										{
