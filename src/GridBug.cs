@@ -215,32 +215,32 @@ public class GridBug : MonoBehaviour {
 						bool forced = false;
 						if (PCAngle < 100 && PCAngle >= 80)
 						{
-							float val1 = 1;
+							float distanceMod = 1;
 							if (distance < 20)
 							{ 
-								val1 = 1 - (distance / 20);
+								distanceMod = 1 - (distance / 20);
 							}
 							else {
-								val1 = 0;
+								distanceMod = 0;
 							}
 							
-							float val2 = 1;
+							float angleMod = 1;
 							if (PCAngle < 100)
 							{
-								val2 = 1 - ((PCAngle - 80) / 20);
+								angleMod = 1 - ((PCAngle - 80) / 20);
 							}
 							else {
-								val1 = 0;
+								distanceMod = 0;
 							}
 							if (pcscript.speed == 5)
 							{
 		                		if (pcscript.moving || pcscript.jumping)
 								{
-									val2 *= 1.5f;
+									angleMod *= 1.5f;
 								}
 							}
 								
-							if (val1 + val2 >= 1)
+							if (distanceMod + angleMod >= 1)
 							{
 								forced = true;
 							} else {
