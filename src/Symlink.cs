@@ -118,7 +118,7 @@ public class Symlink : MonoBehaviour
 					if(hit.transform.root.gameObject.name == "Player")
 					{
 						var lookChance = true;
-						var conceal = false;
+						var seenFromSide = false;
 						if(PCAngle < 100f && PCAngle >= 80f)
 						{
 							var distFactor = 1f;
@@ -147,13 +147,13 @@ public class Symlink : MonoBehaviour
 							}
 							if((distFactor + angleFactor) >= 1f)
 							{
-								conceal = true;
+								seenFromSide = true;
 							}else
 							{
-								conceal = false;
+								seenFromSide = false;
 							}
 						}
-						if(!(PCAngle >= 80f) || conceal)
+						if(!(PCAngle >= 80f) || seenFromSide)
 						{
 							lookChance = true;
 						}
