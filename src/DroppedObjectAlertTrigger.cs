@@ -51,19 +51,19 @@ public class DroppedObjectAlertTrigger : MonoBehaviour {
 			if (hitColliders[i].transform.root.gameObject.GetComponent<Enemy>() != null) {
 				
 				Enemy Scr = hitColliders[i].transform.root.gameObject.GetComponent<Enemy>();
-				float Sight = 0.5f;
+				float hearingTimer = 0.5f;
 				
 				if(Scr.soundHeard == false){
 					if(Scr.distance < 20f){
-						Sight = Random.Range(0.05f, 0.2f);
+						hearingTimer = Random.Range(0.05f, 0.2f);
 					}else if(Scr.distance >= 20f && Scr.distance < 40f){
-						Sight = Random.Range(0.2f, 0.5f);
+						hearingTimer = Random.Range(0.2f, 0.5f);
 					}else if(Scr.distance >= 40f){
-						Sight = Random.Range(2.5f, 5.5f);
+						hearingTimer = Random.Range(2.5f, 5.5f);
 					}
 				}
 				
-					Scr.DetectSound(AlertSpot.position, temp, Sight);
+					Scr.DetectSound(AlertSpot.position, temp, hearingTimer);
 			}
 		}
 	}
