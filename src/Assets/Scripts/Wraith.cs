@@ -349,9 +349,9 @@ public class Wraith : MonoBehaviour
 	void SetHealth()
 	{			
 		HealthBar.localScale = new Vector3(health/maxHealth, HealthBar.localScale.y, HealthBar.localScale.z);
-		float damagePer = health/maxHealth;
-		float health2 = Mathf.RoundToInt(100 * damagePer);
-		HealthPer.text = string.Empty + health2;
+		float healthFraction = health/maxHealth;
+		float percent = Mathf.RoundToInt(100 * healthFraction);
+		HealthPer.text = string.Empty + percent;
 		
 		if(health == maxHealth)
 		{
