@@ -141,9 +141,9 @@ public class GridBug : MonoBehaviour {
 		
 		if (route.Length > 0)
 		{
-			Vector3 routeDistance3 = new Vector3(0, 0, 0);
-			routeDistance3 = new Vector3(route[currentPoint].position.x, transform.position.y, route[currentPoint].position.z);
-			targetDistance = Vector3.Distance(routeDistance3, transform.position);
+			Vector3 routePoint = new Vector3(0, 0, 0);
+			routePoint = new Vector3(route[currentPoint].position.x, transform.position.y, route[currentPoint].position.z);
+			targetDistance = Vector3.Distance(routePoint, transform.position);
 		}
 
 		PCAngle = Quaternion.Angle(Pointer.transform.rotation, HeadForward.rotation);
