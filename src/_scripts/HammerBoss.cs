@@ -167,9 +167,9 @@ public class HammerBoss : MonoBehaviour
 			
 			if(route.Length > 0)
 			{
-				Vector3 vec2 = new Vector3(0, 0, 0);
-				vec2 = new Vector3(route[currentPoint].position.x, transform.position.y, route[currentPoint].position.z);
-				targetDistance = Vector3.Distance(vec2, transform.position);
+				Vector3 routePoint = new Vector3(0, 0, 0);
+				routePoint = new Vector3(route[currentPoint].position.x, transform.position.y, route[currentPoint].position.z);
+				targetDistance = Vector3.Distance(routePoint, transform.position);
 			}
 			
 			PCAngle = Quaternion.Angle(Pointer.transform.rotation, transform.rotation);
