@@ -4,38 +4,38 @@ using UnityEngine;
 /// Class for all the OnGUI menu in the main menu scene.
 /// </summary>
 public class MainMenu : MonoBehaviour {
-    private Rect box0 = new Rect((float)Screen.width * 0.35f, (float)Screen.height * 0.08f, (float)Screen.width * 0.3f, (float)Screen.height * 0.1f);
-    private Rect box1 = new Rect((float)Screen.width * 0.35f, (float)Screen.height * 0.2f, (float)Screen.width * 0.3f, (float)Screen.height * 0.1f);
-    private Rect altbox1 = new Rect((float)Screen.width * 0.35f, (float)Screen.height * 0.2f, (float)Screen.width * 0.3f, (float)Screen.height * 0.1f);
-    private Rect box2 = new Rect((float)Screen.width * 0.35f, (float)Screen.height * 0.32f, (float)Screen.width * 0.3f, (float)Screen.height * 0.1f);
-    private Rect box3 = new Rect((float)Screen.width * 0.35f, (float)Screen.height * 0.44f, (float)Screen.width * 0.3f, (float)Screen.height * 0.1f);
-    private Rect box4 = new Rect((float)Screen.width * 0.35f, (float)Screen.height * 0.56f, (float)Screen.width * 0.3f, (float)Screen.height * 0.1f);
-    private Rect box5 = new Rect((float)Screen.width * 0.35f, (float)Screen.height * 0.68f, (float)Screen.width * 0.3f, (float)Screen.height * 0.1f);
-    private Rect box6 = new Rect((float)Screen.width * 0.35f, (float)Screen.height * 0.79f, (float)Screen.width * 0.3f, (float)Screen.height * 0.1f);
-    private Rect box7 = new Rect((float)Screen.width * 0.35f, (float)Screen.height * 0.9f, (float)Screen.width * 0.3f, (float)Screen.height * 0.1f);
+    private Rect box0 = new Rect(Screen.width * 0.35f, Screen.height * 0.08f, Screen.width * 0.3f, Screen.height * 0.1f);
+    private Rect box1 = new Rect(Screen.width * 0.35f, Screen.height * 0.2f, Screen.width * 0.3f, Screen.height * 0.1f);
+    private Rect altbox1 = new Rect(Screen.width * 0.35f, Screen.height * 0.2f, Screen.width * 0.3f, Screen.height * 0.1f);
+    private Rect box2 = new Rect(Screen.width * 0.35f, Screen.height * 0.32f, Screen.width * 0.3f, Screen.height * 0.1f);
+    private Rect box3 = new Rect(Screen.width * 0.35f, Screen.height * 0.44f, Screen.width * 0.3f, Screen.height * 0.1f);
+    private Rect box4 = new Rect(Screen.width * 0.35f, Screen.height * 0.56f, Screen.width * 0.3f, Screen.height * 0.1f);
+    private Rect box5 = new Rect(Screen.width * 0.35f, Screen.height * 0.68f, Screen.width * 0.3f, Screen.height * 0.1f);
+    private Rect box6 = new Rect(Screen.width * 0.35f, Screen.height * 0.79f, Screen.width * 0.3f, Screen.height * 0.1f);
+    private Rect box7 = new Rect(Screen.width * 0.35f, Screen.height * 0.9f, Screen.width * 0.3f, Screen.height * 0.1f);
     private Rect altbox1L;
-    private Rect box0l = new Rect((float)Screen.width * 0.05f, (float)Screen.height * 0.08f, (float)Screen.width * 0.3f, (float)Screen.height * 0.1f);
-    private Rect box1l = new Rect((float)Screen.width * 0.05f, (float)Screen.height * 0.2f, (float)Screen.width * 0.3f, (float)Screen.height * 0.1f);
+    private Rect box0l = new Rect(Screen.width * 0.05f, Screen.height * 0.08f, Screen.width * 0.3f, Screen.height * 0.1f);
+    private Rect box1l = new Rect(Screen.width * 0.05f, Screen.height * 0.2f, Screen.width * 0.3f, Screen.height * 0.1f);
     private Rect box2L;
-    private Rect box2l = new Rect((float)Screen.width * 0.05f, (float)Screen.height * 0.32f, (float)Screen.width * 0.3f, (float)Screen.height * 0.1f);
-    private Rect box3l = new Rect((float)Screen.width * 0.05f, (float)Screen.height * 0.44f, (float)Screen.width * 0.3f, (float)Screen.height * 0.1f);
+    private Rect box2l = new Rect(Screen.width * 0.05f, Screen.height * 0.32f, Screen.width * 0.3f, Screen.height * 0.1f);
+    private Rect box3l = new Rect(Screen.width * 0.05f, Screen.height * 0.44f, Screen.width * 0.3f, Screen.height * 0.1f);
     private Rect box3L;
     private Rect box4L;
-    private Rect box4l = new Rect((float)Screen.width * 0.05f, (float)Screen.height * 0.56f, (float)Screen.width * 0.3f, (float)Screen.height * 0.1f);
-    private Rect box5l = new Rect((float)Screen.width * 0.05f, (float)Screen.height * 0.68f, (float)Screen.width * 0.3f, (float)Screen.height * 0.1f);
+    private Rect box4l = new Rect(Screen.width * 0.05f, Screen.height * 0.56f, Screen.width * 0.3f, Screen.height * 0.1f);
+    private Rect box5l = new Rect(Screen.width * 0.05f, Screen.height * 0.68f, Screen.width * 0.3f, Screen.height * 0.1f);
     private Rect box5L;
-    private Rect box6l = new Rect((float)Screen.width * 0.05f, (float)Screen.height * 0.79f, (float)Screen.width * 0.3f, (float)Screen.height * 0.1f);
+    private Rect box6l = new Rect(Screen.width * 0.05f, Screen.height * 0.79f, Screen.width * 0.3f, Screen.height * 0.1f);
     private Rect box6L;
-    private Rect box7l = new Rect((float)Screen.width * 0.05f, (float)Screen.height * 0.9f, (float)Screen.width * 0.3f, (float)Screen.height * 0.1f);
+    private Rect box7l = new Rect(Screen.width * 0.05f, Screen.height * 0.9f, Screen.width * 0.3f, Screen.height * 0.1f);
     private Rect box7L;
-    private Rect box0r = new Rect((float)Screen.width * 0.65f, (float)Screen.height * 0.08f, (float)Screen.width * 0.3f, (float)Screen.height * 0.1f);
-    private Rect box1r = new Rect((float)Screen.width * 0.65f, (float)Screen.height * 0.2f, (float)Screen.width * 0.3f, (float)Screen.height * 0.1f);
-    private Rect box2r = new Rect((float)Screen.width * 0.65f, (float)Screen.height * 0.32f, (float)Screen.width * 0.3f, (float)Screen.height * 0.1f);
-    private Rect box3r = new Rect((float)Screen.width * 0.65f, (float)Screen.height * 0.44f, (float)Screen.width * 0.3f, (float)Screen.height * 0.1f);
-    private Rect box4r = new Rect((float)Screen.width * 0.65f, (float)Screen.height * 0.56f, (float)Screen.width * 0.3f, (float)Screen.height * 0.1f);
-    private Rect box5r = new Rect((float)Screen.width * 0.65f, (float)Screen.height * 0.68f, (float)Screen.width * 0.3f, (float)Screen.height * 0.1f);
-    private Rect box6r = new Rect((float)Screen.width * 0.65f, (float)Screen.height * 0.79f, (float)Screen.width * 0.3f, (float)Screen.height * 0.1f);
-    private Rect box7r = new Rect((float)Screen.width * 0.65f, (float)Screen.height * 0.9f, (float)Screen.width * 0.3f, (float)Screen.height * 0.1f);
+    private Rect box0r = new Rect(Screen.width * 0.65f, Screen.height * 0.08f, Screen.width * 0.3f, Screen.height * 0.1f);
+    private Rect box1r = new Rect(Screen.width * 0.65f, Screen.height * 0.2f, Screen.width * 0.3f, Screen.height * 0.1f);
+    private Rect box2r = new Rect(Screen.width * 0.65f, Screen.height * 0.32f, Screen.width * 0.3f, Screen.height * 0.1f);
+    private Rect box3r = new Rect(Screen.width * 0.65f, Screen.height * 0.44f, Screen.width * 0.3f, Screen.height * 0.1f);
+    private Rect box4r = new Rect(Screen.width * 0.65f, Screen.height * 0.56f, Screen.width * 0.3f, Screen.height * 0.1f);
+    private Rect box5r = new Rect(Screen.width * 0.65f, Screen.height * 0.68f, Screen.width * 0.3f, Screen.height * 0.1f);
+    private Rect box6r = new Rect(Screen.width * 0.65f, Screen.height * 0.79f, Screen.width * 0.3f, Screen.height * 0.1f);
+    private Rect box7r = new Rect(Screen.width * 0.65f, Screen.height * 0.9f, Screen.width * 0.3f, Screen.height * 0.1f);
     public GUISkin menuStyle;
     public GUISkin bindBox;
     private int levelPage;
@@ -422,11 +422,11 @@ public class MainMenu : MonoBehaviour {
         // Gameplay Settings
         if (menu == 5) {
             fov = GUI.HorizontalSlider(box3, fov, 1f, 179f);
-            GUI.Label(new Rect((float)Screen.width * 0.25f, box3.y, (float)Screen.width * 0.1f, box3.height), "Field of View");
-            GUI.Label(new Rect((float)Screen.width * 0.66f, box3.y, (float)Screen.width * 0.1f, box3.height), string.Empty + fov);
+            GUI.Label(new Rect(Screen.width * 0.25f, box3.y, Screen.width * 0.1f, box3.height), "Field of View");
+            GUI.Label(new Rect(Screen.width * 0.66f, box3.y, Screen.width * 0.1f, box3.height), string.Empty + fov);
             sensitivity = GUI.HorizontalSlider(box4, sensitivity, 1f, 1000f);
-            GUI.Label(new Rect((float)Screen.width * 0.225f, box4.y, (float)Screen.width * 0.15f, box4.height), "Mouse Sensitivity");
-            GUI.Label(new Rect((float)Screen.width * 0.66f, box4.y, (float)Screen.width * 0.1f, box4.height), string.Empty + sensitivity);
+            GUI.Label(new Rect(Screen.width * 0.225f, box4.y, Screen.width * 0.15f, box4.height), "Mouse Sensitivity");
+            GUI.Label(new Rect(Screen.width * 0.66f, box4.y, Screen.width * 0.1f, box4.height), string.Empty + sensitivity);
             if (dialogue == 1) {
                 if (GUI.Button(box5, "Dialogue On")) {
                     dialogue = 0;
@@ -446,11 +446,11 @@ public class MainMenu : MonoBehaviour {
         // Sound Settings
         if (menu == 6) {
             musicvol = GUI.HorizontalSlider(box3, musicvol, 0f, 1f);
-            GUI.Label(new Rect((float)Screen.width * 0.24f, box3.y, (float)Screen.width * 0.12f, box3.height), "Music");
-            GUI.Label(new Rect((float)Screen.width * 0.66f, box3.y, (float)Screen.width * 0.14f, box3.height), string.Empty + musicvol);
+            GUI.Label(new Rect(Screen.width * 0.24f, box3.y, Screen.width * 0.12f, box3.height), "Music");
+            GUI.Label(new Rect(Screen.width * 0.66f, box3.y, Screen.width * 0.14f, box3.height), string.Empty + musicvol);
             soundvol = GUI.HorizontalSlider(box4, soundvol, 0f, 1f);
-            GUI.Label(new Rect((float)Screen.width * 0.24f, box4.y, (float)Screen.width * 0.12f, box4.height), "Sound Effects");
-            GUI.Label(new Rect((float)Screen.width * 0.66f, box4.y, (float)Screen.width * 0.14f, box4.height), string.Empty + soundvol);
+            GUI.Label(new Rect(Screen.width * 0.24f, box4.y, Screen.width * 0.12f, box4.height), "Sound Effects");
+            GUI.Label(new Rect(Screen.width * 0.66f, box4.y, Screen.width * 0.14f, box4.height), string.Empty + soundvol);
             if (mute == 1 && GUI.Button(box5, "Unmuted")) {
                 mute = 0;
             }
